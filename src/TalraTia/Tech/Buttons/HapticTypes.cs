@@ -1,0 +1,9 @@
+namespace TalraTia.Tech.Buttons
+{
+    /// <summary>
+    /// Empty; haptics here go through HapticHelper calls.
+    /// </summary>
+    public class HapticTypes
+    {
+    }
+}

@@ -1,0 +1,58 @@
+using CyveBex.Internal.CalroRex.Analytics;
+using TalraTia.Tool.CalroRexHelper;
+using UnityEngine;
+
+namespace TalraTia.Tool.CalroRexHelper
+{
+    /// <summary>
+    /// Registers the three analytics observers at Awake, only when analytics is enabled in the
+    /// settings asset.
+    /// </summary>
+    public class AnalyticsBootStrapper : MonoBehaviour
+    {
+        private void Awake()
+        {
+            if (CalroRexSettings.Data.IsAnalyticsEnable)
+            {
+                AnalyticsFacade.FillObservers(new System.Collections.Generic.List<AnalyticsObserver>
+                {
+                    new MetaScopeAnalyticsObserver(),
+                    new MetaCollectAnalyticsObserver(),
+                    new MetaRVAnalyticsObserver()
+                });
+            }
+        }
+
+        /// <summary>
+        /// Config values: no event filter, 50 events per file, a 10 second send wait, 0 sessions, a
+        /// 300 second session id renewal.
+        /// </summary>
+        private class AnalyticsConfig : CyveBex.Internal.CalroRex.Analytics.IConfig
+        {
+            public string[] EnabledEvents()
+            {
+                return new string[]{};
+            }
+
+            public int GetMaxNumberOfEventsPerFile()
+            {
+                return 50;
+            }
+
+            public int GetSenderWaitIntervalSeconds()
+            {
+                return 10;
+            }
+
+            public int SessionCount()
+            {
+                return 0;
+            }
+
+            public int SessionIdRenewalIntervalInSeconds()
+            {
+                return 300;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalroDor.DrawClimber
+{
+    [System.Serializable]
+    [CreateAssetMenu(fileName = "__PlayerDrawings", menuName = "AA/PlayerDrawings")]
+    public class PlayerDrawings : ScriptableObject
+    {
+        [SerializeField]
+        public List<Drawing> drawings;
+
+        /// <summary>
+        /// Only an index past the end returns null; a negative index is not guarded and throws from
+        /// the list indexer.
+        /// </summary>
+        public Drawing GetDrawing(int index)
+        {
+            if(index < drawings.Count)
+            {
+                return drawings[index];
+            }
+
+            return null;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    [CreateAssetMenu(fileName = "new Global Bool", menuName = "AA/Global Variables/Create Global Bool")]
+    public class GlobalBool : IGlobalValue<bool>
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    [CreateAssetMenu(fileName = "new Global List<Color>", menuName = "AA/Global Variables/Create Global List<Color>", order = -100)]
+    public class GlobalListColor : IGlobalValue<List<Color>>
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    [CreateAssetMenu(fileName = "new Global List float", menuName = "AA/Global Variables/Create Global List float")]
+    public class GlobalListFloat : IGlobalValue<List<float>>
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+namespace TalroDor.Internal {
+    /// <summary>
+    /// Pickable with a collect hook that does nothing unless a subclass overrides it.
+    /// </summary>
+    public class RewardPrefab : Pickable {
+
+        public virtual void OnCollect (int index = 0, Action callback = null) { }
+    }
+}

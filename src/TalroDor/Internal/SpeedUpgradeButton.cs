@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TalroDor.Internal {
+    /// <summary>
+    /// UpgradeButton subclass with no behaviour added.
+    /// </summary>
+    public class SpeedUpgradeButton : UpgradeButton {
+    }
+}

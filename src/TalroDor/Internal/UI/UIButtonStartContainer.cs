@@ -1,0 +1,49 @@
+using TalroDor.DrawClimber;
+using DG.Tweening;
+using TalraTia.Tech.CrossPromo;
+
+namespace TalroDor.Internal.UI
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Container that hides itself once the game has started or while the upgrade hand tutorial is
+    /// showing, and tells the cross-promo layout about it.
+    /// </summary>
+    public class UIButtonStartContainer : MonoBehaviour
+    {
+        [SerializeField] private GlobalBool isShowingUpgradeHandTuto;
+        public GameObject HT;
+		public void ONUpdate(bool _gameStarted)
+        {
+            if (_gameStarted)
+                gameObject.SetActive(false);
+        }
+	    bool isStart;
+	    void Awake()
+	    {
+	        isStart = true;
+        }
+
+        private void OnDisable()
+        {
+            // Skip the first OnDisable after Awake, so the initial disable doesn't push a hidden
+            // event to the cross-promo.
+            if (isStart)
+            {
+                isStart = false;
+                return;
+            }
+
+            CyveBex.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(false);
+        }
+        private void OnEnable()
+		{
+			// The hide request runs first, and then the visible event is still sent, because there
+			// is no return after SetActive(false).
+			if(isShowingUpgradeHandTuto.value)
+				gameObject.SetActive(false);
+			CyveBex.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(true);
+		}
+	}
+}

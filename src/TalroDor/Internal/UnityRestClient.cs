@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    /// <summary>
+    /// Component with no members.
+    /// </summary>
+    class UnityRestClient : MonoBehaviour
+    {
+    }
+}

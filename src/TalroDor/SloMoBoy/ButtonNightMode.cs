@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace TalroDor.SloMoBoy
+{
+    public class ButtonNightMode : MonoBehaviour
+    {
+        /// <summary>
+        /// Stored in player prefs so the choice persists between sessions; defaults to off.
+        /// </summary>
+        public static bool isNightMode {
+            get {
+                return PlayerPrefsX.GetBool("isNightMode", false);
+            }
+            set {
+                PlayerPrefsX.SetBool("isNightMode", value);
+            }
+        }
+
+        public GameObject imageNight;
+        public GameObject imageSun;
+
+        void Start()
+        {
+            UpdateImages();
+        }
+
+        void UpdateImages()
+        {
+            this.imageNight.SetActive(!isNightMode);
+            this.imageSun.SetActive(isNightMode);
+        }
+
+        /// <summary>
+        /// Only refreshes the images from the stored value; the value is not changed here.
+        /// </summary>
+        public void OnClickedNightMode()
+        {
+            this.UpdateImages();
+        }
+    }
+}
