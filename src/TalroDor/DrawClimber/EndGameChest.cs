@@ -54,7 +54,7 @@ namespace TalroDor.DrawClimber
                 if (_player.GetIsPlayer())
                 {
                     Debug.LogError("11111");
-                    onWinAnimationDone.Invoke();
+                    onWinAnimationDone.Raise();
                     SoundManager.PlayFX("SOUND CLAP BONUS CHESS END");
                 }
             });

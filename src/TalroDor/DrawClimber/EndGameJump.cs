@@ -173,7 +173,7 @@ namespace TalroDor.DrawClimber
                         // Coins are added once, because _isArrived blocks this branch afterwards,
                         // and only the last zone touched counts.
                         RewardManager.instance.coinsEarned += _coinsEarned;
-                        onWinAnimationDone?.Invoke();
+                        onWinAnimationDone?.Raise();
 
                     }
 

@@ -173,7 +173,7 @@ namespace TalroDor.Internal
             {
                 isShowingHandTuto = true;
                 buttonUpgradeTuto.gameObject.SetActive(true);
-                onShowHandTutoUpgrade.Invoke();
+                onShowHandTutoUpgrade.Raise();
 
             }
             else

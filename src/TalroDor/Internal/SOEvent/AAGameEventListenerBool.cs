@@ -1,0 +1,11 @@
+using UnityEngine.Events;
+
+namespace TalroDor.Internal.SOEvent
+{
+    [System.Serializable]
+    public class UnityEventBool : UnityEvent<bool> { }
+
+    public class AAGameEventListenerBool : AAGameEventListener<bool, AAGameEventBool, UnityEventBool>
+    {
+    }
+}

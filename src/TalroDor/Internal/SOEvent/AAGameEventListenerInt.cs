@@ -1,0 +1,11 @@
+using UnityEngine.Events;
+
+namespace TalroDor.Internal.SOEvent
+{
+    [System.Serializable]
+    public class UnityEventInt : UnityEvent<int> { }
+
+    public class AAGameEventListenerInt : AAGameEventListener<int, AAGameEventInt, UnityEventInt>
+    {
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for UnityEngine.Application (the Unity engine is not available here): a player on an
+// Android phone, playing. persistentDataPath comes from the environment variable
+// PERSISTENT_DATA_PATH, else a folder under the user's local application data.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
+
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, Japanese = 22, Korean = 23 }
+
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static string version { get { return "1.0"; } }
+        public static string identifier { get { return "com.example.game"; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+        public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
+
+        public static void Quit() { EngineLoop.quitRequested = true; }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+    }
+}
