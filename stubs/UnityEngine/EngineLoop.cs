@@ -21,8 +21,8 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool quitRequested;
 
-        /// <summary>Ticks for the plug-in stand-ins, run after the game's own messages of that phase.</summary>
-        public static event Action onFixedUpdate, onUpdate, onLateUpdate;
+        /// <summary>Ticks for the plug-in stand-ins, run after the game's own messages of that phase, and their reset for a new launch.</summary>
+        internal static event Action onFixedUpdate, onUpdate, onLateUpdate, onReset;
 
         internal static bool buildingAsset;
         internal static bool deferAwake;
@@ -173,7 +173,6 @@ namespace UnityEngine
             deferred.Clear();
             context.Clear();
             deferAwake = buildingAsset = quitRequested = false;
-            onFixedUpdate = onUpdate = onLateUpdate = null;
             Resources.registry.Clear();
             Time.Reset();
             Input.Reset();
@@ -181,6 +180,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Array.Clear(LayerMask.layerNames, 0, LayerMask.layerNames.Length);
             LayerMask.SetBuiltinLayers();
+            onReset?.Invoke();
         }
 
         // ---- objects and messages ----
