@@ -16,6 +16,8 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
         public static event LogCallback logMessageReceived;
 
         public static bool isPlaying { get { return true; } }
@@ -42,6 +44,13 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
+
+        /// <summary>Offline: answers on the next frame with an empty id and tracking off.</summary>
+        public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
+        {
+            Networking.Offline.NextFrame(() => delegateMethod("", false, "No advertising identifier offline"));
+            return true;
+        }
 
         public static void Quit() { EngineLoop.quitRequested = true; }
 

@@ -78,6 +78,9 @@ namespace UnityEngine
                 m_Transform = t;
                 return c;
             }
+            // Built as a scene or prefab is (the editor's part), the component gets the editor's Reset.
+            if (EngineLoop.deferAwake || EngineLoop.buildingAsset)
+                EngineLoop.SendMessage(c, "Reset");
             if (activeInHierarchy)
                 EngineLoop.Awaken(c);
             return c;
@@ -141,6 +144,19 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default;
+        }
+
+        /// <summary>An object with the engine's built-in mesh of the shape, a MeshRenderer with the default material, and a collider.</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            Mesh mesh = Mesh.Primitive(type);
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" };
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Plane || type == PrimitiveType.Quad) go.AddComponent<MeshCollider>().sharedMesh = mesh;
+            else go.AddComponent<BoxCollider>().size = mesh.bounds.size;
+            return go;
         }
 
         /// <summary>The first active object of that name, or at that path of names separated by '/'.</summary>
