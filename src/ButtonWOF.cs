@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using System;
 using TalroDor.Internal;
 using TalraTia.Tech;
-using TalraTia.Tech.ADModules;
 using TalraTia.Tech.RVModules;
-using TalraTia.Tech.TelemetryHelpers;
 
 public class ButtonWOF : MonoBehaviour
 {

@@ -3,8 +3,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using TalraTia.Tech.ADModules;
-using TalraTia.Tech.TelemetryHelpers;
 
 /// <summary>
 /// Hack de un destello en el run de proceso después de cargar un run en  escena.

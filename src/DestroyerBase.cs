@@ -1,4 +1,3 @@
-using TalraTia.Tech.PoolManager;
 using UnityEngine;
 using TalroDor.DrawClimber;
 using TalroDor.Internal;

@@ -23,7 +23,9 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        /// <summary>The phone's language, English unless the start or a test sets another (SetSystemLanguage is not a Unity API).</summary>
+        public static SystemLanguage systemLanguage { get; private set; } = SystemLanguage.English;
+        public static void SetSystemLanguage(SystemLanguage language) { systemLanguage = language; }
         public static string version { get { return "1.0"; } }
         public static string identifier { get { return "com.example.game"; } }
         public static int targetFrameRate { get; set; } = -1;

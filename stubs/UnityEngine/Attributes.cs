@@ -78,4 +78,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+    /// <summary>Nothing from this namespace is used; a type makes it visible to the game's assembly.</summary>
+    internal static class Placeholder { }
 }

@@ -177,6 +177,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Reset();
+            Application.SetSystemLanguage(SystemLanguage.English);
             SceneManager.Reset();
             Array.Clear(LayerMask.layerNames, 0, LayerMask.layerNames.Length);
             LayerMask.SetBuiltinLayers();

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using CyveBex.Internal.CrossPromo;
 using TalraTia.Tech;
 using TalraTia.Tech.Items;
-using TalraTia.Tech.Quests;
 
 namespace TalroDor.DrawClimber
 {

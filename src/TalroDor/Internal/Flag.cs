@@ -1,4 +1,3 @@
-using TalroDor.UI.Effect;
 using DG.Tweening;
 using UnityEngine;
 

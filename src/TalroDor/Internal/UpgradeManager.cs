@@ -6,7 +6,6 @@ using TalraTia.Tech;
 using UnityEngine.SceneManagement;
 using ScriptableObjectArchitecture;
 using TalroDor.DrawClimber;
-using TalroDor.ThirdParty.Chronos.Tech;
 using TalroDor.Internal.Settings;
 
 namespace TalroDor.Internal

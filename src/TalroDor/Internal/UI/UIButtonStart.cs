@@ -1,7 +1,5 @@
 using TalroDor;
-using TalroDor.CrossPromo;
 using TalroDor.DrawClimber;
-using TalroDor.Internal.Settings.Ads.UI;
 using TalroDor.Internal.SOEvent;
 using TalroDor.Internal.UI;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using TalroDor.DrawClimber;
 using DG.Tweening;
-using TalraTia.Tech.CrossPromo;
 
 namespace TalroDor.Internal.UI
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.SOEvent;
-using TalroDor.Net;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
