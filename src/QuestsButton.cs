@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal.CrossPromo;
 
 /// <summary>
 /// The quests button stays hidden when quests are off, the AB test is not ready, or no manager

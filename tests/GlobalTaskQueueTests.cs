@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +11,7 @@ namespace Game.Tests
             GlobalTaskQueue.TaskQueue.Clear();
             GlobalTaskQueue.TaskIdList.Clear();
             GlobalTaskQueue.taskTagList.Clear();
-            typeof(GlobalTaskQueue).GetField("processTimes", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+            SetStatic(typeof(GlobalTaskQueue), "processTimes", 0);
             new GameObject("GlobalTaskQueue").AddComponent<GlobalTaskQueue>();
         }
 

@@ -30,8 +30,8 @@ namespace Obdatec
 		public void OpenAd(string adName, Action<bool>  callBackFun = null)
 		{
             if (callBackFun != null)
-                callBackFun(true);
-
+                AddCallBackFun(adName, callBackFun);
+            Platform.OpenAd(adName);
 
         }
         public void OpenAd(string adName,int width,int height,int x,int y)

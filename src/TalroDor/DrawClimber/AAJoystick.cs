@@ -1,8 +1,8 @@
 using UnityEngine;
 using TalroDor.Internal;
 using System;
-using CyveBex.Internal.Analytics;
-using CyveBex.Internal.State;
+using CyveBexSdk.Internal.Analytics;
+using CyveBexSdk.Internal.State;
 using TalroDor.Internal.Settings;
 
 namespace TalroDor.DrawClimber

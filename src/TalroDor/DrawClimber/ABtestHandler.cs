@@ -3,10 +3,10 @@ using TalroDor.Internal;
 using GameAnalyticsSDK;
 using System;
 using UnityEngine;
-using CyveBex.Internal.State;
+using CyveBexSdk.Internal.State;
 using TalroDor.Internal.ABTests;
 using System.Collections;
-using CyveBex.Internal;
+using CyveBexSdk.Internal;
 
 namespace TalroDor.DrawClimber
 {

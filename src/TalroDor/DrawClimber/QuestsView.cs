@@ -4,7 +4,7 @@ using TalroDor.Internal.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal.CrossPromo;
 using TalraTia.Tech;
 using TalraTia.Tech.Items;
 

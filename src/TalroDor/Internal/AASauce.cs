@@ -12,16 +12,6 @@ using Object = UnityEngine.Object;
 
 namespace TalroDor.Internal
 {
-    [Serializable]
-    public class OnRemoteConfigUpdated : UnityEvent
-    {
-    }
-
-    [Serializable]
-    public class OnNetVerified : UnityEvent<bool>
-    {
-    }
-    
     /// <summary>
     /// Persistent bootstrap singleton that loads the first scene, tracks connectivity, routes ads
     /// and starts analytics.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CyveBex.Internal;
+using CyveBexSdk.Internal;
 
 namespace TalroDor.Internal
 {

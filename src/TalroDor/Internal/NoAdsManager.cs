@@ -1,9 +1,9 @@
 using System;
 using TalroDor.Internal.SOEvent;
 using UnityEngine;
-using CyveBex.Internal;
-using CyveBex.Internal.IAP;
-using DalmevanLog = CyveBex.Internal.DalmevanLog;
+using CyveBexSdk.Internal;
+using CyveBexSdk.Internal.IAP;
+using DalmevanLog = CyveBexSdk.Internal.DalmevanLog;
 
 namespace TalroDor.Internal
 {

@@ -7,7 +7,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal.CrossPromo;
 using Debug = System.Diagnostics.Debug;
 
 namespace TalroDor.Internal

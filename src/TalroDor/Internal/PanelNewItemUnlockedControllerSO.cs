@@ -40,7 +40,7 @@ namespace TalroDor.Internal
         private void ActiveContainer()
         {
             myGameObject.SetActive(true);
-            CyveBex.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(false);
+            CyveBexSdk.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(false);
         }
 
         /// <summary>

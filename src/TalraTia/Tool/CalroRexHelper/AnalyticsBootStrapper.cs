@@ -1,12 +1,13 @@
-using CyveBex.Internal.CalroRex.Analytics;
+using CyveBexSdk.Internal.CalroRex.Analytics;
+using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using TalraTia.Tool.CalroRexHelper;
 using UnityEngine;
 
 namespace TalraTia.Tool.CalroRexHelper
 {
     /// <summary>
-    /// Registers the three analytics observers at Awake, only when analytics is enabled in the
-    /// settings asset.
+    /// Initialises the analytics manager and registers the three analytics observers at Awake,
+    /// only when analytics is enabled in the settings asset.
     /// </summary>
     public class AnalyticsBootStrapper : MonoBehaviour
     {
@@ -14,6 +15,11 @@ namespace TalraTia.Tool.CalroRexHelper
         {
             if (CalroRexSettings.Data.IsAnalyticsEnable)
             {
+                // The ids are those remote config kept from the last session; the player id is the
+                // one AAAnalytics saves.
+                RemoteConfigManager remoteConfig = RemoteConfigManager.Instance;
+                AnalyticsManager.Instance.Init(new AnalyticsConfig(), PlayerPrefs.GetString("UNIQUE_ID"), remoteConfig.SegmentationId,
+                    remoteConfig.AbTestId, remoteConfig.AbTestCohortId, remoteConfig.AbTestVersionId);
                 AnalyticsFacade.FillObservers(new System.Collections.Generic.List<AnalyticsObserver>
                 {
                     new MetaScopeAnalyticsObserver(),
@@ -27,7 +33,7 @@ namespace TalraTia.Tool.CalroRexHelper
         /// Config values: no event filter, 50 events per file, a 10 second send wait, 0 sessions, a
         /// 300 second session id renewal.
         /// </summary>
-        private class AnalyticsConfig : CyveBex.Internal.CalroRex.Analytics.IConfig
+        private class AnalyticsConfig : CyveBexSdk.Internal.CalroRex.Analytics.IConfig
         {
             public string[] EnabledEvents()
             {

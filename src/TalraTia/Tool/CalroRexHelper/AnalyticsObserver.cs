@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CyveBex.Internal.CalroRex.Analytics;
+using CyveBexSdk.Internal.CalroRex.Analytics;
 
 namespace TalraTia.Tool.CalroRexHelper
 {

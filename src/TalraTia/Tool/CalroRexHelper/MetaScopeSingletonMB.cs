@@ -2,8 +2,8 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using TalraTia.Tech;
 using TalraTia.Tool.CalroRexHelper;
-using CyveBex.Internal.CrossPromo;
-using CyveBex.Internal;
+using CyveBexSdk.Internal.CrossPromo;
+using CyveBexSdk.Internal;
 using System.IO;
 
 namespace TalraTia.Tool.CalroRexHelper

@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using TalraTia.Tech;
 using TalraTia.Tool.CalroRexHelper;
-using CyveBex.Internal;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal;
+using CyveBexSdk.Internal.CrossPromo;
 
 namespace TalraTia.Tool.CalroRexHelper
 {

@@ -1,4 +1,4 @@
-using CyveBex.Internal.CalroRex.RemoteConfig;
+using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using TalraTia.Tool.CalroRexHelper;
 
 namespace TalraTia.Tool.CalroRexHelper

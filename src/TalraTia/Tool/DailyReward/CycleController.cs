@@ -4,7 +4,7 @@ using TalraTia.Tech;
 using TalraTia.Tech.Times;
 using TalraTia.Tech.Items;
 using TalraTia.Tool.CalroRexHelper;
-using VooTune = CyveBex.Internal.CalroRex;
+using VooTune = CyveBexSdk.Internal.CalroRex;
 
 namespace TalraTia.Tool.DailyReward
 {

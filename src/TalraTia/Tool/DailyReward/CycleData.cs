@@ -9,7 +9,7 @@ using TalraTia.Tech.Items;
 using TalraTia.Tech.Times;
 using TalraTia.Tool.Shop;
 using TalraTia.Tool.CalroRexHelper;
-using VooTune = CyveBex.Internal.CalroRex;
+using VooTune = CyveBexSdk.Internal.CalroRex;
 
 namespace TalraTia.Tool.DailyReward
 {

@@ -8,8 +8,8 @@ using TalraTia.Tech.Buttons;
 using TalraTia.Tech.Items;
 using TalraTia.Tech.Times;
 using TalraTia.Tool.CalroRexHelper;
-using CyveBex.Internal;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal;
+using CyveBexSdk.Internal.CrossPromo;
 
 namespace TalraTia.Tool.DailyReward
 {

@@ -1,4 +1,4 @@
-using CyveBex.Internal;
+using CyveBexSdk.Internal;
 using TalroDor.Internal.Settings;
 using GameAnalyticsSDK;
 using System.Collections.Generic;

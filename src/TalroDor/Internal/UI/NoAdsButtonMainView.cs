@@ -1,4 +1,4 @@
-using CyveBex.Internal;
+using CyveBexSdk.Internal;
 using UnityEngine;
 using UnityEngine.UI;
 using TalroDor.DrawClimber;

@@ -4,7 +4,7 @@ using TalroDor.Internal.SOEvent;
 using TalroDor.Internal.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CyveBex.Internal.CrossPromo;
+using CyveBexSdk.Internal.CrossPromo;
 
 
 namespace TalroDor.Internal.UI

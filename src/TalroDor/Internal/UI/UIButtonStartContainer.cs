@@ -34,7 +34,7 @@ namespace TalroDor.Internal.UI
                 return;
             }
 
-            CyveBex.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(false);
+            CyveBexSdk.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(false);
         }
         private void OnEnable()
 		{
@@ -42,7 +42,7 @@ namespace TalroDor.Internal.UI
 			// is no return after SetActive(false).
 			if(isShowingUpgradeHandTuto.value)
 				gameObject.SetActive(false);
-			CyveBex.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(true);
+			CyveBexSdk.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(true);
 		}
 	}
 }

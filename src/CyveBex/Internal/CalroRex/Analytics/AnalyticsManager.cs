@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-namespace CyveBex.Internal.CalroRex.Analytics
+namespace CyveBexSdk.Internal.CalroRex.Analytics
 {
     public class AnalyticsManager
     {

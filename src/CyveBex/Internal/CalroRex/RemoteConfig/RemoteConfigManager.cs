@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using TalraTia.Tech;
 
-namespace CyveBex.Internal.CalroRex.RemoteConfig
+namespace CyveBexSdk.Internal.CalroRex.RemoteConfig
 {
     public class RemoteConfigManager
     {

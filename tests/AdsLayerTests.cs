@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using CyveBexSdk.Internal;
+using CyveBexSdk.Internal.CalroRex.Analytics;
+using Obdatec;
+using TalroDor.Internal;
+using TalroDor.Internal.SOEvent;
+using UnityEditor.Events;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class AdsLayerTests : EngineTest
+    {
+        [Fact]
+        public void ANoAdsPurchaseLeavesThePlayerUnpaidAndTheAdsOn()
+        {
+            var settings = Asset<DalmevanSettings>("DalmevanSettings");
+            settings.NoAdsBundleId = "no_ads";
+            EngineLoop.AddResource("DalmevanSettings", settings);
+            var isPremium = Asset<GlobalBool>("isPremium");
+            var purchased = Asset<AAGameEventBool>("noAdsPurchasedCallBackSuccess");
+            var go = new GameObject("NoAdsManager");
+            go.SetActive(false);
+            var manager = go.AddComponent<NoAdsManager>();
+            Set(manager, "isPremium", isPremium);
+            Set(manager, "noAdsIsInit", Asset<GlobalBool>("noAdsIsInit"));
+            Set(manager, "noAdsPurchasedCallBackSuccess", purchased);
+            Set(manager, "noAdsIsInitEventBool", Asset<AAGameEventBool>("noAdsIsInitEventBool"));
+            go.SetActive(true);
+            EngineLoop.Step();
+
+            manager.OnClickedNoAdsButton();
+            manager.OnClickedRestoreButton();
+            manager.OnPurchaseComplete("coins_pack");
+            EngineLoop.Run(0.5f);
+            Assert.Equal(new[] { "no_ads", "restore" }, CyveBex.PurchaseRequests);
+            Assert.False(isPremium.value);
+            Assert.False(CyveBex.IsPremium());
+            Assert.True(CyveBex.IsInterstitialAvailable());
+        }
+
+        [Fact]
+        public void AMetaEventIsDroppedBeforeTheAnalyticsManagerIsInitialisedAndTrackedAfter()
+        {
+            SetStatic(typeof(AnalyticsManager), "_isInitialized", false);
+            SetStatic(typeof(AnalyticsManager), "_instance", null);
+            var data = new Dictionary<string, object> { ["module"] = "ChestRoom", ["count"] = "3", ["rv"] = true };
+            AnalyticsManager.Instance.TrackEvent("meta_rvm_open", data, "meta");
+            Assert.Empty(Tracker.Instance.Events);
+
+            AnalyticsManager.Instance.Init(new Config(), "player", 1, 2, 3, 4);
+            AnalyticsManager.Instance.TrackEvent("meta_rvm_open", data, "meta");
+            var e = Assert.Single(Tracker.Instance.Events);
+            Assert.Equal("meta_rvm_open", e.Name);
+            Assert.Equal("{\"module\":\"ChestRoom\",\"count\":3,\"rv\":true}", e.CustomDataJson);
+            Assert.Equal(3, e.AbTestCohortId);
+        }
+
+        [Fact]
+        public void AnAdOpenedThroughTheAdManagerReachesItsCallbackOnce()
+        {
+            var results = new List<bool>();
+            ADManager.Instance.OpenAd("skin_mfzs", results.Add);
+            ADManager.Instance.VideoCallBack("skin_mfzs#true");
+            Assert.Equal(new[] { true }, results);
+        }
+
+        [Fact]
+        public void TheExitPanelsYesQuitsTheGame()
+        {
+            var panel = new GameObject("ExitPanel").AddComponent<ExitPanel>();
+            panel.SureClick();
+            Assert.True(EngineLoop.quitRequested);
+        }
+
+        class Config : IConfig
+        {
+            public string[] EnabledEvents() { return new string[0]; }
+            public int GetMaxNumberOfEventsPerFile() { return 50; }
+            public int GetSenderWaitIntervalSeconds() { return 10; }
+            public int SessionCount() { return 0; }
+            public int SessionIdRenewalIntervalInSeconds() { return 300; }
+        }
+    }
+}
