@@ -197,7 +197,7 @@ namespace TalroDor.Internal
             }
 
 
-            FadeManager.instance.DOFadeOut();
+            FadeManager.instance.DOFadeOut(null);
             SetColors();
 
             // Level 1 and below show the start button at once; later levels go through the timed
@@ -537,7 +537,7 @@ namespace TalroDor.Internal
             Application.backgroundLoadingPriority = ThreadPriority.Low;
             _async.allowSceneActivation = false;
             gameHasStarted = false;
-            IMenuManager.AnimOutTextComboCount(0.1f);
+            IMenuManager.AnimOutTextComboCount(0.1f, 0f);
 
         }
 

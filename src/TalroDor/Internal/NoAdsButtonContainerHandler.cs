@@ -1,5 +1,6 @@
 using UnityEngine;
 using CyveBexSdk.Internal;
+using TalroDor.Boing;
 
 namespace TalroDor.Internal
 {

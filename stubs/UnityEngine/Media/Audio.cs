@@ -3,7 +3,16 @@
 // prepared and has no texture.
 namespace UnityEngine
 {
-    public sealed class AudioClip : Object { }
+    public sealed class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        /// <summary>A clip of lengthSamples samples played at frequency samples a second.</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
+    }
 
     public sealed class AudioSource : Behaviour
     {

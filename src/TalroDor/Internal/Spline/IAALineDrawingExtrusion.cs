@@ -152,7 +152,7 @@ namespace TalroDor.Internal.Spline
             normalList = new List<Vector3>();
             if (meshAlongSpline != null)
             {
-                meshAlongSpline.DestroyObjects();
+                meshAlongSpline.DestroyObjects(0);
             }
             if (spline != null)
             {
@@ -167,7 +167,7 @@ namespace TalroDor.Internal.Spline
             {
                 if (splines[i] != null)
                 {
-                    splines[i].DestroyObjects();
+                    splines[i].DestroyObjects(0);
                 }
                 // Destroys the object even if the component is null, which would throw.
                 Destroy(splines[i].gameObject);
@@ -260,7 +260,7 @@ namespace TalroDor.Internal.Spline
             }
 
             lineRenderer.gameObject.SetActive(false);
-            meshAlongSpline.DestroyObjects();
+            meshAlongSpline.DestroyObjects(0);
             fingerShift = new Vector2Int((int)(Screen.height * fingerShiftScreenRatio.x), (int)(Screen.height * fingerShiftScreenRatio.y));
             swipeDown = true;
             totalSegmentLength = 0f;
@@ -324,7 +324,7 @@ namespace TalroDor.Internal.Spline
             normalList = new List<Vector3>();
             if (meshAlongSpline != null)
             {
-                meshAlongSpline.DestroyObjects();
+                meshAlongSpline.DestroyObjects(0);
             }
 
             stopDrawingEvent.Raise();

@@ -38,7 +38,7 @@ namespace TalroDor.Internal.TestApp
             });
             
             // Keeps the spawned effect so HideFX can despawn it later.
-            boosterAtStartFX = AAPoolManager.instance.SpawnBoostFX(player.transform, player.transform.position);
+            boosterAtStartFX = AAPoolManager.instance.SpawnBoostFX(player.transform, player.transform.position, Mathf.Infinity);
         }
 
         /// <summary>

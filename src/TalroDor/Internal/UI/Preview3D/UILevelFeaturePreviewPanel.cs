@@ -184,7 +184,7 @@ namespace TalroDor.Internal.UI.Preview3D
         public void DOOPENLevelFeaturePreviewPanel(GameObject toSpawn)
         {
             this.canvasGroup.gameObject.SetActive(true);
-            Show(1f, false);
+            Show(1f, false, false);
 
             if(nextFeature)
                 nextFeature.Show(toSpawn,true);
@@ -193,7 +193,7 @@ namespace TalroDor.Internal.UI.Preview3D
         public void DOOPENLevelFeaturePreviewPanelLATER(GameObject toSpawn)
         {
             this.canvasGroup.gameObject.SetActive(true);
-            Show(1f, false);
+            Show(1f, false, false);
 
             if (laterFeature)
                 laterFeature.Show(toSpawn, false);

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    /// <summary>
+    /// Base of the data assets a level carries.
+    /// </summary>
+    public class LevelDatasSOBase : ScriptableObject
+    {
+    }
+}
