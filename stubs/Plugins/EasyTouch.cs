@@ -1,5 +1,6 @@
 // Stand-in for EasyTouch (HedgehogTeam.EasyTouch, a touch-input plug-in, not available here): its
 // static events only, raised from one finger that the start program moves; no gesture recognition.
+using System;
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -57,8 +58,14 @@ namespace HedgehogTeam.EasyTouch
             held = false;
         }
 
-        /// <summary>Runs each frame after the game's Update, as the plug-in's own component would.</summary>
+        /// <summary>Runs each frame after the game's Update, as the plug-in's own component would: an exception in a handler is logged and the frame goes on.</summary>
         static void RaiseEvents()
+        {
+            try { Raise(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        static void Raise()
         {
             bool start = startQueued, up = upQueued;
             startQueued = upQueued = false;

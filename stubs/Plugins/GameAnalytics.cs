@@ -32,6 +32,12 @@ namespace GameAnalyticsSDK
             progressionEvents.Add((progressionStatus, progression01, progression02));
             Debug.Log("[GameAnalytics] progression " + progressionStatus + " " + progression01 + ":" + progression02);
         }
+
+        public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02, int score)
+        {
+            progressionEvents.Add((progressionStatus, progression01, progression02));
+            Debug.Log("[GameAnalytics] progression " + progressionStatus + " " + progression01 + ":" + progression02 + " score " + score);
+        }
     }
 }
 

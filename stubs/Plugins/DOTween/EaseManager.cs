@@ -2,10 +2,17 @@
 // Penner equations over a normalized time, or the tween's custom ease function.
 using System;
 
-namespace DG.Tweening.Core
+namespace DG.Tweening.Core.Easing
 {
-    internal static class EaseManager
+    public static class EaseManager
     {
+        /// <summary>The eased value at time out of duration (0 to 1).</summary>
+        public static float Evaluate(Ease easeType, EaseFunction customEase, float time, float duration, float overshootOrAmplitude, float period)
+        {
+            if (customEase != null) return customEase(time, duration, overshootOrAmplitude, period);
+            return Evaluate(easeType, duration > 0f ? time / duration : 1f, overshootOrAmplitude, period);
+        }
+
         const float HalfPi = (float)(Math.PI / 2), Pi = (float)Math.PI, TwoPi = (float)(Math.PI * 2);
 
         /// <summary>Eased progress of the tween at normalized time t (0 to 1).</summary>

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
+using DG.Tweening.Core.Easing;
 using UnityEngine;
 
 namespace DG.Tweening

@@ -14,6 +14,8 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
+    public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
+
     public static class QualitySettings
     {
         public static int vSyncCount = 1;

@@ -1,5 +1,7 @@
 namespace TalraTia.Tool.CalroRexHelper
 {
+    public delegate void RVEvent(IMetaRVAnalytics _metaRV, bool _value);
+
     public interface IMetaRVAnalytics : IAnalyticsObservable
     {
         /// <summary>

@@ -1,5 +1,7 @@
 namespace TalraTia.Tool.CalroRexHelper
 {
+    public delegate void MetaViewShowEvent(IMetaScopeAnalytics _metaView);
+
     public interface IMetaScopeAnalytics : IAnalyticsObservable
     {
         bool VisibilityState { get; }

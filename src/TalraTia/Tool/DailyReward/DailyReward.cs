@@ -18,9 +18,9 @@ namespace TalraTia.Tool.DailyReward
 
         public void Initialize(DailyRewardServer _dailyRewardServer)
         {
-             // Loads every Reward under Resources "data" on each call; reward stays null when no
+             // Loads every Reward under Resources "Data" on each call; reward stays null when no
              // id matches.
-             reward = Resources.LoadAll<Reward>("data").FirstOrDefault(x => x.id==_dailyRewardServer.rewardId);
+             reward = Resources.LoadAll<Reward>("Data").FirstOrDefault(x => x.id==_dailyRewardServer.rewardId);
              isSkinReward = _dailyRewardServer.isSkinReward;
              multiplier = _dailyRewardServer.multiplier;
         }
