@@ -35,7 +35,7 @@ namespace TalroDor.DrawClimber
 
         public MeshBender meshBenderPrefab;
         public SplineMeshColliderContainer SplineMeshColliderContainer;
-        public Spline.Spline splinePrefab;
+        public Spline splinePrefab;
 
         /// <summary>
         /// The pools are built in Awake, so spawning earlier than that, for example from another
@@ -74,7 +74,7 @@ namespace TalroDor.DrawClimber
             return m;
         }
 
-        public Spline.Spline GetNewSpline(Transform parent)
+        public Spline GetNewSpline(Transform parent)
         {
             var m = GameObject.Instantiate(splinePrefab, parent);
             return m;

@@ -222,8 +222,8 @@ namespace TalroDor.DrawClimber
         }
 
         /// <summary>
-        /// Clears every spline-built mesh and prefab under this arm, both MeshAlongSplineV2 and
-        /// older MeshAlongSpline, along with their parent splines.
+        /// Clears every spline-built mesh and prefab under this arm, along with their parent splines.
+        /// The second pass, once over the older MeshAlongSpline, finds nothing left to clear.
         /// </summary>
         public void Clear()
         {
@@ -233,7 +233,7 @@ namespace TalroDor.DrawClimber
                 tmpMeshAlongSpline[i].DestroyObjects(0);
                 tmpMeshAlongSpline[i].DestroyParentSpline();
             }
-            var tmpMMeshAlongSpline = transform.GetComponentsInChildren<MeshAlongSpline>();
+            var tmpMMeshAlongSpline = transform.GetComponentsInChildren<MeshAlongSplineV2>();
             for (int i = 0; i < tmpMMeshAlongSpline.Length; i++)
             {
                 tmpMMeshAlongSpline[i].DestroyObjects(0);
