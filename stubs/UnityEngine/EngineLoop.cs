@@ -43,10 +43,20 @@ namespace UnityEngine
             public float rate;
         }
 
-        /// <summary>Runs posted continuations (async methods awaiting Task.Delay) on the loop's thread.</summary>
+        /// <summary>
+        /// Runs posted continuations (async methods awaiting Task.Delay) on the loop's thread. While
+        /// an async void method is running, frames keep pace with real time, so its real-time
+        /// delays end after as many frames as they last.
+        /// </summary>
         class LoopContext : SynchronizationContext
         {
             readonly Queue<(SendOrPostCallback, object)> queue = new Queue<(SendOrPostCallback, object)>();
+            int operations;
+
+            public bool Busy { get { return operations > 0; } }
+            public override void OperationStarted() { Interlocked.Increment(ref operations); }
+            public override void OperationCompleted() { Interlocked.Decrement(ref operations); }
+            public override SynchronizationContext CreateCopy() { return this; }
 
             public override void Post(SendOrPostCallback d, object state)
             {
@@ -68,7 +78,11 @@ namespace UnityEngine
                 }
             }
 
-            public void Clear() { lock (queue) queue.Clear(); }
+            public void Clear()
+            {
+                lock (queue) queue.Clear();
+                operations = 0;
+            }
         }
 
         // ---- host API ----
@@ -112,6 +126,7 @@ namespace UnityEngine
         {
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
+            long started = Environment.TickCount64;
             try
             {
                 Time.BeginFrame(frameTime);
@@ -136,11 +151,24 @@ namespace UnityEngine
                 onLateUpdate?.Invoke();
                 ResumeCoroutines(true);
                 ProcessDestroys();
+                if (context.Busy)
+                    Thread.Sleep(Math.Max(0, (int)(frameTime * 1000) - (int)(Environment.TickCount64 - started)));
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
+        }
+
+        /// <summary>
+        /// Makes the loop's context the calling thread's, so async code the start or a test calls
+        /// between frames comes back on the loop; hands back the context it replaces.
+        /// </summary>
+        public static SynchronizationContext UseLoopContext()
+        {
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            return previous;
         }
 
         /// <summary>As the phone going to the background or coming back.</summary>

@@ -25,6 +25,11 @@ namespace DG.Tweening
             }, endValue, duration);
         }
 
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return Make(target, Vector3Ops.instance, () => target.localPosition, x => target.localPosition = x, endValue, duration);
+        }
+
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Make(target, FloatOps.instance, () => target.localPosition.x, x =>

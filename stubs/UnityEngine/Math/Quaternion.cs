@@ -86,6 +86,29 @@ namespace UnityEngine
             return deg >= 360f ? 0f : deg;
         }
 
+        /// <summary>Spherical interpolation from a to b, t clamped to 0..1, the short way round.</summary>
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+            if (dot < 0f)
+            {
+                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+                dot = -dot;
+            }
+            float wa = 1f - t, wb = t;
+            if (dot < 0.9995f)
+            {
+                float angle = (float)System.Math.Acos(dot);
+                float sin = (float)System.Math.Sin(angle);
+                wa = (float)System.Math.Sin(wa * angle) / sin;
+                wb = (float)System.Math.Sin(wb * angle) / sin;
+            }
+            var q = new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
+            float n = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+            return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+        }
+
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
