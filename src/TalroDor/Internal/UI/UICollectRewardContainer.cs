@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using TalraTia.Tech;
+using TalroDor.Internal.SOEvent;
 
 namespace TalroDor.Internal.UI
 {

@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using TalraTia.Tech.Items;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings.UI;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.UI;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenuTests : EngineTest
+    {
+        /// <summary>A panel container with its canvas and canvas group, as the menus' prefabs hold it.</summary>
+        static T Container<T>(string name) where T : UIPanelContainer
+        {
+            var go = new GameObject(name);
+            var container = go.AddComponent<T>();
+            Set(container, "canvas", go.AddComponent<Canvas>());
+            Set(container, "canvasGroup", go.AddComponent<CanvasGroup>());
+            Set(container, "gameObject", go);
+            return container;
+        }
+
+        static T Inactive<T>(string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go.AddComponent<T>();
+        }
+
+        static RectTransform UI(string name, Transform parent)
+        {
+            var rect = new GameObject(name).AddComponent<RectTransform>();
+            rect.SetParent(parent, false);
+            return rect;
+        }
+
+        [Fact]
+        public void ClaimingALevelRewardTimesFivePaysFiveTimesTheCoinsEarned()
+        {
+            var coins = Asset<Currency>("Coin");
+            coins.id = 1;
+            EngineLoop.AddResource("Data/Coin", coins);
+            Asset<RewardManagerSettings>("RewardManagerSettings").INIT();
+            var onClickedClaimCoin = Asset<AAGameEventInt>("onClickedClaimCoin");
+            var coinPrefab = EngineLoop.Prefab(() => new GameObject("Coin").AddComponent<Coin>().gameObject).GetComponent<Coin>();
+            var uiCoinPrefab = EngineLoop.Prefab(() => new GameObject("UI Coin").AddComponent<Image>().gameObject).GetComponent<RectTransform>();
+            RectTransform rewardIcon = null, coinCounter = null;
+            Transform coinButton = null;
+            EngineLoop.AddScene(3, "Main", () =>
+            {
+                var manager = new GameObject("RewardManager").AddComponent<RewardManager>();
+                Set(manager, "coinPrefab", coinPrefab);
+                Set(manager, "uiCoinPrefab", uiCoinPrefab);
+                var listener = manager.gameObject.AddComponent<AAGameEventListenerInt>();
+                listener.Event = onClickedClaimCoin;
+                UnityEventTools.AddPersistentListener(listener.Response, manager.OnClickedClaimCoin);
+                rewardIcon = UI("Reward Icon", manager.transform);
+                coinCounter = UI("Coin Counter", manager.transform);
+                coinButton = new GameObject("Coin Button").transform;
+            });
+            SceneManager.LoadScene(3);
+            EngineLoop.Step();
+
+            // Three coins picked up in the level, as CoinButtonScript collects them.
+            for (int i = 0; i < 3; i++)
+            {
+                RewardManager.SpawnCoin(coinButton.position, Quaternion.identity, coinButton).OnCollect(0, null);
+            }
+
+            // The x5 claim of the reward panel after its video: the claim event, then the coin flight.
+            int landed = 0;
+            onClickedClaimCoin.Raise(5);
+            RewardManager.SpawnUICoins(rewardIcon, coinCounter, coinCounter, () => landed++, false, true, 50);
+            Assert.Equal(0, CurrencyManager.Instance.MainCurrency.currentAmount);
+            EngineLoop.Run(2f);
+            Assert.Equal(15, CurrencyManager.Instance.MainCurrency.currentAmount);
+            Assert.Equal(1, landed);
+            Assert.Equal(0, RewardManager.instance.coinsEarned);
+        }
+
+        [Fact]
+        public void TheFillBarIsFullAtTheLastStepAndReportsCompletionOnce()
+        {
+            var settings = Asset<MenuManagerSettings>("MenuManagerSettings");
+            settings.PROGRESSION_BAR_TYPE = PROGRESSION_BAR_TYPE.BAR;
+            settings.INIT();
+            var completedEvent = Asset<AAGameEvent>("progressionCompletedEvent");
+            int completions = 0;
+            UIPanelInGame panel = null;
+            FillImage bar = null;
+            EngineLoop.AddScene(3, "Main", () =>
+            {
+                bar = new GameObject("Fill Image").AddComponent<FillImage>();
+                bar.imageFill = new GameObject("Fill").AddComponent<Image>();
+                bar.imageBack = new GameObject("Back").AddComponent<Image>();
+                Set(bar, "containerBar", new GameObject("Bar").AddComponent<RectTransform>());
+                bar.progressionCompletedEvent = completedEvent;
+                var listener = new GameObject("On Progression Completed").AddComponent<AAGameEventListener>();
+                listener.Event = completedEvent;
+                UnityEventTools.AddPersistentListener(listener.Response, () => completions++);
+
+                panel = new GameObject("UIPanelInGame").AddComponent<UIPanelInGame>();
+                panel.container = Container<UIPanelContainer>("In Game");
+                panel.uiBandeauStartBonusLevel = new GameObject("Bonus Banner").AddComponent<UIBandeauSuccessGameOver>();
+                panel.uiBandeauStartBonusLevel.imagePanel = new GameObject("Banner").AddComponent<Image>();
+                Set(panel, "fillImage", bar);
+                Set(panel, "FillImageIcon", Inactive<FillImageWithIcon>("Fill Image Icon"));
+                Set(panel, "uiGridManager", Inactive<UIGridManager>("Grid"));
+                Set(panel, "useLogo", Asset<GlobalBool>("useLogo"));
+                Set(panel, "logo", Inactive<UILogo>("Logo"));
+            });
+            SceneManager.LoadScene(3);
+            EngineLoop.Step();
+
+            panel.Init(4, 3);
+            panel.Increment();
+            panel.Increment();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(2f / 3f, bar.imageFill.fillAmount, 3);
+            Assert.Equal(0, completions);
+
+            panel.Increment();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(1f, bar.imageFill.fillAmount);
+            Assert.Equal(1, completions);
+
+            panel.Increment();
+            panel.ForceProgression(1f);
+            EngineLoop.Run(0.5f);
+            Assert.Equal(1, completions);
+        }
+
+        [Fact]
+        public void TheContinueScreenAnswersFalseWhenTheVideoIsNotWatched()
+        {
+            UIPanelGameOver gameOver = null;
+            ContinueScreen popup = null;
+            EngineLoop.AddScene(3, "Main", () =>
+            {
+                popup = Container<ContinueScreen>("Continue Screen");
+                gameOver = new GameObject("UIPanelGameOver").AddComponent<UIPanelGameOver>();
+                gameOver.container = Container<UIPanelContainer>("Game Over");
+                gameOver.continueScreen = popup;
+                gameOver.tutoGameOver = Inactive<UITutoContainer>("Tuto Game Over");
+            });
+            SceneManager.LoadScene(3);
+            EngineLoop.Step();
+            CyveBex.SetRewardedVideoWatchedForTests(false);
+
+            var answers = new List<bool>();
+            gameOver.ShowPopupContinue(answers.Add);
+            Assert.Equal(1f, popup.GetCanvasGroup().alpha);
+            popup.OnClickedContinue();
+            Assert.Equal(new[] { false }, answers);
+            Assert.Equal(0f, popup.GetCanvasGroup().alpha);
+
+            // A second offer in the same game over is refused at once, without a video.
+            gameOver.ShowPopupContinue(answers.Add);
+            Assert.Equal(new[] { false, false }, answers);
+            Assert.Single(CyveBex.RewardedVideosShown);
+        }
+    }
+}
