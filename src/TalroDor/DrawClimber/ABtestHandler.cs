@@ -27,7 +27,7 @@ namespace TalroDor.DrawClimber
         [NonSerialized]
         public static bool isInit = false;
         #region GlobalBool
-        [SerializeField] GlobalVariables _globalVariables;
+        [SerializeField] IGlobalVariables _globalVariables;
         [SerializeField] TalroDor.Internal.GlobalBool _ABT_130_SmileyOpponent;
         [SerializeField] TalroDor.Internal.GlobalBool _ABT_130_KEY_CHESTTOOM_FREQ;
         [SerializeField] TalroDor.Internal.GlobalBool _ABT_130_FOV_BIGGER;
