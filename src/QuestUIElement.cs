@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using TalroDor.Internal.Localization;
+using TalroDor.DrawClimber;
 
 public class QuestUIElement : MonoBehaviour
 {

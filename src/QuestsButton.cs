@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CyveBexSdk.Internal.CrossPromo;
+using TalroDor.DrawClimber;
 
 /// <summary>
 /// The quests button stays hidden when quests are off, the AB test is not ready, or no manager

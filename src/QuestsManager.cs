@@ -2,6 +2,7 @@ using TalroDor.Internal;
 using System;
 using UnityEngine;
 using TalraTia.Tech;
+using TalroDor.DrawClimber;
 
 /// <summary>
 /// Keeps saved quest state, counts play events toward it and pays rewards scaled by the offline

@@ -501,8 +501,8 @@ namespace TalroDor.Internal
         }
         public virtual void OnGameOver_PopupContinue_SUCCESS_Callback()
         {
-            // The player continues the same level; showingPopupContinue stays true here, so update
-            // events and later game overs stay blocked.
+            // The player continues the same level, and the popup is closed.
+            showingPopupContinue = false;
             gameHasStarted = true;
         }
 

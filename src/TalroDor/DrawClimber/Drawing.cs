@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalroDor.DrawClimber
+{
+    /// <summary>
+    /// One stored drawing of a PlayerDrawings asset: the points of the line, in drawing order.
+    /// </summary>
+    [Serializable]
+    public class Drawing
+    {
+        public List<Vector3> points;
+    }
+}
