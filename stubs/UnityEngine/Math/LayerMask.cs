@@ -41,6 +41,18 @@ namespace UnityEngine
             return mask;
         }
 
+        // The mask of the named layers; unknown names add nothing.
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (var name in layerNames)
+            {
+                int layer = NameToLayer(name);
+                if (layer >= 0) mask |= 1 << layer;
+            }
+            return mask;
+        }
+
         // The index of the named layer, or -1.
         public static int NameToLayer(string layerName)
         {

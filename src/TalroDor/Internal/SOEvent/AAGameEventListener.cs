@@ -52,4 +52,29 @@ namespace TalroDor.Internal.SOEvent
             Response.Invoke(arg0);
         }
     }
+
+    /// <summary>
+    /// Listener of an event carrying three values.
+    /// </summary>
+    public class AAGameEventListener<T0, T1, T2, TEvent, TResponse> : MonoBehaviour, IAAGameEventListener<T0, T1, T2>
+        where TEvent : AAGameEvent<T0, T1, T2> where TResponse : UnityEvent<T0, T1, T2>
+    {
+        public TEvent Event;
+        public TResponse Response;
+
+        protected virtual void OnEnable()
+        {
+            Event.RegisterListener(this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            Event.UnregisterListener(this);
+        }
+
+        public virtual void OnEventRaised(T0 arg0, T1 arg1, T2 arg2)
+        {
+            Response.Invoke(arg0, arg1, arg2);
+        }
+    }
 }

@@ -229,20 +229,20 @@ namespace TalroDor.Internal.UI
         }
 
         /// <summary>
-        /// Keeps forcing the payout each frame until scene build index 3 is active. After that it
-        /// forces it twice more, then plays the coin animation and resets the clock.
+        /// Keeps forcing the payout each frame until the main scene (build index 2) is active.
+        /// After that it forces it twice more, then plays the coin animation and resets the clock.
         /// </summary>
         IEnumerator WaitForMainSceneLoaded()
         {
             yield return null;
-            // If scene 3 becomes active inside the loop, the coroutine ends before the animation
-            // and the clock reset.
-            while (SceneManager.GetActiveScene().buildIndex != 3)
+            // If the main scene becomes active inside the loop, the coroutine ends before the
+            // animation and the clock reset.
+            while (SceneManager.GetActiveScene().buildIndex != 2)
             {
                 RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
                 yield return null;
 
-                if (SceneManager.GetActiveScene().buildIndex == 3)
+                if (SceneManager.GetActiveScene().buildIndex == 2)
                 {
                     RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
                     yield break;

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using CyveBexSdk.Internal;
+using TalroDor.DrawClimber;
+using TalroDor.DrawClimber.Upgrade;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.Settings.UI;
+using TalroDor.Internal.Spline;
+using UnityEngine;
+using static Game.Host.Editor;
+
+namespace Game.Host
+{
+    /// <summary>
+    /// The project's assets whose values the game needs (the rest are made empty on first use by
+    /// Editor.Fill), the prefabs, and what the game loads from Resources. Missing art is a blank
+    /// placeholder: a cube or an empty object.
+    /// </summary>
+    public static class Assets
+    {
+        public static GameObject armSegment, hand;
+        public static Spline splinePrefab;
+        public static Arm armPrefab;
+        public static Player playerPrefab;
+        public static PlayerBase opponentPrefab;
+        public static Level levelPrefab;
+
+        public static void Create()
+        {
+            Settings();
+            Values();
+            armSegment = EngineLoop.Prefab(() =>
+            {
+                var cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                cube.name = "Arm Segment";
+                cube.transform.localScale = new Vector3(0.5f, 0.2f, 0.2f);
+                Object.DestroyImmediate(cube.GetComponent<BoxCollider>());
+                cube.Child("Collider").AddComponent<MeshCollider>().sharedMesh = cube.GetComponent<MeshFilter>().sharedMesh;
+                return cube;
+            });
+            hand = EngineLoop.Prefab(() => GameObject.CreatePrimitive(PrimitiveType.Sphere));
+            splinePrefab = EngineLoop.Prefab(() =>
+            {
+                var go = new GameObject("Arm Spline", typeof(MeshAlongSplineV2), typeof(SplineSmoother));
+                go.GetComponent<MeshAlongSplineV2>().meshPrefab = new List<GameObject> { armSegment };
+                go.GetComponent<MeshAlongSplineV2>().Set("spline", go.GetComponent<Spline>());
+                return go.FillAll();
+            }).GetComponent<Spline>();
+            armPrefab = EngineLoop.Prefab(Arm).GetComponent<Arm>();
+            playerPrefab = (Player)EngineLoop.Prefab(() => Racer<Player>("Player")).GetComponent<Player>();
+            opponentPrefab = EngineLoop.Prefab(() => Racer<PlayerBase>("Opponent")).GetComponent<PlayerBase>();
+            levelPrefab = EngineLoop.Prefab(Level).GetComponent<Level>();
+
+            var skin = new ElementSkinUpgrade();
+            skin.armsGameObjects.Add(armSegment);
+            Shared<ArmUpgradePack>("ArmUpgradePack").Set("elements", new List<ElementSkinUpgrade> { skin });
+
+            var levels = Shared<LevelManager>("LevelManager");
+            var list = new LEVELS();
+            list.levels.Add(levelPrefab);
+            levels.dicLevels.Add("LEVEL_VARIATIONS", list);
+
+            var sdk = Asset<DalmevanSettings>("DalmevanSettings");
+            sdk.NoAdsBundleId = "no_ads";
+            EngineLoop.AddResource("DalmevanSettings", sdk);
+            EngineLoop.AddResource("PopupWindowCanvas", EngineLoop.Prefab(() => new GameObject("PopupWindowCanvas", typeof(PopupWindowPanel))));
+        }
+
+        /// <summary>The settings assets; a concrete one stands for its base type too.</summary>
+        static void Settings()
+        {
+            var colors = Shared<ColorManager>("ColorManager");
+            Register(colors, "IColorManager");
+            colors.Set("changeColorFrequency", Value<GlobalInt>("changeColorFrequency", 5));
+            var levels = Shared<LevelManager>("LevelManager");
+            Register(levels, "LevelManagerInterface");
+            levels.Set("levelBonusFrequency", Value<GlobalInt>("levelBonusFrequency", 5));
+            Shared<AASauceSettings>("AASauceSettings").Set("_CAN_DISPLAY_ADS", true).showPopupContinue = true;
+        }
+
+        static T Value<T>(string name, object value) where T : ScriptableObject
+        {
+            var asset = Shared<T>(name);
+            asset.Set("value", value);
+            return asset;
+        }
+
+        /// <summary>The shared values the game reads before anything writes them.</summary>
+        static void Values()
+        {
+            Shared<UpdateBoolEvent>("OnUpdate");
+            Shared<FixedUpdateBoolEvent>("OnFixedUpdate");
+            Value<GlobalBool>("useLoadingPage", true);
+            Value<GlobalBool>("useButtonToStart", true);
+            Value<GlobalBool>("addHands", false);
+            Value<GlobalFloat>("durationIn", 0.3f);
+            Value<GlobalFloat>("durationOut", 0.3f);
+            Value<GlobalFloat>("drawingTimeScale", 0.3f);
+            Value<GlobalFloat>("armLerpRotation", 0.5f);
+            Value<GlobalFloat>("waitBeforArmBreaks", 1f);
+            Value<GlobalInt>("speedUpArmDisplay", 2);
+            Value<GlobalListFloat>("minMaxRotVelocity", new List<float> { 100f, 300f });
+            Value<GlobalListFloat>("minMaxRotForce", new List<float> { 100f, 300f });
+            Value<GlobalVector3>("velocityLimits", new Vector3(-5f, 10f, 20f));
+            Value<GlobalAnimationCurved>("animCurved", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(100f, 1f)));
+        }
+
+        static GameObject Arm()
+        {
+            var arm = new GameObject("Arm");
+            var component = arm.AddComponent<Arm>();
+            component.rigidBody = arm.AddComponent<Rigidbody>();
+            component.hingeJoint = arm.AddComponent<HingeJoint>();
+            component.rightArmParent = arm.Child("Right Arm").transform;
+            component.leftArmParent = arm.Child("Left Arm").transform;
+            return arm.FillAll();
+        }
+
+        /// <summary>A racer: its body, the parent of its arm, and the listeners of the race's events.</summary>
+        static GameObject Racer<T>(string name) where T : PlayerBase
+        {
+            var go = new GameObject(name) { tag = "Player" };
+            var racer = go.AddComponent<T>();
+            racer.Set("rigidBody", go.AddComponent<Rigidbody>());
+            racer.Set("emptyCollider", go.AddComponent<SphereCollider>());
+            racer.Set("playerBody", go.Child("Body").transform);
+            racer.Set("armParent", go.Child("Arm Parent").transform);
+            racer.Set("armPrefab", armPrefab);
+            racer.Set("handPrefab", hand);
+            racer.splinePrefab = splinePrefab;
+            racer.Set("lastCheckPoint", Shared<GlobalVector3>("lastCheckPoint" + name));
+            racer.layerMaskForGround = LayerMask.GetMask("Ground");
+            racer.sphereCastLayerMask = LayerMask.GetMask("Ground");
+            if (racer is Player player)
+            {
+                foreach (var particles in new[] { "particleSpeedUpgrade", "particleOfflineEarningsUpgrade", "particleArmsUpgrade" })
+                    player.Set(particles, go.Child(particles, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+                player.Set("particleInkUpgrade", go.Child("particleInkUpgrade"));
+                go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventString>("onUpgradeCompetence"), player.OnUpgradeCompetence);
+            }
+            go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventBool>("gameHasStartedEvent"), racer.OnRaceStarted);
+            go.Listen(Shared<FixedUpdateBoolEvent>("OnFixedUpdate"), racer.DoUpdate);
+            go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventIntBoolInt>("levelCompletedEvent"), racer.StopPlayer);
+            go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEvent>("onMainSceneWillBeReload"), racer.OnMainSceneWillBeReloaded);
+            return go.FillAll();
+        }
+
+        /// <summary>A track: flat ground from the start, with the start point on it.</summary>
+        static GameObject Level()
+        {
+            var level = new GameObject("Level 1");
+            level.AddComponent<Level>().Set("startPosition", level.Child("Start").transform);
+            level.transform.Find("Start").localPosition = new Vector3(0f, 1f, 0f);
+            var ground = level.Child("Ground", typeof(BoxCollider));
+            ground.layer = LayerMask.NameToLayer("Ground");
+            ground.transform.localPosition = new Vector3(50f, -0.5f, 0f);
+            ground.GetComponent<BoxCollider>().size = new Vector3(120f, 1f, 4f);
+            return level.FillAll();
+        }
+    }
+}

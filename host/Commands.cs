@@ -1,0 +1,123 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using HedgehogTeam.EasyTouch;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Game.Host
+{
+    /// <summary>
+    /// The player's commands, one a line: wait SECONDS, click NAME, tap X Y, drag X,Y X,Y ...,
+    /// touch A B, key NAME, show, quit. Screen positions are in pixels, from the bottom left.
+    /// </summary>
+    public class Commands
+    {
+        readonly TextWriter output;
+
+        public Commands(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        /// <summary>Runs one command; false when the game has ended.</summary>
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return !EngineLoop.quitRequested;
+            output.WriteLine("> " + line.Trim());
+            switch (words[0])
+            {
+                case "wait": EngineLoop.Run(Number(words[1])); break;
+                case "click": Click(string.Join(" ", words.Skip(1))); break;
+                case "tap": Drag(new[] { new Vector2(Number(words[1]), Number(words[2])) }); break;
+                case "drag": Drag(words.Skip(1).Select(Point).ToArray()); break;
+                case "touch": Touch(words[1], words[2]); break;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.Step(); break;
+                case "show": Show(); break;
+                case "quit": EngineLoop.Quit(); break;
+                default: output.WriteLine("unknown command: " + words[0]); break;
+            }
+            return !EngineLoop.quitRequested;
+        }
+
+        static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+        static Vector2 Point(string s)
+        {
+            string[] xy = s.Split(',');
+            return new Vector2(Number(xy[0]), Number(xy[1]));
+        }
+
+        static GameObject Find(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        }
+
+        /// <summary>A click on the active object of that name: pointer down, up and click, as the event system sends them.</summary>
+        void Click(string name)
+        {
+            var go = Find(name);
+            if (go == null)
+            {
+                output.WriteLine("nothing active is called " + name);
+                return;
+            }
+            var pointer = new PointerEventData(null);
+            ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerClickHandler);
+            EngineLoop.Step();
+        }
+
+        /// <summary>The finger goes down at the first point, moves through the others a frame each, and leaves at the last.</summary>
+        static void Drag(Vector2[] points)
+        {
+            Input.Press(points[0]);
+            EasyTouch.Press(points[0]);
+            EngineLoop.Step();
+            foreach (var p in points.Skip(1))
+            {
+                Input.Move(p);
+                EasyTouch.Move(p);
+                EngineLoop.Step();
+            }
+            Input.Release();
+            EasyTouch.Release();
+            EngineLoop.Step();
+        }
+
+        void Touch(string a, string b)
+        {
+            var first = Find(a)?.GetComponentInChildren<Collider>();
+            var second = Find(b)?.GetComponentInChildren<Collider>();
+            if (first == null || second == null || !Physics.BeginContact(first, second))
+                output.WriteLine("no contact between " + a + " and " + b);
+            EngineLoop.Step();
+        }
+
+        /// <summary>What the player sees: the visible panels, their texts and buttons, and the racers.</summary>
+        void Show()
+        {
+            foreach (var group in UnityEngine.Object.FindObjectsOfType<CanvasGroup>().Where(g => g.alpha > 0f))
+                output.WriteLine("panel " + group.name);
+            foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.fillAmount < 1f))
+                output.WriteLine("fill " + image.name + ": " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
+                output.WriteLine("text " + text.name + ": " + text.text);
+            foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text != ""))
+                output.WriteLine("text " + text.name + ": " + text.text);
+            foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable))
+                output.WriteLine("button " + button.name);
+            foreach (var racer in UnityEngine.Object.FindObjectsOfType<TalroDor.DrawClimber.PlayerBase>())
+            {
+                var motor = racer.GetComponentInChildren<HingeJoint>();
+                output.WriteLine("racer " + racer.name + " at " + racer.transform.position + ", arm of " + racer.GetArmsLength()
+                    + " segments" + (motor ? ", motor at " + motor.motor.targetVelocity.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+            }
+        }
+    }
+}

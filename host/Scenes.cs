@@ -1,0 +1,230 @@
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.Spline;
+using TalroDor.Internal.UI;
+using TMPro;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.UI;
+using static Game.Host.Editor;
+
+namespace Game.Host
+{
+    /// <summary>
+    /// The scenes in their build order: the boot (settings, A/B switches, the persistent services
+    /// and the loading page), the SDK (AASauce and the persistent menu), and the game (a level).
+    /// </summary>
+    public static class Scenes
+    {
+        public static void BuildBoot()
+        {
+            new GameObject("SO").AddComponent<SO>();
+            new GameObject("ABTestHandler").AddComponent<ABTestHandler>();
+            new GameObject("GlobalTaskQueue").AddComponent<GlobalTaskQueue>();
+            new GameObject("BGMAudio", typeof(AudioSource), typeof(BGMAudio), typeof(DontDestroyMeOnLoad));
+
+            var fade = new GameObject("FadeManager", typeof(Canvas));
+            var hidder = fade.UI("Hidder", typeof(CanvasGroup), typeof(Image));
+            fade.AddComponent<FadeManager>()
+                .Set("canvasHidder", hidder.GetComponent<CanvasGroup>())
+                .Set("canvasImageHidder", hidder.GetComponent<Image>());
+
+            var loading = new GameObject("LoadingCanvas", typeof(Canvas), typeof(DontDestroyMeOnLoad));
+            var page = loading.UI("LoadingPage", typeof(CanvasGroup));
+            var loadingPage = page.AddComponent<UILoadingPage>();
+            loadingPage.CanvasGroup = page.GetComponent<CanvasGroup>();
+            loadingPage.background = page.UI("Background", typeof(Image)).GetComponent<Image>();
+            loadingPage.fillImage = page.UI("Fill", typeof(Image)).GetComponent<Image>();
+            loadingPage.LOGO = page.UI("Logo");
+
+            var pools = new GameObject("AAPoolManager").AddComponent<AAPoolManager>();
+            pools.textScoreInGamePrefab = EngineLoop.Prefab(() => new GameObject("TextScoreInGame", typeof(Text), typeof(ITextScoreInGame)).FillAll()).GetComponent<ITextScoreInGame>();
+            pools.textScoreInGamePrefab.text = pools.textScoreInGamePrefab.GetComponent<Text>();
+            pools.deathFXPrefab = Effect("DeathFX");
+            pools.boostFXPrefab = Effect("BoostFX");
+            pools.CoinCollectedFXPrefab = Effect("CoinCollectedFX");
+            pools.splinePrefab = Assets.splinePrefab;
+            pools.meshBenderPrefab = EngineLoop.Prefab(() => new GameObject("MeshBender", typeof(MeshBender))).GetComponent<MeshBender>();
+            pools.SplineMeshColliderContainer = EngineLoop.Prefab(() =>
+            {
+                var go = new GameObject("MeshCollider");
+                go.AddComponent<SplineMeshColliderContainer>().meshCollider = go.AddComponent<MeshCollider>();
+                return go;
+            }).GetComponent<SplineMeshColliderContainer>();
+            pools.keyCollectablePrefab = EngineLoop.Prefab(() => new GameObject("Key", typeof(BoxCollider), typeof(KeyCollectable)).FillAll()).GetComponent<KeyCollectable>();
+            pools.keyCollectablePrefab.GetComponent<BoxCollider>().isTrigger = true;
+            pools.DrawingBoardPrefab = EngineLoop.Prefab(() => new GameObject("DrawingBoard", typeof(DrawingBoard))).GetComponent<DrawingBoard>();
+
+            FillScene();
+        }
+
+        static TimedFXPoolObject Effect(string name)
+        {
+            return EngineLoop.Prefab(() => new GameObject(name, typeof(TimedFXPoolObject))).GetComponent<TimedFXPoolObject>();
+        }
+
+        public static void BuildSdk()
+        {
+            var sdk = new GameObject("AASauce", typeof(RemoteConfig), typeof(InternetReachabilityVerifier), typeof(AdsManager),
+                typeof(TalroDor.Internal.Settings.AAAnalytics), typeof(NotificationHelper));
+            var sauce = sdk.AddComponent<AASauce>();
+            sdk.Listen(Shared<AAGameEvent>("onLoadingPageFillAmountImageDone"), sauce.LoadingPageFillAmountImageDone);
+            sdk.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), sauce.OnLevelCompleted);
+            Menu();
+            FillScene();
+        }
+
+        /// <summary>
+        /// The persistent menu with the screens the run passes through: the in-game panel, the end
+        /// panels (closed) and the continue popup.
+        /// </summary>
+        static void Menu()
+        {
+            var root = new GameObject("MenuManager", typeof(Canvas), typeof(CanvasScaler), typeof(CanvasGroup));
+            var menu = root.AddComponent<IMenuManager>();
+            menu.UI_CAM = root.Child("UI Camera", typeof(Camera)).GetComponent<Camera>();
+            menu.Set("canvas", root.GetComponent<Canvas>());
+            menu.Set("menuManagerCanvasGroup", root.GetComponent<CanvasGroup>());
+            menu.Set("gameModeSelectionCanvasGroup", root.UI("GameModeSelection", typeof(CanvasGroup)).GetComponent<CanvasGroup>());
+            menu.Set("textComboCount", root.UI("TextComboCount", typeof(Text)).GetComponent<Text>());
+            menu.Set("textDiamond", root.UI("TextDiamond", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            var confettis = root.Child("Confettis").AddComponent<UIConfettis>();
+            foreach (var side in new[] { "leftParticleParent", "rightParticleParent", "bottomLeftParticleParent", "bottomRightParticleParent" })
+                confettis.Set(side, root.Child(side, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+            confettis.Set("uiCam", menu.UI_CAM);
+            menu.Set("uiConfettis", confettis);
+            menu.textNewBestScore = root.UI("TextNewBestScore", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            var rank = root.UI("Progression", typeof(CanvasGroup));
+            var progression = rank.AddComponent<Progression>();
+            progression.Set("canvasGroupParent", rank.GetComponent<CanvasGroup>());
+            menu.Set("progression", progression);
+
+            var inGame = root.UI("UIPanelInGame");
+            var panel = inGame.AddComponent<UIPanelInGame>();
+            panel.container = Container(inGame, "InGame");
+            panel.uiBandeauStartBonusLevel = inGame.UI("BonusBanner").AddComponent<UIBandeauSuccessGameOver>();
+            panel.uiBandeauStartBonusLevel.imagePanel = panel.uiBandeauStartBonusLevel.gameObject.AddComponent<Image>();
+            panel.Set("fillImage", Progression<FillImage>(inGame, "FillImage"));
+            panel.Set("FillImageIcon", Progression<FillImageWithIcon>(inGame, "FillImageIcon"));
+            panel.Set("uiGridManager", Progression<UIGridManager>(inGame, "Grid"));
+            panel.Set("logo", inGame.UI("Logo").AddComponent<UILogo>());
+            menu.Set("uiPanelInGame", inGame);
+
+            var success = root.UI("UIPanelSuccess");
+            var successPanel = success.AddComponent<UIPanelSuccess>();
+            successPanel.container = Container(success, "Success");
+            menu.Set("uiPanelSuccess", successPanel);
+
+            var gameOver = root.UI("UIPanelGameOver");
+            var gameOverPanel = gameOver.AddComponent<UIPanelGameOver>();
+            gameOverPanel.container = Container(gameOver, "GameOver");
+            gameOverPanel.continueScreen = Container<ContinueScreen>(root.UI("ContinueScreen"), "ContinueScreen", true);
+            gameOverPanel.tutoGameOver = gameOver.UI("TutoGameOver").AddComponent<UITutoContainer>();
+            menu.Set("uiPanelGameOver", gameOverPanel);
+            menu.Set("_continueScreen", gameOverPanel.continueScreen);
+
+            root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
+            root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
+            root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
+        }
+
+        /// <summary>A screen's container: its canvas, its canvas group, and the object the container shows.</summary>
+        static T Container<T>(GameObject on, string name, bool self = false) where T : UIPanelContainer
+        {
+            var go = self ? on : on.UI(name);
+            var container = go.AddComponent<T>();
+            container.Set("canvas", go.AddComponent<Canvas>());
+            container.Set("canvasGroup", go.AddComponent<CanvasGroup>());
+            container.Set("gameObject", go);
+            return container;
+        }
+
+        static UIPanelContainer Container(GameObject on, string name) { return Container<UIPanelContainer>(on, name); }
+
+        /// <summary>A progress view, switched off (the settings show no progress bar).</summary>
+        static T Progression<T>(GameObject on, string name) where T : UIProgression
+        {
+            var go = on.UI(name);
+            go.SetActive(false);
+            var view = go.AddComponent<T>();
+            view.Set("containerBar", go.GetComponent<RectTransform>());
+            view.Set("canvasGroup", go.AddComponent<CanvasGroup>());
+            return view;
+        }
+
+        public static void BuildGame()
+        {
+            var managers = new GameObject("Managers");
+            managers.AddComponent<UpdateManager>();
+            managers.AddComponent<FixedUpdateManager>();
+
+            var rig = new GameObject("CameraRig", typeof(SmoothTransform));
+            rig.transform.position = new Vector3(0f, 1.25f, -15f);
+            var camera = rig.Child("Main Camera", typeof(Camera), typeof(SmoothLookAt));
+            camera.tag = "MainCamera";
+
+            var plane = new GameObject("DrawingPlane") { layer = LayerMask.NameToLayer("DrawingPlane") };
+            plane.transform.position = new Vector3(0f, 1.25f, -10f);
+            plane.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+            var planeCollider = plane.AddComponent<BoxCollider>();
+            planeCollider.size = new Vector3(4f, 0.1f, 4f);
+
+            var drawingRig = new GameObject("LineDrawing");
+            var spline = drawingRig.Child("Spline", typeof(MeshAlongSplineV2), typeof(SplineSmoother));
+            var drawing = drawingRig.AddComponent<AALineDrawingExtrusion>();
+            drawing.camera = camera.GetComponent<Camera>();
+            drawing.spline = spline.GetComponent<Spline>();
+            drawing.meshAlongSpline = spline.GetComponent<MeshAlongSplineV2>();
+            drawing.meshAlongSpline.Set("spline", drawing.spline);
+            drawing.splinePrefab = Assets.splinePrefab;
+            drawing.lineRenderer = drawingRig.Child("Line", typeof(LineRenderer)).GetComponent<LineRenderer>();
+            drawing.drawingPlane = plane.transform;
+            drawing.planeCollider = planeCollider;
+            drawing.duplicateSpline = true;
+
+            var drawingManager = new GameObject("DrawingManager").AddComponent<DrawingManager>();
+            drawingManager.lineDrawingExtrusion = drawing;
+            var events = drawingManager.gameObject;
+            events.Listen(Shared<AAGameEvent>("startDrawingEvent"), drawingManager.OnStartDrawing);
+            events.Listen(Shared<AAGameEvent>("stopDrawingEvent"), drawingManager.OnStopDrawing);
+            events.Listen(Shared<AAGameEvent>("drawingEvent"), drawingManager.OnDrawing);
+            events.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), drawingManager.StartDrawing);
+            events.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), drawingManager.StopDrawing);
+
+            var game = new GameObject("GameManager");
+            var handler = game.AddComponent<GameManagerEventHandler>();
+            var manager = game.AddComponent<GameManager>();
+            manager.Set("_gameManagerEventHandler", handler);
+            manager.Set("playerPrefab", Assets.playerPrefab);
+            manager.Set("opponentPrefab", Assets.opponentPrefab);
+            manager.Set("levelParent", new GameObject("Level").transform);
+            manager.drawingManager = drawingManager;
+            manager.smoothLookAt = camera.GetComponent<SmoothLookAt>();
+            manager.cameraSmoothTransform = rig.GetComponent<SmoothTransform>();
+            game.Listen(Shared<UpdateBoolEvent>("OnUpdate"), manager.ONUpdate);
+            game.Listen(Shared<FixedUpdateBoolEvent>("OnFixedUpdate"), manager.ONFixedUpdate);
+            game.Listen(Shared<AAGameEvent>("onClickedStartButton"), handler.OnClickedStartButton);
+            game.Listen(Shared<AAGameEvent>("onClickedNextLevelButton"), handler.OnClickedNextLevelButton);
+            game.Listen(Shared<AAGameEventString>("onUpgradeCompetence"), manager.OnUpgradeCompetenceLevel);
+
+            var canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler));
+            var start = canvas.UI("UIButtonStart");
+            var startPanel = start.AddComponent<UIButtonStart>();
+            startPanel.container = start.UI("StartButton", typeof(Image), typeof(Button));
+            UnityEventTools.AddPersistentListener(startPanel.container.GetComponent<Button>().onClick, startPanel.OnClicked);
+            start.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), startPanel.OnGameHasStarted);
+            start.Listen(Shared<AAGameEvent>("onGameManagerStarted"), startPanel.OnGameManagerStarted);
+
+            FillScene();
+        }
+
+        /// <summary>Every object of the scene being built gets the project's asset references.</summary>
+        static void FillScene()
+        {
+            foreach (var go in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+                go.FillAll();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventListenerIntBoolInt : AAGameEventListener<int, bool, int, AAGameEventIntBoolInt, UnityEventIntBoolInt>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventListenerString : AAGameEventListener<string, AAGameEventString, UnityEventString>
+    {
+    }
+}

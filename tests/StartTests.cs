@@ -1,0 +1,87 @@
+using System.IO;
+using Game.Host;
+using TalroDor.DrawClimber;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game from its start, built by the start program's scenes and driven by its commands.
+    /// </summary>
+    public class StartTests : EngineTest
+    {
+        readonly StringWriter output = new StringWriter();
+        readonly Commands commands;
+
+        /// <summary>The drag of the README's example, across the drawing plane.</summary>
+        const string Drag = "drag 300,700 400,750 500,800 600,850 700,800 800,750";
+
+        public StartTests()
+        {
+            // A new process starts with the A/B switches not yet published.
+            SetStatic(typeof(ABTestHandler), "isInit", false);
+            SetStatic(typeof(ABTestHandler), "instance", null);
+            Launcher.Launch();
+            commands = new Commands(output);
+        }
+
+        string Show()
+        {
+            output.GetStringBuilder().Clear();
+            commands.Run("show");
+            return output.ToString();
+        }
+
+        [Fact]
+        public void TheGameOpensOnItsLevelAndADragAcrossThePlaneGivesTheRacerItsArm()
+        {
+            commands.Run("wait 0.2");
+            Assert.Contains("panel LoadingPage", Show());
+            commands.Run("wait 1.5");
+            string level = Show();
+            Assert.DoesNotContain("panel LoadingPage", level);
+            Assert.Contains("button StartButton", level);
+            Assert.Contains("racer Player(Clone)", level);
+            Assert.Contains("racer Opponent(Clone)", level);
+
+            commands.Run("click StartButton");
+            Assert.True(GameManager.instance.gameHasStarted);
+            Assert.DoesNotContain("button StartButton", Show());
+
+            commands.Run(Drag);
+            commands.Run("wait 1");
+            var player = GameManager.instance.player;
+            Assert.Equal(6, GameManager.instance.lineDrawingExtrusion.pointList.Count);
+            Assert.True(player.GetArmsLength() > 0);
+            Assert.True(player.GetComponentInChildren<HingeJoint>().motor.targetVelocity > 100f);
+        }
+
+        [Fact]
+        public void ADragOutsideTheDrawingPlaneDrawsNothing()
+        {
+            commands.Run("wait 2");
+            commands.Run("click StartButton");
+            commands.Run("drag 300,100 400,150 500,200 600,150");
+            commands.Run("wait 1");
+            Assert.Empty(GameManager.instance.lineDrawingExtrusion.pointList);
+            Assert.Equal(0, GameManager.instance.player.GetArmsLength());
+        }
+
+        [Fact]
+        public void ARacerFallenBelowItsTrackIsPutBackAtItsLastCheckpoint()
+        {
+            commands.Run("wait 2");
+            commands.Run("click StartButton");
+            commands.Run(Drag);
+            var player = GameManager.instance.player;
+            player.transform.position = new Vector3(30f, -50f, 0f);
+            commands.Run("wait 0.5");
+            // Back at the track's start (its first checkpoint), bobbing up to a unit above it,
+            // without the arm it fell with.
+            Assert.Equal(0f, player.transform.position.x);
+            Assert.InRange(player.transform.position.y, 1f, 2f);
+            Assert.Equal(0, player.GetArmsLength());
+        }
+    }
+}
