@@ -2,10 +2,13 @@ using System.Collections.Generic;
 using CyveBexSdk.Internal;
 using CyveBexSdk.Internal.CalroRex.Analytics;
 using Obdatec;
+using TalraTia.Tech.Items;
+using TalraTia.Tool.Shop;
 using TalroDor.Internal;
 using TalroDor.Internal.SOEvent;
 using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -38,6 +41,47 @@ namespace Game.Tests
             Assert.False(isPremium.value);
             Assert.False(CyveBex.IsPremium());
             Assert.True(CyveBex.IsInterstitialAvailable());
+        }
+
+        /// <summary>The shop's video button for a skin: the Android video, then the SDK's, then the skin.</summary>
+        (RVOnlyButton button, Skin skin) SkinButton()
+        {
+            var settings = Asset<TalraTia.Tool.CalroRexHelper.CalroRexSettingsData>("CalroRexSettings");
+            EngineLoop.AddResource("CalroRexSettings", settings);
+            var skin = Asset<Skin>("Red");
+            skin.id = 10;
+            EngineLoop.AddResource("Data/Red", skin);
+            var go = new GameObject("RV Skin");
+            go.SetActive(false);
+            var button = go.AddComponent<RVOnlyButton>();
+            button.buttonPicker = go.AddComponent<Button>();
+            button.PiFuDaojiShiOrFree = go.AddComponent<Text>();
+            go.SetActive(true);
+            EngineLoop.Step();
+            return (button, skin);
+        }
+
+        [Fact]
+        public void ARewardedVideoThroughTheAndroidBridgeAndTheSdkPaysOnlyWhenWatched()
+        {
+            var (button, skin) = SkinButton();
+            AdManagerAndriod.SetVideoWatchedForTests(false);
+            button.ShowRewardedVideo();
+            EngineLoop.Run(0.2f);
+            CyveBex.SetRewardedVideoWatchedForTests(false);
+            AdManagerAndriod.SetVideoWatchedForTests(true);
+            button.ShowRewardedVideo();
+            EngineLoop.Run(0.2f);
+            // Neither refusal paid, nor started the skin's cooldown: the button still offers it free.
+            Assert.False(skin.IsCollected);
+            Assert.Equal("免费", button.PiFuDaojiShiOrFree.text);
+
+            CyveBex.SetRewardedVideoWatchedForTests(true);
+            button.ShowRewardedVideo();
+            EngineLoop.Run(0.2f);
+            Assert.True(skin.IsCollected && skin.IsUsed);
+            Assert.Equal("1:59", button.PiFuDaojiShiOrFree.text);
+            Assert.False(button.buttonPicker.interactable);
         }
 
         [Fact]
