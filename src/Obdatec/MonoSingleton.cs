@@ -1,35 +1,16 @@
 using System;
-using UnityEngine;
+using TalraTia.Tech;
 
 namespace Obdatec
 {
     /// <summary>
     /// A manager component made on first use (on its own GameObject, kept across scenes) unless one
-    /// is already in the scene. Its calls go to a platform backend of type TBase: the class of the
-    /// game that implements TBase (ADPc for the ads).
+    /// is already in the scene, as any SingletonMB. Its calls go to a platform backend of type
+    /// TBase: the class of the game that implements TBase (ADPc for the ads).
     /// </summary>
-    public class MonoSingleton<T, TBase> : MonoBehaviour where T : MonoSingleton<T, TBase> where TBase : class
+    public class MonoSingleton<T, TBase> : SingletonMB<T> where T : MonoSingleton<T, TBase> where TBase : class
     {
-        private static T instance;
         private TBase platform;
-
-        public static T Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = FindObjectOfType<T>();
-                    if (instance == null)
-                    {
-                        GameObject go = new GameObject(typeof(T).Name);
-                        DontDestroyOnLoad(go);
-                        instance = go.AddComponent<T>();
-                    }
-                }
-                return instance;
-            }
-        }
 
         protected TBase Platform
         {
