@@ -17,12 +17,7 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Make(target, FloatOps.instance, () => target.position.y, x =>
-            {
-                Vector3 p = target.position;
-                p.y = x;
-                target.position = p;
-            }, endValue, duration);
+            return MakeAxis(target, () => target.position, v => target.position = v, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
@@ -32,22 +27,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return Make(target, FloatOps.instance, () => target.localPosition.x, x =>
-            {
-                Vector3 p = target.localPosition;
-                p.x = x;
-                target.localPosition = p;
-            }, endValue, duration);
+            return MakeAxis(target, () => target.localPosition, v => target.localPosition = v, 0, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Make(target, FloatOps.instance, () => target.localPosition.y, x =>
-            {
-                Vector3 p = target.localPosition;
-                p.y = x;
-                target.localPosition = p;
-            }, endValue, duration);
+            return MakeAxis(target, () => target.localPosition, v => target.localPosition = v, 1, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -62,22 +47,12 @@ namespace DG.Tweening
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return Make(target, FloatOps.instance, () => target.localScale.x, x =>
-            {
-                Vector3 s = target.localScale;
-                s.x = x;
-                target.localScale = s;
-            }, endValue, duration);
+            return MakeAxis(target, () => target.localScale, v => target.localScale = v, 0, endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return Make(target, FloatOps.instance, () => target.localScale.y, x =>
-            {
-                Vector3 s = target.localScale;
-                s.y = x;
-                target.localScale = s;
-            }, endValue, duration);
+            return MakeAxis(target, () => target.localScale, v => target.localScale = v, 1, endValue, duration);
         }
 
         /// <summary>Rotates to the given euler angles (world): Fast the short way, FastBeyond360 by the full difference, the AxisAdd modes by the given angles more.</summary>
@@ -133,6 +108,18 @@ namespace DG.Tweening
             var t = DOTween.Register(new TweenerCore<T>(ops, getter, setter, endValue, duration));
             t.target = target;
             return t;
+        }
+
+        /// <summary>Tweens one axis (0 x, 1 y) of the vector that get and set reach.</summary>
+        static Tweener MakeAxis(Transform target, Func<Vector3> get, Action<Vector3> set, int axis, float endValue, float duration)
+        {
+            return Make(target, FloatOps.instance, () => axis == 0 ? get().x : get().y, x =>
+            {
+                Vector3 v = get();
+                if (axis == 0) v.x = x;
+                else v.y = x;
+                set(v);
+            }, endValue, duration);
         }
 
         static Tweener Rotate(Transform target, Vector3 endValue, float duration, RotateMode mode, bool local)
