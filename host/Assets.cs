@@ -1,12 +1,17 @@
 using System.Collections.Generic;
 using CyveBexSdk.Internal;
+using TalraTia.Tech.Items;
+using TalraTia.Tool.CalroRexHelper;
 using TalroDor.DrawClimber;
 using TalroDor.DrawClimber.Upgrade;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;
+using TalroDor.Internal.Sound;
+using TalroDor.Internal.UI;
 using TalroDor.Internal.Spline;
 using UnityEngine;
+using UnityEngine.UI;
 using static Game.Host.Editor;
 
 namespace Game.Host
@@ -24,6 +29,16 @@ namespace Game.Host
         public static Player playerPrefab;
         public static PlayerBase opponentPrefab;
         public static Level levelPrefab;
+        public static Coin coinPrefab;
+        public static RectTransform uiCoinPrefab;
+        public static List<AAAudioSource> sounds = new List<AAAudioSource>();
+
+        /// <summary>The sounds the game plays by name (SoundManager.PlayFX), each a pooled source without a clip.</summary>
+        static readonly string[] soundNames =
+        {
+            "SOUND BREAK LEG", "SOUND CHECKPOINT", "SOUND CLAP", "SOUND CLAP BONUS CHESS END", "SOUND CLICK", "SOUND FANFARE",
+            "SOUND JUMP", "SOUND OHH", "SOUND PAPER", "SOUND STEP", "SOUND UPGRADE",
+        };
 
         public static void Create()
         {
@@ -59,6 +74,19 @@ namespace Game.Host
             var list = new LEVELS();
             list.levels.Add(levelPrefab);
             levels.dicLevels.Add("LEVEL_VARIATIONS", list);
+
+            coinPrefab = EngineLoop.Prefab(() => new GameObject("Coin", typeof(Coin))).GetComponent<Coin>();
+            uiCoinPrefab = EngineLoop.Prefab(() => new GameObject("UICoin", typeof(RectTransform), typeof(Image))).GetComponent<RectTransform>();
+            sounds.Clear();
+            foreach (var name in soundNames)
+                sounds.Add(EngineLoop.Prefab(() => new GameObject(name, typeof(AudioSource), typeof(AAAudioSource))).GetComponent<AAAudioSource>());
+
+            var coins = Asset<Currency>("Coins");
+            coins.id = 1;
+            EngineLoop.AddResource("Data/Coins", coins);
+            var calroRex = Asset<CalroRexSettingsData>("CalroRexSettings");
+            calroRex.IsRemoteConfigsEnable = true;
+            EngineLoop.AddResource("CalroRexSettings", calroRex);
 
             var sdk = Asset<DalmevanSettings>("DalmevanSettings");
             sdk.NoAdsBundleId = "no_ads";

@@ -2,7 +2,10 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using HedgehogTeam.EasyTouch;
+using TalraTia.Tech.Items;
+using TalroDor.DrawClimber;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -93,30 +96,54 @@ namespace Game.Host
         void Touch(string a, string b)
         {
             var first = Find(a)?.GetComponentInChildren<Collider>();
-            var second = Find(b)?.GetComponentInChildren<Collider>();
+            // Both tracks are copies of one level: of the objects named B, the one nearest to A.
+            var second = first == null ? null : UnityEngine.Object.FindObjectsOfType<Transform>()
+                .Where(t => t.name == b && t.GetComponentInChildren<Collider>() != null)
+                .OrderBy(t => Vector3.Distance(t.position, first.transform.position))
+                .FirstOrDefault()?.GetComponentInChildren<Collider>();
             if (first == null || second == null || !Physics.BeginContact(first, second))
                 output.WriteLine("no contact between " + a + " and " + b);
             EngineLoop.Step();
         }
 
-        /// <summary>What the player sees: the visible panels, their texts and buttons, and the racers.</summary>
+        /// <summary>
+        /// Seen by the player: active, and no CanvasGroup on it or above it is transparent.
+        /// </summary>
+        static bool Visible(Component c)
+        {
+            for (var t = c.transform; t != null; t = t.parent)
+                if (t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
+            return true;
+        }
+
+        static T[] Seen<T>() where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().Where(Visible).ToArray();
+        }
+
+        /// <summary>What the player sees: the visible panels, their texts and buttons, the coins and the racers.</summary>
         void Show()
         {
-            foreach (var group in UnityEngine.Object.FindObjectsOfType<CanvasGroup>().Where(g => g.alpha > 0f))
+            foreach (var group in Seen<CanvasGroup>())
                 output.WriteLine("panel " + group.name);
-            foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.fillAmount < 1f))
+            foreach (var image in Seen<Image>().Where(i => i.fillAmount < 1f))
                 output.WriteLine("fill " + image.name + ": " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
-            foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != ""))
+            foreach (var text in Seen<Text>().Where(t => t.text != ""))
                 output.WriteLine("text " + text.name + ": " + text.text);
-            foreach (var text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text != ""))
+            foreach (var text in Seen<TMP_Text>().Where(t => t.text != ""))
                 output.WriteLine("text " + text.name + ": " + text.text);
-            foreach (var button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable))
+            foreach (var button in Seen<Button>().Where(b => b.IsInteractable()))
                 output.WriteLine("button " + button.name);
-            foreach (var racer in UnityEngine.Object.FindObjectsOfType<TalroDor.DrawClimber.PlayerBase>())
+            var coins = CurrencyManager.Instance.MainCurrency;
+            if (coins != null)
+                output.WriteLine("currency " + coins.name + ": " + coins.currentAmount);
+            foreach (var racer in UnityEngine.Object.FindObjectsOfType<PlayerBase>())
             {
                 var motor = racer.GetComponentInChildren<HingeJoint>();
-                output.WriteLine("racer " + racer.name + " at " + racer.transform.position + ", arm of " + racer.GetArmsLength()
-                    + " segments" + (motor ? ", motor at " + motor.motor.targetVelocity.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+                var body = (Transform)typeof(PlayerBase).GetField("playerBody", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(racer);
+                output.WriteLine("racer " + racer.name + " at " + racer.transform.position + ", wearing " + (body ? body.name : "nothing")
+                    + ", arm of " + racer.GetArmsLength() + " segments"
+                    + (motor ? ", motor at " + motor.motor.targetVelocity.ToString("0.0", CultureInfo.InvariantCulture) : ""));
             }
         }
     }

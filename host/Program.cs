@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 namespace Game.Host
 {
@@ -12,6 +13,7 @@ namespace Game.Host
         public static int Main(string[] args)
         {
             TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+            EngineLoop.realTime = true;
             Launcher.Launch();
             var commands = new Commands(Console.Out);
             string line;

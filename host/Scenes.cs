@@ -1,6 +1,7 @@
 using TalroDor.DrawClimber;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
+using TalroDor.Internal.Sound;
 using TalroDor.Internal.SOEvent;
 using TalroDor.Internal.Spline;
 using TalroDor.Internal.UI;
@@ -24,6 +25,12 @@ namespace Game.Host
             new GameObject("ABTestHandler").AddComponent<ABTestHandler>();
             new GameObject("GlobalTaskQueue").AddComponent<GlobalTaskQueue>();
             new GameObject("BGMAudio", typeof(AudioSource), typeof(BGMAudio), typeof(DontDestroyMeOnLoad));
+            new GameObject("YuansRect").AddComponent<YuansRect>();
+
+            var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
+            sound.dicSound = new SoundFXDictionary();
+            foreach (var fx in Assets.sounds) sound.dicSound.Add(fx.name, fx);
+            sound.gameObject.Listen(Shared<AAGameEvent>("OnABTestInitialized"), sound.OnABTestInitialized);
 
             var fade = new GameObject("FadeManager", typeof(Canvas));
             var hidder = fade.UI("Hidder", typeof(CanvasGroup), typeof(Image));
@@ -125,6 +132,7 @@ namespace Game.Host
             menu.Set("uiPanelGameOver", gameOverPanel);
             menu.Set("_continueScreen", gameOverPanel.continueScreen);
 
+            root.Listen(Shared<AAGameEventIntInt>("initMenuManager"), menu.Init);
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
@@ -216,6 +224,11 @@ namespace Game.Host
             UnityEventTools.AddPersistentListener(startPanel.container.GetComponent<Button>().onClick, startPanel.OnClicked);
             start.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), startPanel.OnGameHasStarted);
             start.Listen(Shared<AAGameEvent>("onGameManagerStarted"), startPanel.OnGameManagerStarted);
+
+            var rewards = canvas.UI("RewardManager").AddComponent<RewardManager>();
+            rewards.Set("coinPrefab", Assets.coinPrefab);
+            rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
+            rewards.gameObject.Listen(Shared<AAGameEventInt>("onClickedClaimCoin"), rewards.OnClickedClaimCoin);
 
             FillScene();
         }

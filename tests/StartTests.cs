@@ -1,7 +1,9 @@
 using System.IO;
 using Game.Host;
 using TalroDor.DrawClimber;
+using TalroDor.Internal.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -82,6 +84,37 @@ namespace Game.Tests
             Assert.Equal(0f, player.transform.position.x);
             Assert.InRange(player.transform.position.y, 1f, 2f);
             Assert.Equal(0, player.GetArmsLength());
+        }
+
+        [Fact]
+        public void AButtonOfAHiddenPanelIsNotListedUntilThePanelShows()
+        {
+            commands.Run("wait 2");
+            var gameOver = Object.FindObjectOfType<UIPanelGameOver>().container;
+            var retry = new GameObject("RetryButton", typeof(RectTransform), typeof(Image), typeof(Button));
+            retry.transform.SetParent(gameOver.transform, false);
+            Assert.DoesNotContain("button RetryButton", Show());
+            gameOver.Show();
+            Assert.Contains("button RetryButton", Show());
+        }
+
+        [Fact]
+        public void AWaitKeepsThePhonesPaceSoAQueuedTaskComesDueInItsTime()
+        {
+            bool ran = false;
+            EngineLoop.realTime = true;
+            try
+            {
+                GlobalTaskQueue.AddTask(() => ran = true, 0.5f);
+                commands.Run("wait 0.3");
+                Assert.False(ran);
+                commands.Run("wait 0.3");
+                Assert.True(ran);
+            }
+            finally
+            {
+                EngineLoop.realTime = false;
+            }
         }
     }
 }

@@ -3,6 +3,7 @@
 // layers, and end a launch. It calls the messages (Awake, OnEnable, Start, FixedUpdate, Update,
 // LateUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit) by name, runs
 // coroutines, InvokeRepeating, deferred destroys and a SynchronizationContext for async code.
+// The start paces frames to real time (realTime); the tests run them at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,6 +19,8 @@ namespace UnityEngine
     {
         /// <summary>Seconds of real time a frame stands for; fixed, so that runs are repeatable.</summary>
         public static float frameTime = 1f / 60f;
+        /// <summary>Frames keep pace with real time, as on the phone, for the game's real-time clocks; set by the start, off in the tests.</summary>
+        public static bool realTime;
         /// <summary>Set by Application.Quit.</summary>
         public static bool quitRequested;
 
@@ -151,7 +154,7 @@ namespace UnityEngine
                 onLateUpdate?.Invoke();
                 ResumeCoroutines(true);
                 ProcessDestroys();
-                if (context.Busy)
+                if (context.Busy || realTime)
                     Thread.Sleep(Math.Max(0, (int)(frameTime * 1000) - (int)(Environment.TickCount64 - started)));
             }
             finally

@@ -54,6 +54,31 @@ namespace TalroDor.Internal.SOEvent
     }
 
     /// <summary>
+    /// Listener of an event carrying two values.
+    /// </summary>
+    public class AAGameEventListener<T0, T1, TEvent, TResponse> : MonoBehaviour, IAAGameEventListener<T0, T1>
+        where TEvent : AAGameEvent<T0, T1> where TResponse : UnityEvent<T0, T1>
+    {
+        public TEvent Event;
+        public TResponse Response;
+
+        protected virtual void OnEnable()
+        {
+            Event.RegisterListener(this);
+        }
+
+        protected virtual void OnDisable()
+        {
+            Event.UnregisterListener(this);
+        }
+
+        public virtual void OnEventRaised(T0 arg0, T1 arg1)
+        {
+            Response.Invoke(arg0, arg1);
+        }
+    }
+
+    /// <summary>
     /// Listener of an event carrying three values.
     /// </summary>
     public class AAGameEventListener<T0, T1, T2, TEvent, TResponse> : MonoBehaviour, IAAGameEventListener<T0, T1, T2>

@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventListenerIntInt : AAGameEventListener<int, int, AAGameEventIntInt, UnityEventIntInt>
+    {
+    }
+}
