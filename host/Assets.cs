@@ -30,6 +30,7 @@ namespace Game.Host
         public static PlayerBase opponentPrefab;
         public static Level levelPrefab;
         public static Coin coinPrefab;
+        public static TutoAnimation tutoHand;
         public static RectTransform uiCoinPrefab;
         public static List<AAAudioSource> sounds = new List<AAAudioSource>();
 
@@ -48,6 +49,7 @@ namespace Game.Host
             {
                 var cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
                 cube.name = "Arm Segment";
+                cube.layer = LayerMask.NameToLayer("Spline");
                 cube.transform.localScale = new Vector3(0.5f, 0.2f, 0.2f);
                 Object.DestroyImmediate(cube.GetComponent<BoxCollider>());
                 cube.Child("Collider").AddComponent<MeshCollider>().sharedMesh = cube.GetComponent<MeshFilter>().sharedMesh;
@@ -58,13 +60,14 @@ namespace Game.Host
             {
                 var go = new GameObject("Arm Spline", typeof(MeshAlongSplineV2), typeof(SplineSmoother));
                 go.GetComponent<MeshAlongSplineV2>().meshPrefab = new List<GameObject> { armSegment };
+                go.GetComponent<MeshAlongSplineV2>().layerForColliders = LayerMask.GetMask("Spline");
                 go.GetComponent<MeshAlongSplineV2>().Set("spline", go.GetComponent<Spline>());
                 return go.FillAll();
             }).GetComponent<Spline>();
             armPrefab = EngineLoop.Prefab(Arm).GetComponent<Arm>();
             playerPrefab = (Player)EngineLoop.Prefab(() => Racer<Player>("Player")).GetComponent<Player>();
             opponentPrefab = EngineLoop.Prefab(() => Racer<PlayerBase>("Opponent")).GetComponent<PlayerBase>();
-            levelPrefab = EngineLoop.Prefab(Level).GetComponent<Level>();
+            levelPrefab = EngineLoop.Prefab(Track.Build).GetComponent<Level>();
 
             var skin = new ElementSkinUpgrade();
             skin.armsGameObjects.Add(armSegment);
@@ -75,6 +78,7 @@ namespace Game.Host
             list.levels.Add(levelPrefab);
             levels.dicLevels.Add("LEVEL_VARIATIONS", list);
 
+            tutoHand = EngineLoop.Prefab(() => new GameObject("TutoHand", typeof(TutoAnimation))).GetComponent<TutoAnimation>();
             coinPrefab = EngineLoop.Prefab(() => new GameObject("Coin", typeof(Coin))).GetComponent<Coin>();
             uiCoinPrefab = EngineLoop.Prefab(() => new GameObject("UICoin", typeof(RectTransform), typeof(Image))).GetComponent<RectTransform>();
             sounds.Clear();
@@ -144,10 +148,19 @@ namespace Game.Host
             return arm.FillAll();
         }
 
+        /// <summary>A stored drawing: its points (x, y pairs) on the drawing plane where the level starts.</summary>
+        static Drawing Drawing(params float[] xy)
+        {
+            var drawing = new Drawing { points = new List<Vector3>() };
+            for (int i = 0; i < xy.Length; i += 2)
+                drawing.points.Add(new Vector3(xy[i], xy[i + 1], -10f));
+            return drawing;
+        }
+
         /// <summary>A racer: its body, the parent of its arm, and the listeners of the race's events.</summary>
         static GameObject Racer<T>(string name) where T : PlayerBase
         {
-            var go = new GameObject(name) { tag = "Player" };
+            var go = new GameObject(name) { tag = "Player", layer = LayerMask.NameToLayer("Player") };
             var racer = go.AddComponent<T>();
             racer.Set("rigidBody", go.AddComponent<Rigidbody>());
             racer.Set("emptyCollider", go.AddComponent<SphereCollider>());
@@ -166,24 +179,17 @@ namespace Game.Host
                 player.Set("particleInkUpgrade", go.Child("particleInkUpgrade"));
                 go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventString>("onUpgradeCompetence"), player.OnUpgradeCompetence);
             }
+            else
+            {
+                var drawings = Asset<PlayerDrawings>("OpponentDrawings");
+                drawings.drawings = new List<Drawing> { Drawing(-1.5f, 1f, -0.5f, 1.6f, 0.5f, 1.9f, 1.5f, 1.5f), Drawing(-1f, 0.5f, 0f, 2.2f, 1f, 0.5f) };
+                racer.Set("playerDrawings", drawings);
+            }
             go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventBool>("gameHasStartedEvent"), racer.OnRaceStarted);
             go.Listen(Shared<FixedUpdateBoolEvent>("OnFixedUpdate"), racer.DoUpdate);
             go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventIntBoolInt>("levelCompletedEvent"), racer.StopPlayer);
             go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEvent>("onMainSceneWillBeReload"), racer.OnMainSceneWillBeReloaded);
             return go.FillAll();
-        }
-
-        /// <summary>A track: flat ground from the start, with the start point on it.</summary>
-        static GameObject Level()
-        {
-            var level = new GameObject("Level 1");
-            level.AddComponent<Level>().Set("startPosition", level.Child("Start").transform);
-            level.transform.Find("Start").localPosition = new Vector3(0f, 1f, 0f);
-            var ground = level.Child("Ground", typeof(BoxCollider));
-            ground.layer = LayerMask.NameToLayer("Ground");
-            ground.transform.localPosition = new Vector3(50f, -0.5f, 0f);
-            ground.GetComponent<BoxCollider>().size = new Vector3(120f, 1f, 4f);
-            return level.FillAll();
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using TalraTia.Tech.Items;
 using TalroDor.DrawClimber;
+using TalroDor.Internal.UI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -136,14 +137,36 @@ namespace Game.Host
                 output.WriteLine("button " + button.name);
             var coins = CurrencyManager.Instance.MainCurrency;
             if (coins != null)
-                output.WriteLine("currency " + coins.name + ": " + coins.currentAmount);
+                output.WriteLine("currency " + coins.name + ": " + coins.currentAmount
+                    + (RewardManager.instance ? ", " + RewardManager.instance.coinsEarned + " earned in this level" : ""));
             foreach (var racer in UnityEngine.Object.FindObjectsOfType<PlayerBase>())
             {
                 var motor = racer.GetComponentInChildren<HingeJoint>();
                 var body = (Transform)typeof(PlayerBase).GetField("playerBody", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(racer);
-                output.WriteLine("racer " + racer.name + " at " + racer.transform.position + ", wearing " + (body ? body.name : "nothing")
-                    + ", arm of " + racer.GetArmsLength() + " segments"
-                    + (motor ? ", motor at " + motor.motor.targetVelocity.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+                output.WriteLine("racer " + racer.name + " at " + racer.transform.position + " moving " + racer.GetComponent<Rigidbody>().velocity
+                    + ", wearing " + (body ? body.name : "nothing") + ", arm of " + racer.GetArmsLength() + " segments"
+                    + (motor ? ", motor at " + motor.motor.targetVelocity.ToString("0.0", CultureInfo.InvariantCulture)
+                        + " with force " + motor.motor.force.ToString("0.0", CultureInfo.InvariantCulture) : ""));
+            }
+            ShowTrack();
+        }
+
+        /// <summary>
+        /// The pieces of the player's track that a touch has set going: moved from where the level
+        /// puts them, dropping (a body under gravity) or gone.
+        /// </summary>
+        void ShowTrack()
+        {
+            var track = GameManager.instance ? GameManager.instance.player.transform.parent : null;
+            if (track == null) return;
+            foreach (Transform piece in track)
+            {
+                var placed = Assets.levelPrefab.transform.Find(piece.name);
+                if (placed == null || piece.GetComponent<MonoBehaviour>() == null) continue;
+                bool gone = !piece.gameObject.activeSelf;
+                bool dropping = piece.GetComponentsInChildren<Rigidbody>(true).Any(b => !b.isKinematic && b.useGravity);
+                if (gone || dropping || piece.localPosition != placed.localPosition)
+                    output.WriteLine("piece " + piece.name + (gone ? " gone" : " at " + piece.position) + (dropping ? ", dropping" : ""));
             }
         }
     }

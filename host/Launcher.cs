@@ -25,8 +25,10 @@ namespace Game.Host
             EngineLoop.UseLoopContext();
             Editor.NewLaunch();
             EngineLoop.SetLayerName(8, "DrawingPlane");
-            EngineLoop.SetLayerName(9, "Ground");
+            EngineLoop.SetLayerName(9, "Player");
             EngineLoop.SetLayerName(10, "PORTION_END_POSITION");
+            EngineLoop.SetLayerName(11, "Ground");
+            EngineLoop.SetLayerName(12, "Spline");
             Assets.Create();
             EngineLoop.AddScene(Boot, "Boot", Scenes.BuildBoot);
             EngineLoop.AddScene(Sdk, "Sdk", Scenes.BuildSdk);

@@ -173,11 +173,16 @@ namespace Game.Host
             var camera = rig.Child("Main Camera", typeof(Camera), typeof(SmoothLookAt));
             camera.tag = "MainCamera";
 
-            var plane = new GameObject("DrawingPlane") { layer = LayerMask.NameToLayer("DrawingPlane") };
-            plane.transform.position = new Vector3(0f, 1.25f, -10f);
+            // The drawing plane moves with the camera rig, in front of the camera.
+            var plane = rig.Child("DrawingPlane", typeof(MeshFilter), typeof(MeshRenderer));
+            plane.layer = LayerMask.NameToLayer("DrawingPlane");
+            plane.transform.localPosition = new Vector3(0f, 0f, 5f);
             plane.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
             var planeCollider = plane.AddComponent<BoxCollider>();
             planeCollider.size = new Vector3(4f, 0.1f, 4f);
+            var planeAnimations = plane.AddComponent<DrawingPlaneAnimationsHandler>();
+            planeAnimations.PlaneMat = new Material(Shader.Find("Standard")) { name = "DrawingPlane" };
+            plane.Listen(Shared<AAGameEventSplineBool>("onPlayerSplineReady"), planeAnimations.OnDrawingDone);
 
             var drawingRig = new GameObject("LineDrawing");
             var spline = drawingRig.Child("Spline", typeof(MeshAlongSplineV2), typeof(SplineSmoother));
@@ -191,9 +196,11 @@ namespace Game.Host
             drawing.drawingPlane = plane.transform;
             drawing.planeCollider = planeCollider;
             drawing.duplicateSpline = true;
+            drawingRig.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), drawing.OnLevelCompleted);
 
             var drawingManager = new GameObject("DrawingManager").AddComponent<DrawingManager>();
             drawingManager.lineDrawingExtrusion = drawing;
+            drawingManager.tutoAnimationPrefab = Assets.tutoHand;
             var events = drawingManager.gameObject;
             events.Listen(Shared<AAGameEvent>("startDrawingEvent"), drawingManager.OnStartDrawing);
             events.Listen(Shared<AAGameEvent>("stopDrawingEvent"), drawingManager.OnStopDrawing);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Game.Host;
 using TalroDor.DrawClimber;
 using TalroDor.Internal.UI;
@@ -51,12 +52,25 @@ namespace Game.Tests
             Assert.True(GameManager.instance.gameHasStarted);
             Assert.DoesNotContain("button StartButton", Show());
 
+            // The hand shows on the growing plane until the first stroke.
+            var drawing = GameManager.instance.lineDrawingExtrusion;
+            var hand = drawing.GetComponentInChildren<TutoAnimation>();
+            commands.Run("wait 0.5");
+            Assert.NotEqual(Vector3.zero, hand.transform.localScale);
             commands.Run(Drag);
             commands.Run("wait 1");
+            Assert.Equal(Vector3.zero, hand.transform.localScale);
             var player = GameManager.instance.player;
-            Assert.Equal(6, GameManager.instance.lineDrawingExtrusion.pointList.Count);
+            Assert.Equal(6, drawing.pointList.Count);
             Assert.True(player.GetArmsLength() > 0);
-            Assert.True(player.GetComponentInChildren<HingeJoint>().motor.targetVelocity > 100f);
+            // The racer read the plane's size while it was shown: its motor's numbers are finite.
+            var motor = player.GetComponentInChildren<HingeJoint>().motor;
+            Assert.True(motor.targetVelocity > 100f && float.IsFinite(motor.force) && motor.force > 0f);
+            // The opponent drew one of its drawings at the start.
+            Assert.True(GameManager.instance.opponent.GetArmsLength() > 0);
+            // One drag is one drawing of the level.
+            drawing.OnLevelCompleted(1, true, 0);
+            Assert.Equal(1, CyveBex.CustomEvents.Last(e => e.name == "Draw_Count").parameters["Count"]);
         }
 
         [Fact]
@@ -71,19 +85,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARacerFallenBelowItsTrackIsPutBackAtItsLastCheckpoint()
+        public void ThePlayersCheckpointShowsItsFlagAndTheRacerFallenBelowComesBackThereAndThePiecesActOnATouch()
         {
             commands.Run("wait 2");
             commands.Run("click StartButton");
+            commands.Run("wait 0.5");
             commands.Run(Drag);
             var player = GameManager.instance.player;
+            commands.Run("touch Player(Clone) CheckPoint");
+            Assert.Contains("text TextComboCount: Checkpoint!", Show());
+            var flag = player.transform.parent.GetComponentInChildren<CheckPoint>().flag;
+            Assert.True(flag.gameObject.activeSelf);
+            Assert.Equal(Vector3.one, flag.transformToAnimate.localScale);
+
             player.transform.position = new Vector3(30f, -50f, 0f);
             commands.Run("wait 0.5");
-            // Back at the track's start (its first checkpoint), bobbing up to a unit above it,
-            // without the arm it fell with.
-            Assert.Equal(0f, player.transform.position.x);
-            Assert.InRange(player.transform.position.y, 1f, 2f);
+            // Back at the checkpoint, lifted by the respawn's cast radius, without the arm it fell with.
+            Assert.Equal(20f, player.transform.position.x);
+            Assert.InRange(player.transform.position.y, 6f, 8f);
             Assert.Equal(0, player.GetArmsLength());
+
+            commands.Run("touch Player(Clone) Elevator");
+            commands.Run("wait 1");
+            Assert.Equal(80f, player.transform.position.x, 3);
+            Assert.True(player.transform.position.y > 1.5f);
         }
 
         [Fact]

@@ -23,6 +23,7 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isMobilePlatform { get { return true; } }
         /// <summary>The phone's language, English unless the start or a test sets another (SetSystemLanguage is not a Unity API).</summary>
         public static SystemLanguage systemLanguage { get; private set; } = SystemLanguage.English;
         public static void SetSystemLanguage(SystemLanguage language) { systemLanguage = language; }

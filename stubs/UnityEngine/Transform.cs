@@ -27,6 +27,13 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.children.IndexOf(this); }
 
+        public void SetAsFirstSibling()
+        {
+            if (m_Parent == null) return;
+            m_Parent.children.Remove(this);
+            m_Parent.children.Insert(0, this);
+        }
+
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public bool IsChildOf(Transform parent)

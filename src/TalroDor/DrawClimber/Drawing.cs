@@ -5,7 +5,8 @@ using UnityEngine;
 namespace TalroDor.DrawClimber
 {
     /// <summary>
-    /// One stored drawing of a PlayerDrawings asset: the points of the line, in drawing order.
+    /// One stored drawing of a PlayerDrawings asset: the points of the line, in drawing order, as
+    /// the drawing rig's pointList holds them (on the drawing plane, in the world).
     /// </summary>
     [Serializable]
     public class Drawing

@@ -55,10 +55,14 @@ namespace TalroDor.DrawClimber
             lineDrawingExtrusion.HideDrawingPlane(false);
         }
 
+        /// <summary>
+        /// The hand hint shows on the plane until the first stroke hides it.
+        /// </summary>
         public void StartDrawing()
         {
             lineDrawingExtrusion.ShowDrawingPlane(true);
             lineDrawingExtrusion.StartDrawing();
+            ShowNewTutoAnimation(TUTO_TYPE.NORMAL);
         }
 
         /// <summary>

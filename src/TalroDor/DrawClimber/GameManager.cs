@@ -72,10 +72,11 @@ namespace TalroDor.DrawClimber
             Level opponentLevel = BuildTrack(levelPrefab, opponentTrackOffset, opponentPrefab, out opponent);
             levelParent.gameObject.SetActive(true);
 
+            // The racers read the drawing plane's size before Init hides the plane.
             lineDrawingExtrusion = drawingManager.lineDrawingExtrusion;
-            drawingManager.Init(player);
             player.Init(playerLevel, drawingManager);
             opponent.Init(opponentLevel, drawingManager);
+            drawingManager.Init(player);
 
             cameraSmoothTransform.SetTarget(player.transform);
             smoothLookAt.target = player.transform;
@@ -99,6 +100,8 @@ namespace TalroDor.DrawClimber
             Level level = (Level)Instantiate(levelPrefab, levelParent);
             level.transform.localPosition = offset;
             racer = Instantiate(racerPrefab, level.transform);
+            // The racer wakes before its track's pieces, which read whether it is the player.
+            racer.transform.SetAsFirstSibling();
             racer.transform.position = level.GetPositionAtStart();
             return level;
         }

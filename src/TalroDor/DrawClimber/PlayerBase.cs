@@ -145,6 +145,12 @@ namespace TalroDor.DrawClimber
             {
                 StartPlayer();
             }
+            // The opponent draws one of its stored drawings, which goes the way of a drawn line.
+            else if (!isPlayer && playerDrawings != null)
+            {
+                Drawing drawing = playerDrawings.GetDrawing(UnityEngine.Random.Range(0, playerDrawings.drawings.Count));
+                CreateNewArms(GameManager.instance.lineDrawingExtrusion.BuildSpline(new List<Vector3>(drawing.points)));
+            }
         }
         float Getupgrade_speedValue()
         {

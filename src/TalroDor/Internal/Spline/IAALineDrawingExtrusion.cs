@@ -205,10 +205,12 @@ namespace TalroDor.Internal.Spline
 
         /// <summary>
         /// Feeds mouse input through the same handlers as touch, as finger 0, so the editor and
-        /// desktop can draw.
+        /// desktop can draw. A phone's touches come through EasyTouch, and the mouse Unity makes
+        /// of them is not fed again, so one drag is one drawing.
         /// </summary>
         void Update()
         {
+            if (Application.isMobilePlatform) return;
             if (Input.GetMouseButtonDown(0))
             {
                 Gesture gesture = new Gesture();
@@ -578,6 +580,41 @@ namespace TalroDor.Internal.Spline
                 lineRenderer.gameObject.SetActive(false);
             }
 
+            var splineToUse = BuildSpline(wayPoints);
+            if (duplicateLineRenderer)
+            {
+                // A duplicated spline is parented to the latest copied line, so both move
+                // together.
+                splineToUse.transform.SetParent(lineRenderers[lineRenderers.Count - 1].transform);
+                meshCreatedEvent.Raise();
+                MeshCreatedCallback?.Invoke(splineToUse);
+            }
+            else
+            {
+                if (parentForSpline != null)
+                {
+                    // Moves the parent to the spline first so reparenting keeps the spline where
+                    // it is in the world.
+                    parentForSpline.transform.position = (splineToUse.transform.position);
+                    splineToUse.transform.SetParent(parentForSpline);
+                    meshCreatedEvent.Raise();
+                    MeshCreatedCallback?.Invoke(splineToUse);
+                }
+                else
+                {
+                    meshCreatedEvent.Raise();
+                    MeshCreatedCallback?.Invoke(splineToUse);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The spline of a line: its points, in the world as pointList holds them, made into nodes
+        /// of a spline of the pool (or the rig's own one) with its mesh, without raising anything.
+        /// The opponent's stored drawings take this way too.
+        /// </summary>
+        public Spline BuildSpline(List<Vector3> wayPoints)
+        {
             var splineToUse = spline;
             var meshAlongSplineToUse = meshAlongSpline;
             if (duplicateSpline)
@@ -655,31 +692,7 @@ namespace TalroDor.Internal.Spline
             }
 
             meshAlongSplineToUse.FastInit();
-            if (duplicateLineRenderer)
-            {
-                // A duplicated spline is parented to the latest copied line, so both move
-                // together.
-                splineToUse.transform.SetParent(lineRenderers[lineRenderers.Count - 1].transform);
-                meshCreatedEvent.Raise();
-                MeshCreatedCallback?.Invoke(splineToUse);
-            }
-            else
-            {
-                if (parentForSpline != null)
-                {
-                    // Moves the parent to the spline first so reparenting keeps the spline where
-                    // it is in the world.
-                    parentForSpline.transform.position = (splineToUse.transform.position);
-                    splineToUse.transform.SetParent(parentForSpline);
-                    meshCreatedEvent.Raise();
-                    MeshCreatedCallback?.Invoke(splineToUse);
-                }
-                else
-                {
-                    meshCreatedEvent.Raise();
-                    MeshCreatedCallback?.Invoke(splineToUse);
-                }
-            }
+            return splineToUse;
         }
 
         private void OnDrawGizmos()

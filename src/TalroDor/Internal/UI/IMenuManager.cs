@@ -380,7 +380,7 @@ namespace TalroDor.Internal.UI
         /// </summary>
         public static void DOCongrats(string s)
         {
-            if (instance.isOldDevice == false)
+            if (instance.isOldDevice.value == false)
             {
                 instance._DOCongrats(s);
             }
@@ -395,7 +395,7 @@ namespace TalroDor.Internal.UI
         /// </summary>
         public virtual void _DOCongrats(string s)
         {
-            if (instance.isOldDevice == false)
+            if (instance.isOldDevice.value == false)
             {
                 textComboCount.gameObject.SetActive(true);
                 textComboCount.text = string.Format(s);
