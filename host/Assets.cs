@@ -125,6 +125,8 @@ namespace Game.Host
             Value<GlobalBool>("useLoadingPage", true);
             Value<GlobalBool>("useButtonToStart", true);
             Value<GlobalBool>("addHands", false);
+            Value<GlobalBool>("useRewardManager", true);
+            Value<GlobalBool>("showTuto", true);
             Value<GlobalFloat>("durationIn", 0.3f);
             Value<GlobalFloat>("durationOut", 0.3f);
             Value<GlobalFloat>("drawingTimeScale", 0.3f);
@@ -163,7 +165,13 @@ namespace Game.Host
             var go = new GameObject(name) { tag = "Player", layer = LayerMask.NameToLayer("Player") };
             var racer = go.AddComponent<T>();
             racer.Set("rigidBody", go.AddComponent<Rigidbody>());
-            racer.Set("emptyCollider", go.AddComponent<SphereCollider>());
+            // The racer's collider is a child of it, as the end's landing zones look for the racer above it.
+            var collider = go.Child("Collider", typeof(SphereCollider));
+            collider.tag = "Player";
+            collider.layer = go.layer;
+            var emptyCollider = go.Child("Empty Collider", typeof(SphereCollider));
+            emptyCollider.SetActive(false);
+            racer.Set("emptyCollider", emptyCollider.GetComponent<SphereCollider>());
             racer.Set("playerBody", go.Child("Body").transform);
             racer.Set("armParent", go.Child("Arm Parent").transform);
             racer.Set("armPrefab", armPrefab);

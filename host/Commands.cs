@@ -108,12 +108,13 @@ namespace Game.Host
         }
 
         /// <summary>
-        /// Seen by the player: active, and no CanvasGroup on it or above it is transparent.
+        /// Seen by the player: active, and nothing on it or above it is shrunk to nothing or under a
+        /// transparent CanvasGroup.
         /// </summary>
         static bool Visible(Component c)
         {
             for (var t = c.transform; t != null; t = t.parent)
-                if (t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
+                if (t.localScale == Vector3.zero || t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
             return true;
         }
 

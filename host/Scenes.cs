@@ -122,13 +122,28 @@ namespace Game.Host
             var success = root.UI("UIPanelSuccess");
             var successPanel = success.AddComponent<UIPanelSuccess>();
             successPanel.container = Container(success, "Success");
+            EndPanel(successPanel, "COMPLETED!", "NextLevelButton");
+            successPanel.uiCollectRewardContainer = CollectReward(successPanel.panelParent);
             menu.Set("uiPanelSuccess", successPanel);
 
             var gameOver = root.UI("UIPanelGameOver");
             var gameOverPanel = gameOver.AddComponent<UIPanelGameOver>();
             gameOverPanel.container = Container(gameOver, "GameOver");
-            gameOverPanel.continueScreen = Container<ContinueScreen>(root.UI("ContinueScreen"), "ContinueScreen", true);
-            gameOverPanel.tutoGameOver = gameOver.UI("TutoGameOver").AddComponent<UITutoContainer>();
+            EndPanel(gameOverPanel, "FAILED!", "RetryButton");
+            var continueScreen = gameOverPanel.continueScreen = Container<ContinueScreen>(root.UI("ContinueScreen"), "ContinueScreen", true);
+            continueScreen.gameObject.Button("ContinueButton", continueScreen.OnClickedContinue);
+            continueScreen.gameObject.Button("NoContinueButton", continueScreen.OnClickedNoThanks);
+            // The reason of the game over, in the tutorial box of the panel.
+            var tuto = gameOverPanel.tutoGameOver = gameOverPanel.panelParent.UI("TutoGameOver").AddComponent<UITutoContainer>();
+            tuto.Set("canvasGroup", tuto.GetComponent<CanvasGroup>());
+            tuto.Set("text", tuto.gameObject.UI("Reason", typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+            tuto.imageBack = tuto.gameObject.UI("Back", typeof(Image)).GetComponent<Image>();
+            root.Listen(Shared<AAGameEventString>("gameOverWhyEvent"), gameOverPanel.GameOverWhy);
+            foreach (var endPanel in new UIPanelLevelEndInterface[] { successPanel, gameOverPanel })
+            {
+                root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), endPanel.OnLevelCompleted);
+                root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), endPanel.Setup);
+            }
             menu.Set("uiPanelGameOver", gameOverPanel);
             menu.Set("_continueScreen", gameOverPanel.continueScreen);
 
@@ -136,6 +151,44 @@ namespace Game.Host
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
+        }
+
+        /// <summary>
+        /// An end panel's content under its container: the panel that pops in, its banner and its
+        /// button to the next level (or the same one again), which raises onClickedNextLevelButton.
+        /// </summary>
+        static void EndPanel(UIPanelLevelEndInterface panel, string title, string buttonName)
+        {
+            panel.panelParent = panel.container.gameObject.UI("Panel");
+            var bandeau = panel.uiBandeau = panel.panelParent.UI("Bandeau").AddComponent<UIBandeauSuccessGameOver>();
+            bandeau.imagePanel = bandeau.gameObject.AddComponent<Image>();
+            bandeau.imagePanelBorder = bandeau.gameObject.UI("Border", typeof(Image)).GetComponent<Image>();
+            bandeau.text = bandeau.gameObject.UI("Title", typeof(Text)).GetComponent<Text>();
+            bandeau.text.text = title;
+            bandeau.reflectImagesParent = bandeau.gameObject.UI("Reflects").GetComponent<RectTransform>();
+            var button = panel.panelParent.UI("Buttons").Button(buttonName, Shared<AAGameEvent>("onClickedNextLevelButton").Raise);
+            panel.buttonNextLevel = button.AddComponent<UIButtonNextLevel>();
+        }
+
+        /// <summary>
+        /// The success panel's coin count and claims (x1, x5 by video, no thanks), hidden until the
+        /// panel shows it.
+        /// </summary>
+        static UICollectRewardContainer CollectReward(GameObject parent)
+        {
+            var go = parent.UI("CollectReward");
+            var collect = Container<UICollectRewardContainer>(go, "CollectReward", true);
+            collect.rewardIcon = go.UI("RewardIcon", typeof(Image)).GetComponent<Image>();
+            collect.imageRadialRayon = go.UI("Rays", typeof(Image)).GetComponent<Image>();
+            collect.textCountCoins = go.UI("CoinCount", typeof(Text)).GetComponent<Text>();
+            collect.targetUICoin = go.UI("CoinTarget").GetComponent<RectTransform>();
+            collect.claimBtn = go.Button("ClaimButton", collect.OnClickedClaim).AddComponent<UIButtonClaim>();
+            collect.claimRvBtn = go.Button("ClaimX5Button", collect.OnClickedClaimX5).AddComponent<UIButtonClaim>();
+            foreach (var claim in new[] { collect.claimBtn, collect.claimRvBtn })
+                claim.canvasGroup = claim.gameObject.AddComponent<CanvasGroup>();
+            collect.noThanksBtn = go.Button("NoThanksButton", collect.OnClickedNoThanks).AddComponent<CanvasGroup>();
+            go.SetActive(false);
+            return collect;
         }
 
         /// <summary>A screen's container: its canvas, its canvas group, and the object the container shows.</summary>
@@ -223,6 +276,7 @@ namespace Game.Host
             game.Listen(Shared<AAGameEvent>("onClickedStartButton"), handler.OnClickedStartButton);
             game.Listen(Shared<AAGameEvent>("onClickedNextLevelButton"), handler.OnClickedNextLevelButton);
             game.Listen(Shared<AAGameEventString>("onUpgradeCompetence"), manager.OnUpgradeCompetenceLevel);
+            game.Listen(Shared<AAGameEvent>("onWinAnimationDone"), handler.ProgressionCompleted);
 
             var canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler));
             var start = canvas.UI("UIButtonStart");
@@ -232,10 +286,15 @@ namespace Game.Host
             start.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), startPanel.OnGameHasStarted);
             start.Listen(Shared<AAGameEvent>("onGameManagerStarted"), startPanel.OnGameManagerStarted);
 
+            // Shown only under its A/B switch, with a video ready.
+            var skip = canvas.UI("SkipLevel", typeof(CanvasGroup)).AddComponent<SkipLevelRVButton>();
+            skip.canvasGroup = skip.GetComponent<CanvasGroup>();
+            skip.gameObject.Button("SkipLevelButton", skip.DoSkip);
+
             var rewards = canvas.UI("RewardManager").AddComponent<RewardManager>();
             rewards.Set("coinPrefab", Assets.coinPrefab);
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
-            rewards.gameObject.Listen(Shared<AAGameEventInt>("onClickedClaimCoin"), rewards.OnClickedClaimCoin);
+            rewards.gameObject.Listen(Shared<AAGameEvent>("onCollectCoin"), rewards.OnCollectCoin);
 
             FillScene();
         }

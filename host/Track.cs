@@ -38,6 +38,8 @@ namespace Game.Host
             Elevator(level);
             RollingWheel(level);
             FallingRocks(level);
+            Piece(level, "FinishLine", 110f, typeof(FinishLine)).AddComponent<BoxCollider>().isTrigger = true;
+            EndJump(level);
             return level.FillAll();
         }
 
@@ -179,6 +181,37 @@ namespace Game.Host
             wheel.wheelHorizontalLimit = level.Child("WheelLimit").transform;
             wheel.wheelHorizontalLimit.localPosition = new Vector3(102f, 0f, 0f);
             OnFixedStep(wheel.gameObject, wheel.DoUpdate);
+        }
+
+        /// <summary>
+        /// The level's end as the game chooses it (EndGameSelector: the jump): the ramp's trigger,
+        /// its lip that launches the winner, and three landing zones worth more coins the farther
+        /// they lie, each with its block, under the stadium's place.
+        /// </summary>
+        static void EndJump(GameObject level)
+        {
+            var jump = Piece(level, "EndGameJump", 112f, typeof(EndGameJump)).GetComponent<EndGameJump>();
+            Trigger(jump.gameObject, new Vector3(4f, 4f, 4f));
+            jump.Clouds = jump.gameObject.Child("Clouds");
+            jump.BoostFX = jump.gameObject.Child("BoostFX");
+            jump.StadiumParent = jump.gameObject.Child("Stadium").transform;
+            jump.StadiumManagerPrefab = EngineLoop.Prefab(() => new GameObject("Stadium", typeof(EndGameStadiumManager))).GetComponent<EndGameStadiumManager>();
+            var start = jump.gameObject.Child("JumpStart").AddComponent<EndGameJumpStart>();
+            start.transform.localPosition = new Vector3(6f, 1f, 0f);
+            Trigger(start.gameObject, new Vector3(1f, 4f, 4f));
+            start.EndGameJump = jump;
+            jump.Arrivals = new List<EndGameJump.ArrivalDatas>();
+            for (int i = 1; i <= 3; i++)
+            {
+                var arrival = jump.gameObject.Child("Arrival" + i).AddComponent<EndGameJumpArrival>();
+                arrival.transform.localPosition = new Vector3(10f * i + 5f, 0f, 0f);
+                Trigger(arrival.gameObject, new Vector3(10f, 6f, 4f));
+                arrival.BlocRenderer = Cube(arrival.gameObject, "Landing", Vector3.zero).GetComponent<MeshRenderer>();
+                arrival.ReachedFX = new List<GameObject> { arrival.gameObject.Child("ReachedFX") };
+                arrival.ReachedFX[0].SetActive(false);
+                jump.Arrivals.Add(new EndGameJump.ArrivalDatas { Arrival = arrival, Coins = 10 * i * i, InactiveColor = Color.gray, ActiveColor = Color.yellow });
+            }
+            jump.gameObject.Listen(Shared<FixedUpdateBoolEvent>("OnFixedUpdate"), jump.ONUpdate);
         }
 
         static void FallingRocks(GameObject level)

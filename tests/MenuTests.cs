@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TalraTia.Tech.Items;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings.UI;
 using TalroDor.Internal.SOEvent;
@@ -30,57 +29,6 @@ namespace Game.Tests
             var go = new GameObject(name);
             go.SetActive(false);
             return go.AddComponent<T>();
-        }
-
-        static RectTransform UI(string name, Transform parent)
-        {
-            var rect = new GameObject(name).AddComponent<RectTransform>();
-            rect.SetParent(parent, false);
-            return rect;
-        }
-
-        [Fact]
-        public void ClaimingALevelRewardTimesFivePaysFiveTimesTheCoinsEarned()
-        {
-            var coins = Asset<Currency>("Coin");
-            coins.id = 1;
-            EngineLoop.AddResource("Data/Coin", coins);
-            Asset<RewardManagerSettings>("RewardManagerSettings").INIT();
-            var onClickedClaimCoin = Asset<AAGameEventInt>("onClickedClaimCoin");
-            var coinPrefab = EngineLoop.Prefab(() => new GameObject("Coin").AddComponent<Coin>().gameObject).GetComponent<Coin>();
-            var uiCoinPrefab = EngineLoop.Prefab(() => new GameObject("UI Coin").AddComponent<Image>().gameObject).GetComponent<RectTransform>();
-            RectTransform rewardIcon = null, coinCounter = null;
-            Transform coinButton = null;
-            EngineLoop.AddScene(3, "Main", () =>
-            {
-                var manager = new GameObject("RewardManager").AddComponent<RewardManager>();
-                Set(manager, "coinPrefab", coinPrefab);
-                Set(manager, "uiCoinPrefab", uiCoinPrefab);
-                var listener = manager.gameObject.AddComponent<AAGameEventListenerInt>();
-                listener.Event = onClickedClaimCoin;
-                UnityEventTools.AddPersistentListener(listener.Response, manager.OnClickedClaimCoin);
-                rewardIcon = UI("Reward Icon", manager.transform);
-                coinCounter = UI("Coin Counter", manager.transform);
-                coinButton = new GameObject("Coin Button").transform;
-            });
-            SceneManager.LoadScene(3);
-            EngineLoop.Step();
-
-            // Three coins picked up in the level, as CoinButtonScript collects them.
-            for (int i = 0; i < 3; i++)
-            {
-                RewardManager.SpawnCoin(coinButton.position, Quaternion.identity, coinButton).OnCollect(0, null);
-            }
-
-            // The x5 claim of the reward panel after its video: the claim event, then the coin flight.
-            int landed = 0;
-            onClickedClaimCoin.Raise(5);
-            RewardManager.SpawnUICoins(rewardIcon, coinCounter, coinCounter, () => landed++, false, true, 50);
-            Assert.Equal(0, CurrencyManager.Instance.MainCurrency.currentAmount);
-            EngineLoop.Run(2f);
-            Assert.Equal(15, CurrencyManager.Instance.MainCurrency.currentAmount);
-            Assert.Equal(1, landed);
-            Assert.Equal(0, RewardManager.instance.coinsEarned);
         }
 
         [Fact]

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Game.Host;
 using TalroDor.DrawClimber;
 using TalroDor.Internal.UI;
 using UnityEngine;
@@ -10,32 +8,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The game from its start, built by the start program's scenes and driven by its commands.
+    /// The game from its start: the level, the drawing, the race and what the start shows.
     /// </summary>
-    public class StartTests : EngineTest
+    public class StartTests : StartTest
     {
-        readonly StringWriter output = new StringWriter();
-        readonly Commands commands;
-
-        /// <summary>The drag of the README's example, across the drawing plane.</summary>
-        const string Drag = "drag 300,700 400,750 500,800 600,850 700,800 800,750";
-
-        public StartTests()
-        {
-            // A new process starts with the A/B switches not yet published.
-            SetStatic(typeof(ABTestHandler), "isInit", false);
-            SetStatic(typeof(ABTestHandler), "instance", null);
-            Launcher.Launch();
-            commands = new Commands(output);
-        }
-
-        string Show()
-        {
-            output.GetStringBuilder().Clear();
-            commands.Run("show");
-            return output.ToString();
-        }
-
         [Fact]
         public void TheGameOpensOnItsLevelAndADragAcrossThePlaneGivesTheRacerItsArm()
         {
@@ -87,10 +63,7 @@ namespace Game.Tests
         [Fact]
         public void ThePlayersCheckpointShowsItsFlagAndTheRacerFallenBelowComesBackThereAndThePiecesActOnATouch()
         {
-            commands.Run("wait 2");
-            commands.Run("click StartButton");
-            commands.Run("wait 0.5");
-            commands.Run(Drag);
+            StartAndDraw();
             var player = GameManager.instance.player;
             commands.Run("touch Player(Clone) CheckPoint");
             Assert.Contains("text TextComboCount: Checkpoint!", Show());

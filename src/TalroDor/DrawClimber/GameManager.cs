@@ -95,6 +95,20 @@ namespace TalroDor.DrawClimber
             }
         }
 
+        /// <summary>
+        /// The race goes on after the video: a player already over the line behind the opponent
+        /// is put back at its last checkpoint, to cross it again and lose again.
+        /// </summary>
+        public override void OnGameOver_PopupContinue_SUCCESS_Callback()
+        {
+            base.OnGameOver_PopupContinue_SUCCESS_Callback();
+            if (player.hasEnteredFinishingLine)
+            {
+                player.hasEnteredFinishingLine = false;
+                player.RespawnPlayer();
+            }
+        }
+
         private Level BuildTrack(LevelInterface levelPrefab, Vector3 offset, PlayerBase racerPrefab, out PlayerBase racer)
         {
             Level level = (Level)Instantiate(levelPrefab, levelParent);

@@ -249,6 +249,8 @@ namespace TalroDor.Internal
         }
         public virtual void GameManagerStarted()
         {
+            // The menu shows the level played, after each reload as at boot.
+            initMenuManager.Raise(currentLevel, 0);
             onGameManagerStarted.Raise();
         }
 

@@ -2,7 +2,8 @@
 // not available here): nothing is simulated; Raycast and SphereCast answer against the enabled
 // colliders of active objects (triggers included, as by default in the engine), honouring the
 // layer mask and the maximum distance. Contacts are delivered by the start program
-// (Physics.BeginContact / EndContact) with the messages the engine would send.
+// (Physics.BeginContact / EndContact) with the messages the engine would send; a moving body that
+// begins a contact with a static, solid collider comes to rest, as a landing would.
 using System;
 using System.Collections.Generic;
 
@@ -136,10 +137,27 @@ namespace UnityEngine
             }
             else
             {
+                if (collision == "OnCollisionEnter")
+                {
+                    Land(a, b);
+                    Land(b, a);
+                }
                 Send(a, collision, Describe(a, b, point, ba.center - bb.center));
                 Send(b, collision, Describe(b, a, point, bb.center - ba.center));
             }
             return true;
+        }
+
+        /// <summary>
+        /// Not simulated, a moving body is brought to rest where it meets a static, solid collider,
+        /// as a landing would.
+        /// </summary>
+        static void Land(Collider self, Collider other)
+        {
+            Rigidbody body = self.attachedRigidbody;
+            if (body == null || body.isKinematic || other.attachedRigidbody != null) return;
+            body.velocity = Vector3.zero;
+            body.angularVelocity = Vector3.zero;
         }
 
         static Collision Describe(Collider self, Collider other, Vector3 point, Vector3 towardsSelf)

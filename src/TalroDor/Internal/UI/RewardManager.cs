@@ -10,7 +10,7 @@ namespace TalroDor.Internal.UI
 {
     /// <summary>
     /// The coins of the current level, kept in the level scene so each level starts at 0. The level
-    /// adds to coinsEarned; the claim (onClickedClaimCoin: 1, or 5 after a rewarded video) multiplies
+    /// adds to coinsEarned; the x5 claim's count-up adds one a coin (onCollectCoin) up to five times
     /// them, and the claim's coin flight (SpawnUICoins with giveCoinsEarned) pays them into the main
     /// currency when it lands.
     /// </summary>
@@ -52,12 +52,12 @@ namespace TalroDor.Internal.UI
         }
 
         /// <summary>
-        /// Listener of onClickedClaimCoin: the claim multiplies the level's coins, which the coin
-        /// flight that follows pays.
+        /// Listener of onCollectCoin: a coin of the claim's count-up joins the level's coins, which
+        /// the coin flight that follows pays.
         /// </summary>
-        public void OnClickedClaimCoin(int multiplier)
+        public void OnCollectCoin()
         {
-            coinsEarned *= multiplier;
+            coinsEarned++;
         }
 
         /// <summary>

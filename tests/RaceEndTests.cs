@@ -1,0 +1,81 @@
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using UnityEngine;
+using Xunit;
+using static Game.Host.Editor;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A race's end from the start, with `touch` as the physics: the win over the ramp and its
+    /// claim, the loss with its continue and retry, and the skip by video.
+    /// </summary>
+    public class RaceEndTests : StartTest
+    {
+        [Fact]
+        public void AWinOverTheRampPaysTheLandingZoneFiveTimesByVideoAndTheNextLevelIsSaved()
+        {
+            StartAndDraw();
+            // The drawing's boost is over before the racer lands.
+            commands.Run("wait 4");
+            commands.Run("touch Player(Clone) FinishLine");
+            commands.Run("touch Player(Clone) EndGameJump");
+            commands.Run("touch Player(Clone) JumpStart");
+            commands.Run("touch Player(Clone) Arrival2");
+            commands.Run("touch Player(Clone) Landing");
+            commands.Run("wait 1");
+            string success = Show();
+            Assert.Contains("text Title: COMPLETED!", success);
+            Assert.Contains("text CoinCount: 40", success);
+
+            commands.Run("click ClaimX5Button");
+            commands.Run("wait 5");
+            Assert.Contains("currency Coins: 200, 0 earned in this level", Show());
+            Assert.Equal(2, GameManager.instance.currentLevel);
+            Relaunch();
+            commands.Run("wait 2");
+            Assert.Equal(2, GameManager.instance.currentLevel);
+        }
+
+        [Fact]
+        public void ALossBehindTheOpponentOffersTheContinueAndNoThanksGivesTheGameOverWhoseRetryReplaysTheLevel()
+        {
+            StartAndDraw();
+            commands.Run("touch Opponent(Clone) FinishLine");
+            Assert.DoesNotContain("button ContinueButton", Show());
+            commands.Run("touch Player(Clone) FinishLine");
+            Assert.Contains("button ContinueButton", Show());
+            commands.Run("click NoContinueButton");
+            commands.Run("wait 1");
+            string gameOver = Show();
+            Assert.Contains("text Title: FAILED!", gameOver);
+            Assert.Contains("text Reason: TOO SLOW!", gameOver);
+
+            commands.Run("click RetryButton");
+            commands.Run("wait 3");
+            Assert.Equal(1, GameManager.instance.currentLevel);
+            Assert.False(GameManager.instance.player.hasEnteredFinishingLine);
+
+            // On the level again, the video continues the race: the player, back at its start,
+            // must cross the line again.
+            StartAndDraw();
+            commands.Run("touch Opponent(Clone) FinishLine");
+            commands.Run("touch Player(Clone) FinishLine");
+            commands.Run("click ContinueButton");
+            Assert.True(GameManager.instance.gameHasStarted);
+            Assert.Equal(0f, GameManager.instance.player.transform.position.x);
+            Assert.DoesNotContain("text Title: FAILED!", Show());
+        }
+
+        [Fact]
+        public void UnderItsSwitchTheSkipByVideoSavesTheNextLevelAndLoadsIt()
+        {
+            Shared<GlobalBool>("_ABT_150_RV_SKIP_LEVEL").value = true;
+            commands.Run("wait 2");
+            commands.Run("click SkipLevelButton");
+            commands.Run("wait 3");
+            Assert.Equal(2, GameManager.instance.currentLevel);
+            Assert.Contains("button StartButton", Show());
+        }
+    }
+}

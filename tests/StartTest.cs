@@ -1,0 +1,49 @@
+using System.IO;
+using Game.Host;
+using TalroDor.DrawClimber;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A launch of the game from its start, built by the start program's scenes and driven by its
+    /// commands.
+    /// </summary>
+    public abstract class StartTest : EngineTest
+    {
+        readonly StringWriter output = new StringWriter();
+        protected readonly Commands commands;
+
+        /// <summary>The drag of the README's example, across the drawing plane.</summary>
+        protected const string Drag = "drag 300,700 400,750 500,800 600,850 700,800 800,750";
+
+        protected StartTest()
+        {
+            Relaunch();
+            commands = new Commands(output);
+        }
+
+        /// <summary>A new launch on the same saved data; a new process starts with the A/B switches not yet published.</summary>
+        protected void Relaunch()
+        {
+            SetStatic(typeof(ABTestHandler), "isInit", false);
+            SetStatic(typeof(ABTestHandler), "instance", null);
+            Launcher.Launch();
+        }
+
+        protected string Show()
+        {
+            output.GetStringBuilder().Clear();
+            commands.Run("show");
+            return output.ToString();
+        }
+
+        /// <summary>The README's example up to the drawn arm: the level opens, the run starts, the drag draws.</summary>
+        protected void StartAndDraw()
+        {
+            commands.Run("wait 2");
+            commands.Run("click StartButton");
+            commands.Run("wait 0.5");
+            commands.Run(Drag);
+        }
+    }
+}
