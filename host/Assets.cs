@@ -96,6 +96,7 @@ namespace Game.Host
             sdk.NoAdsBundleId = "no_ads";
             EngineLoop.AddResource("DalmevanSettings", sdk);
             EngineLoop.AddResource("PopupWindowCanvas", EngineLoop.Prefab(() => new GameObject("PopupWindowCanvas", typeof(PopupWindowPanel))));
+            Meta.Items();
         }
 
         /// <summary>The settings assets; a concrete one stands for its base type too.</summary>

@@ -112,6 +112,7 @@ namespace Game.Host
         /// </summary>
         static bool Visible(Component c)
         {
+            if (c is Behaviour behaviour && !behaviour.enabled) return false;
             for (var t = c.transform; t != null; t = t.parent)
                 if (t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
             return true;

@@ -63,6 +63,7 @@ namespace Game.Host
             pools.keyCollectablePrefab = EngineLoop.Prefab(() => new GameObject("Key", typeof(BoxCollider), typeof(KeyCollectable)).FillAll()).GetComponent<KeyCollectable>();
             pools.keyCollectablePrefab.GetComponent<BoxCollider>().isTrigger = true;
             pools.DrawingBoardPrefab = EngineLoop.Prefab(() => new GameObject("DrawingBoard", typeof(DrawingBoard))).GetComponent<DrawingBoard>();
+            Meta.Quests();
 
             FillScene();
         }
@@ -80,6 +81,7 @@ namespace Game.Host
             sdk.Listen(Shared<AAGameEvent>("onLoadingPageFillAmountImageDone"), sauce.LoadingPageFillAmountImageDone);
             sdk.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), sauce.OnLevelCompleted);
             Menu();
+            Meta.DailyRewardPopup();
             FillScene();
         }
 
@@ -236,6 +238,7 @@ namespace Game.Host
             rewards.Set("coinPrefab", Assets.coinPrefab);
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
             rewards.gameObject.Listen(Shared<AAGameEventInt>("onClickedClaimCoin"), rewards.OnClickedClaimCoin);
+            Meta.QuestsMenu(canvas);
 
             FillScene();
         }
