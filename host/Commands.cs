@@ -113,6 +113,7 @@ namespace Game.Host
         /// </summary>
         static bool Visible(Component c)
         {
+            if (c is Behaviour behaviour && !behaviour.enabled) return false;
             for (var t = c.transform; t != null; t = t.parent)
                 if (t.localScale == Vector3.zero || t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
             return true;

@@ -1,4 +1,5 @@
 using System.IO;
+using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using Game.Host;
 using TalroDor.DrawClimber;
 
@@ -22,11 +23,15 @@ namespace Game.Tests
             commands = new Commands(output);
         }
 
-        /// <summary>A new launch on the same saved data; a new process starts with the A/B switches not yet published.</summary>
+        /// <summary>
+        /// A new launch on the same saved data; a new process starts with the A/B switches not yet
+        /// published and the remote config not yet asked.
+        /// </summary>
         protected void Relaunch()
         {
             SetStatic(typeof(ABTestHandler), "isInit", false);
             SetStatic(typeof(ABTestHandler), "instance", null);
+            SetStatic(typeof(RemoteConfigManager), "_instance", null);
             Launcher.Launch();
         }
 
