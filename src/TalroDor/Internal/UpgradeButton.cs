@@ -157,15 +157,13 @@ namespace TalroDor.Internal
 
             transform.localScale = defaultScale * Vector3.one;
 
+            UpdatePrice();
+
             UpdateTexts();
 
             UpdateCanvasGroup();
 
-            // UpdateTexts runs before UpdatePrice, so the price text shows the value from the
-            // previous refresh.
             UpdateDatas();
-
-            UpdatePrice();
 
             // The hand tutorial shows only for an affordable, never-upgraded, visible button whose
             // required button is above level 0.
