@@ -134,7 +134,8 @@ namespace Game.Host
             Value<GlobalListFloat>("minMaxRotVelocity", new List<float> { 100f, 300f });
             Value<GlobalListFloat>("minMaxRotForce", new List<float> { 100f, 300f });
             Value<GlobalVector3>("velocityLimits", new Vector3(-5f, 10f, 20f));
-            Value<GlobalAnimationCurved>("animCurved", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(100f, 1f)));
+            // The upgrade curve: a twentieth more a level, up to level 20 (the opponent reads it 10 levels ahead).
+            Value<GlobalAnimationCurved>("animCurved", new AnimationCurve(new Keyframe(0f, 0f, 0.05f, 0.05f), new Keyframe(20f, 1f, 0.05f, 0.05f)));
         }
 
         static GameObject Arm()
@@ -177,6 +178,8 @@ namespace Game.Host
                 foreach (var particles in new[] { "particleSpeedUpgrade", "particleOfflineEarningsUpgrade", "particleArmsUpgrade" })
                     player.Set(particles, go.Child(particles, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
                 player.Set("particleInkUpgrade", go.Child("particleInkUpgrade"));
+                foreach (var particles in new[] { "particleSpeedUpgrade", "particleOfflineEarningsUpgrade", "particleArmsUpgrade", "particleInkUpgrade" })
+                    go.transform.Find(particles).gameObject.SetActive(false);
                 go.Listen(Shared<TalroDor.Internal.SOEvent.AAGameEventString>("onUpgradeCompetence"), player.OnUpgradeCompetence);
             }
             else

@@ -118,6 +118,7 @@ namespace Game.Host
             panel.Set("uiGridManager", Progression<UIGridManager>(inGame, "Grid"));
             panel.Set("logo", inGame.UI("Logo").AddComponent<UILogo>());
             menu.Set("uiPanelInGame", inGame);
+            Upgrades.Hud(menu, panel);
 
             var success = root.UI("UIPanelSuccess");
             var successPanel = success.AddComponent<UIPanelSuccess>();
@@ -136,6 +137,7 @@ namespace Game.Host
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
+            Upgrades.OfflineEarnings(root);
         }
 
         /// <summary>A screen's container: its canvas, its canvas group, and the object the container shows.</summary>
@@ -151,7 +153,7 @@ namespace Game.Host
 
         static UIPanelContainer Container(GameObject on, string name) { return Container<UIPanelContainer>(on, name); }
 
-        /// <summary>A progress view, switched off (the settings show no progress bar).</summary>
+        /// <summary>A progress view, switched off; the in-game panel switches on the one the settings keep.</summary>
         static T Progression<T>(GameObject on, string name) where T : UIProgression
         {
             var go = on.UI(name);
@@ -236,6 +238,7 @@ namespace Game.Host
             rewards.Set("coinPrefab", Assets.coinPrefab);
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
             rewards.gameObject.Listen(Shared<AAGameEventInt>("onClickedClaimCoin"), rewards.OnClickedClaimCoin);
+            Upgrades.Build(canvas, camera, manager, startPanel);
 
             FillScene();
         }
