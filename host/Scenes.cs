@@ -120,6 +120,7 @@ namespace Game.Host
             panel.Set("uiGridManager", Progression<UIGridManager>(inGame, "Grid"));
             panel.Set("logo", inGame.UI("Logo").AddComponent<UILogo>());
             menu.Set("uiPanelInGame", inGame);
+            Upgrades.Hud(menu, panel);
 
             var success = root.UI("UIPanelSuccess");
             var successPanel = success.AddComponent<UIPanelSuccess>();
@@ -153,6 +154,7 @@ namespace Game.Host
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
+            Upgrades.OfflineEarnings(root);
         }
 
         /// <summary>
@@ -206,7 +208,7 @@ namespace Game.Host
 
         static UIPanelContainer Container(GameObject on, string name) { return Container<UIPanelContainer>(on, name); }
 
-        /// <summary>A progress view, switched off (the settings show no progress bar).</summary>
+        /// <summary>A progress view, switched off; the in-game panel switches on the one the settings keep.</summary>
         static T Progression<T>(GameObject on, string name) where T : UIProgression
         {
             var go = on.UI(name);
@@ -298,6 +300,7 @@ namespace Game.Host
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
             rewards.gameObject.Listen(Shared<AAGameEvent>("onCollectCoin"), rewards.OnCollectCoin);
             Meta.QuestsMenu(canvas);
+            Upgrades.Build(canvas, camera, manager, startPanel);
 
             FillScene();
         }

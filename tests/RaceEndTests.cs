@@ -32,6 +32,7 @@ namespace Game.Tests
             commands.Run("wait 5");
             Assert.Contains("currency Coins: 200, 0 earned in this level", Show());
             Assert.Equal(2, GameManager.instance.currentLevel);
+            Assert.Contains("text TextLevel: LEVEL 2", Show());
             Relaunch();
             commands.Run("wait 2");
             Assert.Equal(2, GameManager.instance.currentLevel);

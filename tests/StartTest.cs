@@ -2,6 +2,7 @@ using System.IO;
 using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using Game.Host;
 using TalroDor.DrawClimber;
+using TalroDor.Internal.UI;
 
 namespace Game.Tests
 {
@@ -25,13 +26,14 @@ namespace Game.Tests
 
         /// <summary>
         /// A new launch on the same saved data; a new process starts with the A/B switches not yet
-        /// published and the remote config not yet asked.
+        /// published, the remote config not yet asked and no offline return checked.
         /// </summary>
         protected void Relaunch()
         {
             SetStatic(typeof(ABTestHandler), "isInit", false);
             SetStatic(typeof(ABTestHandler), "instance", null);
             SetStatic(typeof(RemoteConfigManager), "_instance", null);
+            SetStatic(typeof(UICollectOfflineEarningsContainer), "aleadyChecked", false);
             Launcher.Launch();
         }
 
