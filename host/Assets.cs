@@ -95,8 +95,8 @@ namespace Game.Host
             var sdk = Asset<DalmevanSettings>("DalmevanSettings");
             sdk.NoAdsBundleId = "no_ads";
             EngineLoop.AddResource("DalmevanSettings", sdk);
-            EngineLoop.AddResource("PopupWindowCanvas", EngineLoop.Prefab(() => new GameObject("PopupWindowCanvas", typeof(PopupWindowPanel))));
-            Meta.Items();
+            Rewards.Items();
+            EngineLoop.AddResource("PopupWindowCanvas", Rewards.SkinOffer());
         }
 
         /// <summary>The settings assets; a concrete one stands for its base type too.</summary>

@@ -56,9 +56,12 @@ namespace Game.Host
             return new Vector2(Number(xy[0]), Number(xy[1]));
         }
 
+        /// <summary>The active object of that name; NAME#N, the Nth of them (as the chests of the chest room).</summary>
         static GameObject Find(string name)
         {
-            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            string[] parts = name.Split('#');
+            int index = parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0;
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == parts[0]).ElementAtOrDefault(index);
         }
 
         /// <summary>A click on the active object of that name: pointer down, up and click, as the event system sends them.</summary>

@@ -19,15 +19,6 @@ namespace Game.Host
     /// </summary>
     public static class Meta
     {
-        /// <summary>The skin a day of the daily reward gives, beside the coins in Resources "Data".</summary>
-        public static void Items()
-        {
-            var skin = Asset<Skin>("RedSkin");
-            skin.id = 10;
-            skin.color = Color.red;
-            EngineLoop.AddResource("Data/RedSkin", skin);
-        }
-
         static Reward Reward(string name, int itemId, int amount)
         {
             var reward = Asset<Reward>(name);

@@ -150,6 +150,7 @@ namespace Game.Host
             menu.Set("uiPanelGameOver", gameOverPanel);
             menu.Set("_continueScreen", gameOverPanel.continueScreen);
 
+            Rewards.Shop(root);
             root.Listen(Shared<AAGameEventIntInt>("initMenuManager"), menu.Init);
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
@@ -300,6 +301,8 @@ namespace Game.Host
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
             rewards.gameObject.Listen(Shared<AAGameEvent>("onCollectCoin"), rewards.OnCollectCoin);
             Meta.QuestsMenu(canvas);
+            Rewards.ChestRoom(canvas);
+            Rewards.ShopMenu(canvas);
             Upgrades.Build(canvas, camera, manager, startPanel);
 
             FillScene();

@@ -22,6 +22,8 @@ namespace Game.Host
             var level = new GameObject("Level 1");
             level.AddComponent<Level>().Set("startPosition", level.Child("Start").transform);
             level.transform.Find("Start").localPosition = new Vector3(0f, 1f, 0f);
+            level.GetComponent<Level>().keyPosition = level.Child("KeyPosition").transform;
+            level.GetComponent<Level>().keyPosition.localPosition = new Vector3(15f, 1f, 0f);
             var ground = level.Child("Ground", typeof(BoxCollider));
             ground.layer = LayerMask.NameToLayer("Ground");
             ground.transform.localPosition = new Vector3(50f, -0.5f, 0f);

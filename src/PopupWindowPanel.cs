@@ -65,8 +65,7 @@ public class PopupWindowPanel : MonoBehaviour
 
     
     /// <summary>
-    /// Closes at once if the ad is not ready. If no enabled, uncollected skin exists, the window
-    /// stays hidden and CloseCallBack is not run.
+    /// Closes at once if the ad is not ready, or if no enabled, uncollected skin is left to offer.
     /// </summary>
     private void SetData()
     {
@@ -103,6 +102,10 @@ public class PopupWindowPanel : MonoBehaviour
                 mAdButton.GetComponent<Button>().interactable=true;
                 // The close button appears only one second after the window opens.
                 GlobalTaskQueue.AddTask(new GlobalTaskQueue.DelegateTask(()=>mCloseButton.SetActive(true)), 1f);
+            }
+            else
+            {
+                CloseCallBack?.Invoke();
             }
     }
 

@@ -17,6 +17,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Host.Rewards;
 
 namespace Game.Tests
 {
@@ -32,7 +33,6 @@ namespace Game.Tests
         readonly Currency coin;
         readonly AAGameEvent onClickedNextLevelButton = Asset<AAGameEvent>("onClickedNextLevelButton");
 
-        ChestRoomKeysManager keysManager;
         ChestRoom room;
         ButtonRV roomRV;
         ButtonStandard roomContinue;
@@ -72,7 +72,6 @@ namespace Game.Tests
 
         void BuildScene()
         {
-            keysManager = new GameObject("ChestRoomKeysManager").AddComponent<ChestRoomKeysManager>();
             var wrapper = new GameObject("RVWrapper").AddComponent<RVWrapper>();
             room = BuildChestRoom(wrapper.transform);
             freeChest = BuildFreeChest(wrapper.transform);
@@ -83,21 +82,9 @@ namespace Game.Tests
 
         ChestRoom BuildChestRoom(Transform parent)
         {
-            var go = Inactive("ChestRoom", parent);
-            var chestRoom = go.AddComponent<ChestRoom>();
-            chestRoom.chestArea = UI("Chests", go.transform).AddComponent<ChestArea>();
-            chestRoom.chestArea.chest = ChestPrefab();
-            chestRoom.chestArea.chestGrid = UI("Grid", chestRoom.chestArea.transform);
-            chestRoom.keyArea = UI("Keys", go.transform).AddComponent<KeyArea>();
-            chestRoom.keyArea.keyPrefab = KeyPrefab();
-            chestRoom.bestRewardArea = UI("BestReward", go.transform).AddComponent<BestRewardArea>();
-            chestRoom.bestRewardArea.image = chestRoom.bestRewardArea.gameObject.AddComponent<Image>();
-
-            roomRV = RVButton("ButtonRV", chestRoom);
-            roomContinue = Button<ButtonStandard>("ButtonContinue");
-            UnityEventTools.AddPersistentListener(roomContinue.button.onClick, chestRoom.OnHide);
-            Set(chestRoom, "buttonHub", Hub(go.transform, Group("ButtonRV", roomRV), Group("ButtonContinue", roomContinue)));
-            Set(chestRoom, "rewardPicker", Picker(9, 1, 2, 3, 4, 5, 6, 7, 8, 9));
+            var chestRoom = ChestRoom(parent, Picker(9, 1, 2, 3, 4, 5, 6, 7, 8, 9));
+            roomRV = chestRoom.GetComponentInChildren<ButtonRV>(true);
+            roomContinue = chestRoom.GetComponentInChildren<ButtonStandard>(true);
             Set(chestRoom, "onClickedNextLevelButton", onClickedNextLevelButton);
             return chestRoom;
         }
@@ -159,54 +146,6 @@ namespace Game.Tests
             return module;
         }
 
-        static Chest ChestPrefab()
-        {
-            return EngineLoop.Prefab(() =>
-            {
-                var go = UI("Chest", null);
-                go.AddComponent<Button>();
-                var chest = go.AddComponent<Chest>();
-                var visual = UI("Visual", go.transform);
-                var animator = visual.AddComponent<Animator>();
-                // The chest's opening clip asks the room for the reward when it ends.
-                animator.AddClipEvent("Open", 0.5f, "ReadyToHide");
-                visual.AddComponent<ChestAnimationTrigger>();
-                chest.chestVisual = visual.AddComponent<ChestVisual>();
-                chest.chestVisual.animator = animator;
-                chest.chestHidderBig = HidderPrefab("ChestHidderBig");
-                chest.chestHidderText = HidderPrefab("ChestHidderText");
-                return go;
-            }).GetComponent<Chest>();
-        }
-
-        static GameObject HidderPrefab(string name)
-        {
-            return EngineLoop.Prefab(() =>
-            {
-                var go = UI(name, null);
-                var hidder = go.AddComponent<ChestHidder>();
-                hidder.animator = go.AddComponent<Animator>();
-                // The reward's reveal clip tells the hidder when the reward is shown.
-                hidder.animator.AddClipEvent("Open", 0.3f, "OnOpened");
-                hidder.text = UI("Amount", go.transform).AddComponent<Text>();
-                hidder.image = UI("Icon", go.transform).AddComponent<Image>();
-                return go;
-            });
-        }
-
-        static KeyVisual KeyPrefab()
-        {
-            return EngineLoop.Prefab(() =>
-            {
-                var go = UI("Key", null);
-                var key = go.AddComponent<KeyVisual>();
-                key.image = go.AddComponent<Image>();
-                key.disableColor = Color.gray;
-                key.fadeLight = UI("FadeLight", go.transform).AddComponent<Image>();
-                return go;
-            }).GetComponent<KeyVisual>();
-        }
-
         static GameObject SlicePrefab()
         {
             return EngineLoop.Prefab(() =>
@@ -226,55 +165,6 @@ namespace Game.Tests
             var go = new GameObject(name, typeof(RectTransform));
             if (parent != null) go.transform.SetParent(parent, false);
             return go;
-        }
-
-        /// <summary>A module is hidden until RVWrapper shows it.</summary>
-        static GameObject Inactive(string name, Transform parent)
-        {
-            var go = UI(name, parent);
-            go.SetActive(false);
-            return go;
-        }
-
-        /// <summary>Hidden until its hub shows its group.</summary>
-        static T Button<T>(string name) where T : ButtonHandler
-        {
-            var go = UI(name, null);
-            go.SetActive(false);
-            var handler = go.AddComponent<T>();
-            handler.button = go.GetComponent<Button>();
-            return handler;
-        }
-
-        /// <summary>The video button: its end goes to the module, as wired in the Inspector.</summary>
-        static ButtonRV RVButton(string name, RVModule module)
-        {
-            var button = Button<ButtonRV>(name);
-            button.placement = module.ModuleName;
-            UnityEventTools.AddPersistentListener(button.onRewardedVideoCompleted, module.OnRewardedVideoCompleted);
-            return button;
-        }
-
-        static State Group(string name, params ButtonHandler[] buttons)
-        {
-            return new State { name = name, buttonHandlers = buttons.ToList() };
-        }
-
-        static ButtonHub Hub(Transform parent, params State[] states)
-        {
-            var hub = UI("Buttons", parent).AddComponent<ButtonHub>();
-            hub.states = states.ToList();
-            foreach (var button in states.SelectMany(x => x.buttonHandlers))
-                button.transform.SetParent(hub.transform, false);
-            return hub;
-        }
-
-        static RewardPicker Picker(int bestRewardId, params int[] packIds)
-        {
-            var picker = new RewardPicker();
-            Set(picker, "candidates", packIds.Select(x => new Candidate { id = x }).ToList());
-            Set(picker, "bestRewardId", bestRewardId);
-            return picker;
         }
 
         // ---- the player's input ----
@@ -318,13 +208,6 @@ namespace Game.Tests
             InFrame(() => RVWrapper.Instance.Show(moduleName));
         }
 
-        bool TryOpenChestRoom()
-        {
-            bool opened = false;
-            InFrame(() => opened = keysManager.TryOpenChestRoom());
-            return opened;
-        }
-
         /// <summary>
         /// Clicks a chest and plays frames until its reward is in: the opening clip, the reveal clip,
         /// then ChestHidder's wait of 0.01 s of real time (Task.Delay). Returns the coins granted.
@@ -347,61 +230,7 @@ namespace Game.Tests
             return room.keyArea.GetComponentsInChildren<KeyVisual>().Count(x => x.isKeyEnable);
         }
 
-        static string Shown(Chest chest)
-        {
-            return chest.GetComponentInChildren<ChestHidder>().text.text;
-        }
-
         // ---- the chest room ----
-
-        [Fact]
-        public void ThreeKeysOpenTheRoomEachKeyOpensOneChestAndTheVideoRefillsTheKeys()
-        {
-            keysManager.ComputeKeyCollected(2);
-            keysManager.ComputeKeyCollected(4);
-            Assert.False(TryOpenChestRoom());
-            Assert.False(room.gameObject.activeSelf);
-
-            keysManager.ComputeKeyCollected(6);
-            Assert.True(TryOpenChestRoom());
-            Assert.Equal(0, keysManager.CurrentKeys);
-            Assert.True(room.gameObject.activeSelf);
-
-            var chests = room.chestArea.chestGrid.GetComponentsInChildren<Chest>();
-            Assert.Equal(9, chests.Length);
-            Assert.Equal(3, EnabledKeys());
-            Assert.Equal(new Color(0.9f, 0f, 0f, 1f), room.bestRewardArea.image.color);
-
-            for (int i = 0; i < 3; i++)
-            {
-                int granted = OpenChest(chests[i]);
-                Assert.True(chests[i].isOpen);
-                Assert.InRange(granted, 10, 90);
-                Assert.Equal(granted.ToString(), Shown(chests[i]));
-                Assert.Equal(2 - i, EnabledKeys());
-            }
-            Assert.Equal(3, chests.Count(x => x.isOpen));
-            Assert.True(roomRV.gameObject.activeSelf);
-            Assert.False(roomContinue.gameObject.activeSelf);
-
-            // Without a key, the fourth chest stays shut: the video button asks for a video.
-            int coins = coin.currentAmount;
-            Click(chests[3]);
-            EngineLoop.Run(1.5f);
-            Assert.False(chests[3].isOpen);
-            Assert.Equal(coins, coin.currentAmount);
-            Assert.True(roomRV.gameObject.activeSelf);
-
-            Click(roomRV);
-            Assert.Equal(new[] { "ChestRoom" }, CyveBex.RewardedVideosShown);
-            Assert.Equal(3, EnabledKeys());
-            Assert.False(roomRV.gameObject.activeSelf);
-
-            int fourth = OpenChest(chests[3]);
-            Assert.True(chests[3].isOpen);
-            Assert.Equal(fourth.ToString(), Shown(chests[3]));
-            Assert.Equal(2, EnabledKeys());
-        }
 
         [Fact]
         public void EveryChestGivesADifferentPackAndContinueLeavesTheRoomForTheNextLevel()

@@ -3,6 +3,7 @@ using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Spline;
 using TalraTia.Tech.ChestRoom;
+using TalraTia.Tech.Items;
 using UnityEngine;
 
 namespace TalroDor.DrawClimber
@@ -72,9 +73,11 @@ namespace TalroDor.DrawClimber
             Level opponentLevel = BuildTrack(levelPrefab, opponentTrackOffset, opponentPrefab, out opponent);
             levelParent.gameObject.SetActive(true);
 
-            // The racers read the drawing plane's size before Init hides the plane.
+            // The racers read the drawing plane's size before Init hides the plane; the player
+            // wears the skin in use.
             lineDrawingExtrusion = drawingManager.lineDrawingExtrusion;
-            player.Init(playerLevel, drawingManager);
+            Skin worn = SkinManager.Instance.GetSkin(x => x.IsUsed);
+            player.Init(playerLevel, drawingManager, worn != null ? worn.previewPrefab : null, worn != null ? worn.shoe : null);
             opponent.Init(opponentLevel, drawingManager);
             drawingManager.Init(player);
 
