@@ -90,6 +90,7 @@ namespace Game.Host
             EngineLoop.AddResource("Data/Coins", coins);
             var calroRex = Asset<CalroRexSettingsData>("CalroRexSettings");
             calroRex.IsRemoteConfigsEnable = true;
+            calroRex.IsAnalyticsEnable = true;
             EngineLoop.AddResource("CalroRexSettings", calroRex);
 
             var sdk = Asset<DalmevanSettings>("DalmevanSettings");

@@ -116,6 +116,9 @@ namespace Game.Host
             if (c is Behaviour behaviour && !behaviour.enabled) return false;
             for (var t = c.transform; t != null; t = t.parent)
                 if (t.localScale == Vector3.zero || t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
+            // Nor under a disabled Canvas (a menu button hidden by its canvas).
+            for (var t = c.transform; t != null; t = t.parent)
+                if (t.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled) return false;
             return true;
         }
 

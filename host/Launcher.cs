@@ -22,6 +22,9 @@ namespace Game.Host
         public static void Launch()
         {
             EngineLoop.Reset();
+            // The phone's language, if the environment names one (English, French, Japanese, Chinese, Korean).
+            if (System.Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE") is string language)
+                Application.SetSystemLanguage(System.Enum.Parse<SystemLanguage>(language));
             EngineLoop.UseLoopContext();
             Editor.NewLaunch();
             EngineLoop.SetLayerName(8, "DrawingPlane");

@@ -64,6 +64,7 @@ namespace Game.Host
             pools.keyCollectablePrefab.GetComponent<BoxCollider>().isTrigger = true;
             pools.DrawingBoardPrefab = EngineLoop.Prefab(() => new GameObject("DrawingBoard", typeof(DrawingBoard))).GetComponent<DrawingBoard>();
             Meta.Quests();
+            Services.Boot();
 
             FillScene();
         }
@@ -82,6 +83,7 @@ namespace Game.Host
             sdk.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), sauce.OnLevelCompleted);
             Menu();
             Meta.DailyRewardPopup();
+            Services.Sdk();
             FillScene();
         }
 
@@ -153,6 +155,7 @@ namespace Game.Host
             root.Listen(Shared<AAGameEvent>("onGameManagerStarted"), menu.OnGameManagerStarted);
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
+            Services.Menu(root);
         }
 
         /// <summary>
@@ -298,6 +301,7 @@ namespace Game.Host
             rewards.Set("uiCoinPrefab", Assets.uiCoinPrefab);
             rewards.gameObject.Listen(Shared<AAGameEvent>("onCollectCoin"), rewards.OnCollectCoin);
             Meta.QuestsMenu(canvas);
+            Services.Game(canvas);
 
             FillScene();
         }

@@ -1,5 +1,6 @@
 // Stand-in for I2 Localization (I2.Loc, a localisation plug-in, not available here): the current
-// language, translations from a table the start program or a test fills, and the case helpers.
+// language (the phone's, Application.systemLanguage, as the plug-in takes it at start),
+// translations from a table the start program or a test fills, and the case helpers.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -10,13 +11,20 @@ namespace I2.Loc
     {
         static readonly Dictionary<(string language, string term), string> translations = new Dictionary<(string, string), string>();
 
-        public static string CurrentLanguage { get; set; } = "English";
+        static string currentLanguage;
+
+        /// <summary>The phone's language until the game sets another.</summary>
+        public static string CurrentLanguage
+        {
+            get { return currentLanguage ?? Application.systemLanguage.ToString(); }
+            set { currentLanguage = value; }
+        }
 
         static LocalizationManager()
         {
             EngineLoop.onReset += () =>
             {
-                CurrentLanguage = "English";
+                currentLanguage = null;
                 translations.Clear();
             };
         }

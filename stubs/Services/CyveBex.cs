@@ -2,6 +2,7 @@
 // Rewarded videos and interstitials are always available and report watched, cross-promo calls,
 // the cohort and the analytics calls are recorded and printed. Billing answers unpaid: premium is
 // false and a purchase or restore grants nothing; only a test's own call may make the player premium.
+// The store tells its subscribers at once that it is ready; a purchase calls them back only when paid.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,7 @@ public static class CyveBex
     static bool crossPromoVisible;
     static int gamesStarted;
     static readonly List<Action<bool>> videoLoadedHandlers = new List<Action<bool>>();
+    static readonly List<Action<string>> purchaseCompleteHandlers = new List<Action<string>>();
     static readonly List<string> rewardedVideos = new List<string>();
     static readonly List<string> interstitials = new List<string>();
     static readonly List<string> crossPromoCalls = new List<string>();
@@ -35,6 +37,7 @@ public static class CyveBex
         crossPromoVisible = false;
         gamesStarted = 0;
         videoLoadedHandlers.Clear();
+        purchaseCompleteHandlers.Clear();
         rewardedVideos.Clear();
         interstitials.Clear();
         crossPromoCalls.Clear();
@@ -113,11 +116,29 @@ public static class CyveBex
         return premium;
     }
 
-    /// <summary>The store answers unpaid: nothing is granted and no purchase callback follows.</summary>
+    /// <summary>The store is ready at once, so the handler is told so at once.</summary>
+    public static void SubscribeOnStoreInitialized(Action handler)
+    {
+        handler?.Invoke();
+    }
+
+    /// <summary>Keeps the handler, called back with the product id of a paid purchase.</summary>
+    public static void SubscribeOnPurchaseComplete(Action<string> handler)
+    {
+        if (handler != null) purchaseCompleteHandlers.Add(handler);
+    }
+
+    /// <summary>The store answers unpaid: nothing is granted and no purchase callback follows, unless a test made the player premium (paid).</summary>
     public static void Purchase(string productId)
     {
         purchases.Add(productId);
-        Print("Purchase " + productId + ": not paid, nothing granted");
+        if (!premium)
+        {
+            Print("Purchase " + productId + ": not paid, nothing granted");
+            return;
+        }
+        Print("Purchase " + productId + ": paid");
+        foreach (var handler in purchaseCompleteHandlers.ToArray()) handler(productId);
     }
 
     public static void RestorePurchases()

@@ -69,6 +69,9 @@ namespace TalroDor.Internal
             if (string.IsNullOrEmpty(settings.NoAdsBundleId)) {
                 throw new Exception("[NoAdsButton] You'll need to fill the 'No Ads Bundle Id' in order to use this component.");
             } 
+
+            CyveBex.SubscribeOnStoreInitialized(OnInitializeSuccess);
+            CyveBex.SubscribeOnPurchaseComplete(OnPurchaseComplete);
         }
 
         public void OnInitializeSuccess()
