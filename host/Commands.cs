@@ -111,14 +111,15 @@ namespace Game.Host
         }
 
         /// <summary>
-        /// Seen by the player: active, and nothing on it or above it is shrunk to nothing or under a
-        /// transparent CanvasGroup.
+        /// Seen by the player: active and enabled, and nothing on it or above it is shrunk to
+        /// nothing, under a transparent CanvasGroup or a disabled Canvas.
         /// </summary>
         static bool Visible(Component c)
         {
             if (c is Behaviour behaviour && !behaviour.enabled) return false;
             for (var t = c.transform; t != null; t = t.parent)
-                if (t.localScale == Vector3.zero || t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)) return false;
+                if (t.localScale == Vector3.zero || t.GetComponents<CanvasGroup>().Any(g => g.alpha <= 0f)
+                    || t.GetComponent<Canvas>() is Canvas canvas && !canvas.enabled) return false;
             return true;
         }
 

@@ -64,6 +64,7 @@ namespace Game.Host
             pools.keyCollectablePrefab.GetComponent<BoxCollider>().isTrigger = true;
             pools.DrawingBoardPrefab = EngineLoop.Prefab(() => new GameObject("DrawingBoard", typeof(DrawingBoard))).GetComponent<DrawingBoard>();
             Meta.Quests();
+            Services.Boot();
 
             FillScene();
         }
@@ -82,6 +83,7 @@ namespace Game.Host
             sdk.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), sauce.OnLevelCompleted);
             Menu();
             Meta.DailyRewardPopup();
+            Services.Sdk();
             FillScene();
         }
 
@@ -156,6 +158,7 @@ namespace Game.Host
             root.Listen(Shared<AAGameEventIntBoolInt>("levelCompletedEvent"), menu.OnLevelCompleted);
             root.Listen(Shared<AAGameEventBool>("gameHasStartedEvent"), menu.OnGameStarted);
             Upgrades.OfflineEarnings(root);
+            Services.Menu(root);
         }
 
         /// <summary>
@@ -304,6 +307,7 @@ namespace Game.Host
             Rewards.ChestRoom(canvas);
             Rewards.ShopMenu(canvas);
             Upgrades.Build(canvas, camera, manager, startPanel);
+            Services.Game(canvas);
 
             FillScene();
         }
