@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
 using TalraTia.Tech.ChestRoom;
 using TalraTia.Tech.Items;
@@ -37,17 +39,22 @@ namespace Game.Tests
             commands.Run("wait 1");
             commands.Run("click ClaimX5Button");
             commands.Run("wait 3");
-            var room = Object.FindObjectOfType<ChestRoom>();
+            var room = UnityEngine.Object.FindObjectOfType<ChestRoom>();
             Assert.NotNull(room);
             Assert.Contains("currency Coins: 50,", Show());
 
+            var coins = CurrencyManager.Instance.MainCurrency;
             for (int i = 1; i <= 3; i++)
             {
+                int before = coins.currentAmount;
                 commands.Run("click Chest(Clone)#" + i);
-                commands.Run("wait 1");
+                // The reward is paid after the reveal and a wait of real time (ChestHidder's Task.Delay).
+                var watch = Stopwatch.StartNew();
+                while (coins.currentAmount == before && watch.Elapsed < TimeSpan.FromSeconds(5))
+                    commands.Run("wait 0.1");
+                Assert.InRange(coins.currentAmount - before, 10, 90);
                 Assert.Equal(i, Show().Split('\n').Count(l => l.StartsWith("text Amount")));
             }
-            Assert.True(CurrencyManager.Instance.MainCurrency.currentAmount >= 50 + 3 * 10);
             Assert.Contains("button ButtonRV", Show());
             commands.Run("click ButtonRV");
             Assert.Equal(3, room.keyArea.GetComponentsInChildren<KeyVisual>().Count(x => x.isKeyEnable));

@@ -1,6 +1,7 @@
 using System.IO;
 using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using Game.Host;
+using TalraTia.Tech.ChestRoom;
 using TalroDor.DrawClimber;
 using TalroDor.Internal.UI;
 
@@ -26,7 +27,8 @@ namespace Game.Tests
 
         /// <summary>
         /// A new launch on the same saved data; a new process starts with the A/B switches not yet
-        /// published, the remote config not yet asked and no offline return checked.
+        /// published, the remote config not yet asked, no offline return checked and the chest
+        /// room's delegates empty.
         /// </summary>
         protected void Relaunch()
         {
@@ -34,6 +36,8 @@ namespace Game.Tests
             SetStatic(typeof(ABTestHandler), "instance", null);
             SetStatic(typeof(RemoteConfigManager), "_instance", null);
             SetStatic(typeof(UICollectOfflineEarningsContainer), "aleadyChecked", false);
+            foreach (var chestRoomDelegate in new[] { "OnUseKey", "OnAskForReward", "OnTriggerItemAnimator" })
+                SetStatic(typeof(ChestRoom), chestRoomDelegate, null);
             Launcher.Launch();
         }
 
