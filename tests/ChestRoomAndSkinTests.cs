@@ -30,13 +30,7 @@ namespace Game.Tests
             StartAndDraw();
             commands.Run("touch Player(Clone) Key(Clone)");
             Assert.Equal(3, ChestRoomKeysManager.Instance.CurrentKeys);
-            commands.Run("wait 4");
-            commands.Run("touch Player(Clone) FinishLine");
-            commands.Run("touch Player(Clone) EndGameJump");
-            commands.Run("touch Player(Clone) JumpStart");
-            commands.Run("touch Player(Clone) Arrival1");
-            commands.Run("touch Player(Clone) Landing");
-            commands.Run("wait 1");
+            WinOverTheRamp("Arrival1");
             commands.Run("click ClaimX5Button");
             commands.Run("wait 3");
             var room = UnityEngine.Object.FindObjectOfType<ChestRoom>();

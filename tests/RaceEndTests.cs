@@ -16,14 +16,7 @@ namespace Game.Tests
         public void AWinOverTheRampPaysTheLandingZoneFiveTimesByVideoAndTheNextLevelIsSaved()
         {
             StartAndDraw();
-            // The drawing's boost is over before the racer lands.
-            commands.Run("wait 4");
-            commands.Run("touch Player(Clone) FinishLine");
-            commands.Run("touch Player(Clone) EndGameJump");
-            commands.Run("touch Player(Clone) JumpStart");
-            commands.Run("touch Player(Clone) Arrival2");
-            commands.Run("touch Player(Clone) Landing");
-            commands.Run("wait 1");
+            WinOverTheRamp("Arrival2");
             string success = Show();
             Assert.Contains("text Title: COMPLETED!", success);
             Assert.Contains("text CoinCount: 40", success);

@@ -48,6 +48,18 @@ namespace Game.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// A win, the drawing's boost over: the player first over the finish line, the ramp, its
+        /// lip, the landing zone and the landing; then the success panel.
+        /// </summary>
+        protected void WinOverTheRamp(string arrival)
+        {
+            commands.Run("wait 4");
+            foreach (var piece in new[] { "FinishLine", "EndGameJump", "JumpStart", arrival, "Landing" })
+                commands.Run("touch Player(Clone) " + piece);
+            commands.Run("wait 1");
+        }
+
         /// <summary>The README's example up to the drawn arm: the level opens, the run starts, the drag draws.</summary>
         protected void StartAndDraw()
         {
