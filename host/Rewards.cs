@@ -226,10 +226,7 @@ namespace Game.Host
             skinByVideo.PiFuDaojiShiOrFree = skinByVideo.buttonPicker.gameObject.UI("SkinVideoText", typeof(Text)).GetComponent<Text>();
             UnityEventTools.AddBoolPersistentListener(panel.Button("ShopCloseButton", null).GetComponent<Button>().onClick, panel.SetActive, false);
 
-            var button = canvas.Button("ShopButton", null);
-            var shopButton = button.AddComponent<ShopButton>();
-            shopButton.Set("canvas", button.AddComponent<Canvas>());
-            shopButton.Set("graphicRaycaster", button.AddComponent<GraphicRaycaster>());
+            var button = Services.MenuButton<ShopButton>(canvas, "ShopButton");
             UnityEventTools.AddBoolPersistentListener(button.GetComponent<Button>().onClick, panel.SetActive, true);
         }
 

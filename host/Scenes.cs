@@ -8,6 +8,7 @@ using TalroDor.Internal.UI;
 using TMPro;
 using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Game.Host.Editor;
 
@@ -190,13 +191,19 @@ namespace Game.Host
             collect.imageRadialRayon = go.UI("Rays", typeof(Image)).GetComponent<Image>();
             collect.textCountCoins = go.UI("CoinCount", typeof(Text)).GetComponent<Text>();
             collect.targetUICoin = go.UI("CoinTarget").GetComponent<RectTransform>();
-            collect.claimBtn = go.Button("ClaimButton", collect.OnClickedClaim).AddComponent<UIButtonClaim>();
-            collect.claimRvBtn = go.Button("ClaimX5Button", collect.OnClickedClaimX5).AddComponent<UIButtonClaim>();
-            foreach (var claim in new[] { collect.claimBtn, collect.claimRvBtn })
-                claim.canvasGroup = claim.gameObject.AddComponent<CanvasGroup>();
+            collect.claimBtn = Claim(go, "ClaimButton", collect.OnClickedClaim);
+            collect.claimRvBtn = Claim(go, "ClaimX5Button", collect.OnClickedClaimX5);
             collect.noThanksBtn = go.Button("NoThanksButton", collect.OnClickedNoThanks).AddComponent<CanvasGroup>();
             go.SetActive(false);
             return collect;
+        }
+
+        /// <summary>A claim button of a reward panel, shown, hidden and disabled through its canvas group.</summary>
+        public static UIButtonClaim Claim(GameObject parent, string name, UnityAction call)
+        {
+            var claim = parent.Button(name, call).AddComponent<UIButtonClaim>();
+            claim.canvasGroup = claim.gameObject.AddComponent<CanvasGroup>();
+            return claim;
         }
 
         /// <summary>A screen's container: its canvas, its canvas group, and the object the container shows.</summary>

@@ -92,7 +92,7 @@ namespace Game.Host
         }
 
         /// <summary>A menu button, shown and hidden through its canvas and raycaster.</summary>
-        static T MenuButton<T>(GameObject parent, string name) where T : ShopButton
+        public static T MenuButton<T>(GameObject parent, string name) where T : ShopButton
         {
             var button = parent.Button(name, null).AddComponent<T>();
             button.Set("canvas", button.gameObject.AddComponent<Canvas>());

@@ -58,8 +58,7 @@ namespace Game.Host
         {
             var go = panel.UI(name, typeof(CanvasGroup));
             var upgrade = go.AddComponent<T>();
-            var buy = go.UI(prefix + "Button", typeof(Image), typeof(Button));
-            UnityEventTools.AddPersistentListener(buy.GetComponent<Button>().onClick, upgrade.OnClicked);
+            var buy = go.Button(prefix + "Button", upgrade.OnClicked);
             return upgrade.Set("canvasGroup", go.GetComponent<CanvasGroup>()).Set("button", buy.transform)
                 .Set("textPrice", Text(go, prefix + "Price", "")).Set("textLevel", Text(go, prefix + "Level", ""))
                 .Set("rvText", Text(go, prefix + "Video", "VIDEO").gameObject)
@@ -92,18 +91,9 @@ namespace Game.Host
             panel.imageRadialRayon = content.UI("Rays", typeof(Image)).GetComponent<Image>();
             panel.textCountCoins = Text(content, "TextCountCoins", "");
             panel.targetUICoin = go.UI("CoinsTarget").GetComponent<RectTransform>();
-            panel.claimBtn = Claim(content, "OfflineClaimButton", panel.OnClickedClaim);
-            panel.claimRvBtn = Claim(content, "OfflineClaimX5Button", panel.OnClickedClaimX5);
+            panel.claimBtn = Scenes.Claim(content, "OfflineClaimButton", panel.OnClickedClaim);
+            panel.claimRvBtn = Scenes.Claim(content, "OfflineClaimX5Button", panel.OnClickedClaimX5);
             go.Listen(Shared<AAGameEvent>("onGameManagerStarted"), panel.OnGameManagerHasStarted);
-        }
-
-        static UIButtonClaim Claim(GameObject parent, string name, UnityAction onClick)
-        {
-            var go = parent.UI(name, typeof(Image), typeof(Button), typeof(CanvasGroup));
-            UnityEventTools.AddPersistentListener(go.GetComponent<Button>().onClick, onClick);
-            var claim = go.AddComponent<UIButtonClaim>();
-            claim.canvasGroup = go.GetComponent<CanvasGroup>();
-            return claim;
         }
 
         /// <summary>
