@@ -7,8 +7,8 @@ public static class DateTimeExtension
 
     public static void SaveDate(this DateTime _date, string Key = LAST_OPEN_TIME)
     {
-        // Stores the current local time in ToBinary form.
-        PlayerPrefs.SetString(LAST_OPEN_TIME, DateTime.Now.ToBinary().ToString());
+        // Stores the given date under the key in ToBinary form.
+        PlayerPrefs.SetString(Key, _date.ToBinary().ToString());
     }
 
     /// <summary>
@@ -17,10 +17,10 @@ public static class DateTimeExtension
     public static DateTime GetSavedDate(string key = LAST_OPEN_TIME)
     {
         
-        if (PlayerPrefs.HasKey(LAST_OPEN_TIME))
+        if (PlayerPrefs.HasKey(key))
         {
             long temp;
-            if (!Int64.TryParse(PlayerPrefs.GetString(LAST_OPEN_TIME, ""), out temp))
+            if (!Int64.TryParse(PlayerPrefs.GetString(key, ""), out temp))
                 return DateTime.MinValue;
             else
                 return DateTime.FromBinary(temp);

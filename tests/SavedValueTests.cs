@@ -53,5 +53,14 @@ namespace Game.Tests
             Assert.Equal(TimeSpan.MaxValue, TimeSpan.MaxValue.AddTimeSpan(TimeSpan.FromTicks(1)));
             Assert.Equal(TimeSpan.MinValue, TimeSpan.MinValue.AddTimeSpan(TimeSpan.FromTicks(-1)));
         }
+
+        [Fact]
+        public void AGivenDateIsSavedUnderItsOwnKeyAndReadBackFromIt()
+        {
+            var date = new DateTime(2020, 5, 17, 8, 30, 0);
+            date.SaveDate("FreeChest");
+            Assert.Equal(date, DateTimeExtension.GetSavedDate("FreeChest"));
+            Assert.Equal(DateTime.MinValue, DateTimeExtension.GetSavedDate());
+        }
     }
 }
