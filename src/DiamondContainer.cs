@@ -30,6 +30,7 @@ public class DiamondContainer : MonoBehaviour
         t.localRotation = Quaternion.identity;
         t.localScale = new Vector3(1, 3, 1);
         alreadyAnimated = false;
+        col.enabled = true;
         t.position = parent.position;
     }
 

@@ -85,6 +85,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADiamondTakenAndEnabledAgainCanBeTakenAgain()
+        {
+            StartAndDraw();
+            var player = GameManager.instance.player;
+            var diamond = player.transform.parent.GetComponentInChildren<DiamondContainer>();
+            commands.Run("touch Player(Clone) Diamond");
+            commands.Run("wait 4.5");
+            Assert.False(diamond.gameObject.activeSelf);
+            diamond.gameObject.SetActive(true);
+            Assert.True(Physics.BeginContact(player.GetComponentInChildren<Collider>(), diamond.col));
+        }
+
+        [Fact]
         public void AButtonOfAHiddenPanelIsNotListedUntilThePanelShows()
         {
             commands.Run("wait 2");
