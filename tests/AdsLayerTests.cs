@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CyveBexSdk.Internal;
 using CyveBexSdk.Internal.CalroRex.Analytics;
+using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using Obdatec;
 using TalraTia.Tech.Items;
 using TalraTia.Tool.Shop;
@@ -8,6 +10,7 @@ using TalroDor.Internal;
 using TalroDor.Internal.SOEvent;
 using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
 
@@ -99,6 +102,40 @@ namespace Game.Tests
             Assert.Equal("meta_rvm_open", e.Name);
             Assert.Equal("{\"module\":\"ChestRoom\",\"count\":3,\"rv\":true}", e.CustomDataJson);
             Assert.Equal(3, e.AbTestCohortId);
+        }
+
+        [Fact]
+        public void ALongIdAndADecimalStringReachTheAnalyticsAsTheyAreOnAPhoneWithCommaDecimals()
+        {
+            SetStatic(typeof(AnalyticsManager), "_isInitialized", false);
+            SetStatic(typeof(AnalyticsManager), "_instance", null);
+            AnalyticsManager.Instance.Init(new Config(), "player", 1, 2, 3, 4);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var data = new Dictionary<string, object> { ["id"] = 123456789L, ["ratio"] = "2.5" };
+                AnalyticsManager.Instance.TrackEvent("meta_rvm_open", data, "meta");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("{\"id\":123456789,\"ratio\":2.5}", Assert.Single(Tracker.Instance.Events).CustomDataJson);
+        }
+
+        [Fact]
+        public void TheRemoteConfigCallsBackWithoutAnAdvertisingIdAndCachesNoBodyThatIsNotJson()
+        {
+            SetStatic(typeof(RemoteConfigManager), "_instance", null);
+            Application.SetAdvertisingIdUnsupportedForTests();
+            UnityWebRequest.AnswerForTests("<html>Service Unavailable</html>");
+            var errors = new List<string>();
+            RemoteConfigManager.Instance.Subscribe(errors.Add);
+            RemoteConfigManager.Instance.Init("4.2.0");
+            EngineLoop.Run(0.2f);
+            Assert.NotNull(Assert.Single(errors));
+            Assert.False(RemoteConfigManager.Instance.HasCache);
         }
 
         [Fact]

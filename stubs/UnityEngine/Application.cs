@@ -48,9 +48,17 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Console.WriteLine("[Application] OpenURL " + url); }
 
-        /// <summary>Offline: answers on the next frame with an empty id and tracking off.</summary>
+        static bool advertisingIdSupported = true;
+
+        static Application() { EngineLoop.onReset += () => advertisingIdSupported = true; }
+
+        /// <summary>Not a Unity API: until the next launch the id cannot be asked, as on the editor.</summary>
+        public static void SetAdvertisingIdUnsupportedForTests() { advertisingIdSupported = false; }
+
+        /// <summary>Offline: answers on the next frame with an empty id and tracking off; false and no answer where unsupported.</summary>
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
         {
+            if (!advertisingIdSupported) return false;
             Networking.Offline.NextFrame(() => delegateMethod("", false, "No advertising identifier offline"));
             return true;
         }

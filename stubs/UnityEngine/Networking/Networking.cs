@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest, DownloadHandler) and UnityEngine.WWW (the
 // Unity engine is not available here): the phone is offline. A request completes on the next
 // frame (so that `completed +=` after SendWebRequest still fires and `yield return` waits a
-// frame) with a network error.
+// frame) with a network error, unless a test has a server answer.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -13,19 +13,21 @@ namespace UnityEngine.Networking
     {
         const string NoNetwork = "Cannot resolve destination host";
         static readonly List<(int frame, Action complete)> waiting = new List<(int, Action)>();
+        internal static string answer;
 
         static Offline()
         {
             EngineLoop.onUpdate += Tick;
-            EngineLoop.onReset += waiting.Clear;
+            EngineLoop.onReset += () => { waiting.Clear(); answer = null; };
         }
 
         internal static void NextFrame(Action action) { waiting.Add((Time.frameCount, action)); }
 
-        /// <summary>Answers on the next frame: no data and the network error.</summary>
+        /// <summary>Answers on the next frame: no data and the network error, or the test's answer.</summary>
         internal static void Fetch(string url, Action<byte[], string> done)
         {
-            NextFrame(() => done(null, NoNetwork));
+            string body = answer;
+            NextFrame(() => { if (body == null) done(null, NoNetwork); else done(Encoding.UTF8.GetBytes(body), null); });
         }
 
         static void Tick()
@@ -64,6 +66,9 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return m_ResponseCode >= 400; } }
+
+        /// <summary>Not a Unity API: until the next launch, a server answers each request: status 200 and this body.</summary>
+        public static void AnswerForTests(string body) { Offline.answer = body; }
 
         public static UnityWebRequest Get(string uri)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -60,17 +61,18 @@ namespace CyveBexSdk.Internal.CalroRex.Analytics
             if (eventCustomData != null)
             {
                 bool asBoolean;
-                float asNumeric;
+                decimal asNumeric;
 
                 var jsonValuesList = eventCustomData.Select(d =>
                 {
                     const string format = "\"{0}\":{1}";
-                    // Each value is tried as a boolean, then as a float, and only otherwise quoted
-                    // as a string, so the string "true" is sent as true and both 3 and "3" are
-                    // sent as 3.
+                    // Each value is tried as a boolean, then as a number written the invariant way
+                    // (decimal, so long ids keep every digit), and only otherwise quoted as a
+                    // string, so the string "true" is sent as true and both 3 and "3" are sent as 3.
                     var v = bool.TryParse(d.Value.ToString(), out asBoolean)
                         ? asBoolean.ToString().ToLower()
-                        : (float.TryParse(d.Value.ToString(), out asNumeric)
+                        : (decimal.TryParse(Convert.ToString(d.Value, CultureInfo.InvariantCulture),
+                            NumberStyles.Float, CultureInfo.InvariantCulture, out asNumeric)
                             ? asNumeric.ToString(CultureInfo.InvariantCulture)
                             : $"\"{d.Value}\"");
                     return string.Format(format, d.Key, v);

@@ -235,7 +235,7 @@ namespace CyveBexSdk.Internal.CalroRex.RemoteConfig
 
             if (!string.IsNullOrEmpty(_cyveBexVersion))
                 parameters.Add(CyveBexVersionKey, _cyveBexVersion);
-            Application.RequestAdvertisingIdentifierAsync(
+            Application.AdvertisingIdentifierCallback onAdvertisingId =
                 (advertisingId, trackingEnabled, error) =>
                 {
                     if (!trackingEnabled)
@@ -245,8 +245,10 @@ namespace CyveBexSdk.Internal.CalroRex.RemoteConfig
 
                     parameters.Add(AdvertisingIdKey, advertisingId);
                     callback.Invoke(RemoteConfigApiBaseUrl, parameters);
-                }
-            );
+                };
+            // Where the id cannot be asked (the editor, some platforms) no answer comes: sent as refused, all zeros
+            if (!Application.RequestAdvertisingIdentifierAsync(onAdvertisingId))
+                onAdvertisingId("", false, null);
         }
 
         /// <summary>
@@ -464,9 +466,19 @@ namespace CyveBexSdk.Internal.CalroRex.RemoteConfig
                 {
                     if (!string.IsNullOrEmpty(request.downloadHandler.text))
                     {
-                        BinaryPrefs.SetString(ConfigPlayerPrefsKey, request.downloadHandler.text);
-                        LoadLocalConfigurations();
-                        _initError = null;
+                        try
+                        {
+                            // Parsed before it is cached: a body that is not JSON would fail every later Init
+                            JSON.Parse(request.downloadHandler.text);
+                            BinaryPrefs.SetString(ConfigPlayerPrefsKey, request.downloadHandler.text);
+                            LoadLocalConfigurations();
+                            _initError = null;
+                        }
+                        catch (Exception e)
+                        {
+                            _initError = e.Message;
+                        }
+
                         InvokeCallback();
                     }
                     else
