@@ -136,7 +136,7 @@ public class PushItem : MonoBehaviour
         bindObj.transform.localScale = Vector3.zero;
 
         isLoaded = false;
-        isVideo = false;
+        isVideo = xyxItem != null && IsVideoLink(xyxItem.icon);
 
 
         if (isVideo)

@@ -97,9 +97,9 @@ public class YuansRect : MonoBehaviour
 
             Vector2 offsetPos = new Vector2(0 , -offsetV);
 
-            // For ResultPanel at 720×1280 the y is -93 + 320 + 960 = 1187, so the top passed below
-            // is 733.
-            Vector2 RightTop = LeftTop + offsetPos + new Vector2((int)(UIWidth / 2), (int)(UIHeight / 2));
+            // The layout position is scaled as the sizes are: for ResultPanel at 720×1280 the y is
+            // -62 + 320 + 960 = 1218, so the top passed below is 702.
+            Vector2 RightTop = LeftTop * scaley + offsetPos + new Vector2((int)(UIWidth / 2), (int)(UIHeight / 2));
 
 
             // This centres the ad horizontally, e.g. (720 - 600) / 2 = 60.
