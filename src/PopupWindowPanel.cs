@@ -95,6 +95,7 @@ public class PopupWindowPanel : MonoBehaviour
                 // checked.
                 PlayerPrefs.SetInt("IsPlayAd", 1);
                 mPlayAdToggle.isOn = PlayerPrefs.GetInt("IsPlayAd",0) == 1 ;
+                mPlayAdToggle.onValueChanged.RemoveListener(OnClickToggle);
                 mPlayAdToggle.onValueChanged.AddListener(OnClickToggle);
                 
                 mWindow.SetActive(true);

@@ -373,7 +373,10 @@ public class QuestsManager : MonoBehaviour
         _initialTime = Time.time;
         _twicePositionTime = 0;
 
-        CyveBex.TrackCustomEvent("StartWithQuestsToClaim");
+        if (HasQuestToClaim())
+        {
+            CyveBex.TrackCustomEvent("StartWithQuestsToClaim");
+        }
     }
 
     /// <summary>

@@ -28,11 +28,11 @@ namespace Raltato
 
         /// <summary>
         /// Returns the summed plank width, or -1 when a prefab is null or has no MeshRenderer. The
-        /// cached renderers are reused while their count matches the prefab count.
+        /// cached renderers, one per plank, are reused while their count matches the plank count.
         /// </summary>
         private float ChainLengthRecalculateMeshes()
         {
-            if (_meshRenderers.Count == prefabs.Count)
+            if (_meshRenderers.Count == this.length)
             {
                 return ChainLength();
             }
@@ -101,8 +101,15 @@ namespace Raltato
 
             // Negated so the first plank starts half the total width to the left. Three planks 1
             // wide with spaceX 0 give a total of 3, a start of -1.5, and centres at -1, 0 and 1.
+            // Each plank's spaceX before it and one after the last count too, so the planks stay centred.
             var chainLength = -ChainLengthRecalculateMeshes();
-            var startX = chainLength / 2f;
+            if (chainLength > 0f)
+            {
+                // -1 negated: a prefab is null or has no renderer, so no plank can be placed.
+                return;
+            }
+
+            var startX = (chainLength - spaceX * (this.length + 1)) / 2f;
 
             for (int i = 0; i < this.length; i++)
             {
