@@ -49,8 +49,8 @@ namespace TalroDor.Internal
 
         public virtual void Init(float zDistance)
         {
-            // Init ignores its zDistance argument and uses the zDist field, which is never
-            // assigned in this class, so both points are projected at that field's value.
+            // Both points are projected at zDistance from the camera.
+            zDist = zDistance;
             screenWidthToWorldX = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, cam.pixelHeight / 2f, zDist)).x - cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight / 2f, zDist)).x;
             // World units per screen pixel along X, e.g. 10 world units across 1000 px gives 0.01.
             ratioScreenToWorldX = screenWidthToWorldX / cam.pixelWidth;
