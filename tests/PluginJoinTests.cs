@@ -50,6 +50,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheEditorsHapticSoundsPlayNothingOnThePhone()
+        {
+            new GameObject("Haptic sounds", typeof(AudioSource)).AddComponent<HapticEditorSoundHelper>();
+            EngineLoop.Step();
+
+            HapticEditorSoundHelper.HeavyImpact();
+            HapticEditorSoundHelper.Success();
+        }
+
+        [Fact]
         public void ALabelIsTranslatedAndRecasedAndATermWithoutTranslationStaysAsWritten()
         {
             Application.SetSystemLanguage(SystemLanguage.French);

@@ -24,9 +24,8 @@ namespace TalroDor.Internal
 
         public static void HeavyImpact()
         {
-            // In the editor this runs only when an instance exists; outside the editor the first
-            // condition is true while instance is never set.
-            if (!Application.isEditor || instance)
+            // Plays only in the editor, where an instance exists; outside it nothing plays.
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 1f;
                 instance.audioSource.PlayOneShot(instance.clip, 1f);
@@ -34,7 +33,7 @@ namespace TalroDor.Internal
         }
         public static void MediumImpact()
         {
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 1.5f;
                 instance.audioSource.PlayOneShot(instance.clip, 1f);
@@ -42,7 +41,7 @@ namespace TalroDor.Internal
         }
         public static void LightImpact()
         {
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 2f;
                 instance.audioSource.PlayOneShot(instance.clip, 1f);
@@ -50,7 +49,7 @@ namespace TalroDor.Internal
         }
         public static void Selection()
         {
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 3f;
                 instance.audioSource.PlayOneShot(instance.clip, 0.5f);
@@ -61,7 +60,7 @@ namespace TalroDor.Internal
         /// </summary>
         public static void Success()
         {
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 1f;
                 instance.audioSource.PlayOneShot(instance.clip, 1f);
@@ -86,7 +85,7 @@ namespace TalroDor.Internal
         public static void Failure()
         {
 
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 3f;
                 instance.audioSource.PlayOneShot(instance.clip, 1f);
@@ -108,7 +107,7 @@ namespace TalroDor.Internal
         /// </summary>
         public static void Warning()
         {
-            if (!Application.isEditor || instance)
+            if (Application.isEditor && instance)
             {
                 instance.audioSource.pitch = 1f;
                 instance.audioSource.PlayOneShot(instance.clip, 0.25f);
