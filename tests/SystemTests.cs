@@ -1,4 +1,5 @@
 using System;
+using TalroDor.Internal.Sound;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +48,29 @@ namespace Game.Tests
             commands.Run("quit");
             Relaunch();
             Assert.False(PlayerPrefsX.GetBool("ButtonSound", true));
+        }
+
+        [Fact]
+        public void TheSoundSwitchedOffStaysOffAtTheNextLaunch()
+        {
+            commands.Run("wait 2");
+            commands.Run("click SoundButton");
+            commands.Run("quit");
+            Relaunch();
+            commands.Run("wait 2");
+            Assert.Contains("panel SoundOff", Show());
+        }
+
+        [Fact]
+        public void AStoppedSoundIsNoLongerPlaying()
+        {
+            commands.Run("wait 2");
+            var click = SoundManager.instance.dicSound["SOUND CLICK"];
+            click.GetComponent<AudioSource>().clip = AudioClip.Create("click", 44100, 1, 44100, false);
+            SoundManager.PlayFX("SOUND CLICK");
+            SoundManager.StopFX("SOUND CLICK");
+            commands.Run("wait 0.1");
+            Assert.All(click.GetAllObjects(), fx => Assert.True(fx == null || !fx.gameObject.activeSelf));
         }
 
         [Fact]

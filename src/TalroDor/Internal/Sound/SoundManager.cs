@@ -66,7 +66,7 @@ namespace TalroDor.Internal.Sound
 
 		/// <summary>
 		/// Checks every fifth frame until the handler exists and reports initialized. Only then is
-		/// sound switched on, instance set and the pools prepared.
+		/// sound switched on or off as the player left it, instance set and the pools prepared.
 		/// </summary>
 		IEnumerator COStart()
 		{
@@ -88,7 +88,8 @@ namespace TalroDor.Internal.Sound
 				yield return null;
 			}
 
-			isActivate = true;
+			// The player's saved choice, on at the first launch.
+			isActivate = PlayerPrefsX.GetBool("ButtonSound", true);
 			PlayerPrefsX.SetBool("ButtonSound", isActivate);
 
 			instance = this;
@@ -123,7 +124,7 @@ namespace TalroDor.Internal.Sound
 		public static void StopFX(string fxName)
 		{
 			if (instance != null && instance.dicSound.ContainsKey(fxName))
-				instance.dicSound[fxName].GetPooledInstance<AAAudioSource>();
+				instance.dicSound[fxName].DespawnAll();
 		}
 
 		void OnDisable()
