@@ -184,6 +184,8 @@ namespace TalroDor.Internal.Spline
             StopDrawing();
         }
 
+        private bool touchEnabled;
+
         /// <summary>
         /// Unsubscribing first stops handlers from being added twice when StartDrawing is called
         /// again.
@@ -191,6 +193,7 @@ namespace TalroDor.Internal.Spline
         private void EnableTouch()
         {
             DisableTouch();
+            touchEnabled = true;
             EasyTouch.On_TouchStart += EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp += EasyTouchOnTouchUp;
             EasyTouch.On_Swipe += EasyTouchOnOnSwipe;
@@ -198,6 +201,7 @@ namespace TalroDor.Internal.Spline
 
         private void DisableTouch()
         {
+            touchEnabled = false;
             EasyTouch.On_TouchStart -= EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp -= EasyTouchOnTouchUp;
             EasyTouch.On_Swipe -= EasyTouchOnOnSwipe;
@@ -205,12 +209,13 @@ namespace TalroDor.Internal.Spline
 
         /// <summary>
         /// Feeds mouse input through the same handlers as touch, as finger 0, so the editor and
-        /// desktop can draw. A phone's touches come through EasyTouch, and the mouse Unity makes
-        /// of them is not fed again, so one drag is one drawing.
+        /// desktop can draw, while touch is enabled (from StartDrawing to StopDrawing). A phone's
+        /// touches come through EasyTouch, and the mouse Unity makes of them is not fed again, so
+        /// one drag is one drawing.
         /// </summary>
         void Update()
         {
-            if (Application.isMobilePlatform) return;
+            if (Application.isMobilePlatform || !touchEnabled) return;
             if (Input.GetMouseButtonDown(0))
             {
                 Gesture gesture = new Gesture();
