@@ -56,7 +56,8 @@ namespace TalroDor.Internal
                 yield return null;
             }
             
-            // Checked before isOldDevice is recomputed, so this still sees the false set in Awake.
+            // Tests the flag asset itself (Unity's null rule), not its value: without the asset
+            // the detection removes itself.
             if (!isOldDevice)
             {
                 Destroy(gameObject);
