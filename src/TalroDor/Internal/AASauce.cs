@@ -150,13 +150,9 @@ namespace TalroDor.Internal
 
         private void Awake()
         {
-            // The FPS settings are reset and the counters zeroed even on a duplicate that is about
-            // to be destroyed.
+            // The FPS settings are reset even on a duplicate that is about to be destroyed.
             ResetSettingsFPS();
             Physics.reuseCollisionCallbacks = true;
-
-            LEVEL_PLAYED_SINCE_WAKE_UP.value = 0;
-            FS_INTERSTITIAL_COUNT.value = 0;
 
             // A second copy arriving with a reloaded scene destroys itself, so the first instance
             // keeps ownership.
@@ -183,6 +179,10 @@ namespace TalroDor.Internal
                 Destroy(gameObject);
                 return;
             }
+
+            // Zeroed by the first instance only, so a duplicate keeps the session's ad pacing.
+            LEVEL_PLAYED_SINCE_WAKE_UP.value = 0;
+            FS_INTERSTITIAL_COUNT.value = 0;
 
             InitEvents();
             wait = new WaitForSecondsRealtime(0.1f);

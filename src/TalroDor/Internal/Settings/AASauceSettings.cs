@@ -54,9 +54,13 @@ namespace TalroDor.Internal.Settings
         string Amazon_appId = "";
 
         /// <summary>
-        /// Always returns the Android ID, whatever the platform.
+        /// The iOS ID in an iOS build, else the Android ID.
         /// </summary>
+#if UNITY_IPHONE
+        public string appId => iOS_appId;
+#else
         public string appId => Android_appId;
+#endif
 
 
         [Space(10)] public string ios_leadrboard_id;

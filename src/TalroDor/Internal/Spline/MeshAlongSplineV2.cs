@@ -103,7 +103,7 @@ namespace TalroDor.Internal.Spline
 
         void Start()
         {
-            if (!Application.isPlaying && updateSpline && Application.isPlaying)
+            if (!Application.isPlaying && updateSpline)
             {
                 if (collidersCoroutine != null)
                     StopCoroutine(collidersCoroutine);
@@ -569,7 +569,7 @@ namespace TalroDor.Internal.Spline
             }
 
             // If the spline never became ready, nothing is built, but isInit stays true.
-            if (waitMax > 0)
+            if (splineReady)
             {
                 UpdateMeshPrefab();
                 CheckSplineLengthChange();

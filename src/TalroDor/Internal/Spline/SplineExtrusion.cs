@@ -44,7 +44,19 @@ namespace TalroDor.Internal.Spline
 			generated = gen != null ? gen.gameObject : UOUtility.Create(genName, gameObject);
 
 			spline = GetComponentInParent<Spline>();
-			spline.NodeListChanged += (sender,args) => { toUpdate = true; };
+			// Removed first, so Reset's call while enabled does not add it twice.
+			spline.NodeListChanged -= OnNodeListChanged;
+			spline.NodeListChanged += OnNodeListChanged;
+		}
+
+		void OnDisable()
+		{
+			spline.NodeListChanged -= OnNodeListChanged;
+		}
+
+		void OnNodeListChanged(object sender, ListChangedEventArgs<SplineNode> args)
+		{
+			toUpdate = true;
 		}
 
 		void Update()
