@@ -32,6 +32,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheArmTakenApartOverTheRampCountsTheSegmentsLeft()
+        {
+            StartAndDraw();
+            commands.Run("wait 4");
+            var player = GameManager.instance.player;
+            int drawn = player.GetArmsLength();
+            foreach (var piece in new[] { "FinishLine", "EndGameJump", "JumpStart" })
+                commands.Run("touch Player(Clone) " + piece);
+            // Between two pieces taken off, the first one gone.
+            commands.Run("wait 0.05");
+            Assert.InRange(player.GetArmsLength(), 1, drawn - 1);
+        }
+
+        [Fact]
         public void ALossBehindTheOpponentOffersTheContinueAndNoThanksGivesTheGameOverWhoseRetryReplaysTheLevel()
         {
             StartAndDraw();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TalroDor.DrawClimber;
 using TalroDor.Internal.UI;
@@ -82,6 +83,36 @@ namespace Game.Tests
             commands.Run("wait 1");
             Assert.Equal(80f, player.transform.position.x, 3);
             Assert.True(player.transform.position.y > 1.5f);
+        }
+
+        [Fact]
+        public void ADrawingAfterARespawnDoesNotGiveBackTheMomentumOfTheArmBeforeTheFall()
+        {
+            StartAndDraw();
+            commands.Run("wait 1");
+            // The racer spinning (nothing but the physics changes that): a redraw keeps the spin.
+            var body = GameManager.instance.player.GetComponent<Rigidbody>();
+            body.angularVelocity = new Vector3(0f, 0f, 3f);
+            commands.Run(Drag);
+            commands.Run("wait 1");
+            Assert.Equal(3f, body.angularVelocity.z, 3);
+
+            GameManager.instance.player.transform.position = new Vector3(30f, -50f, 0f);
+            commands.Run("wait 0.5");
+            commands.Run(Drag);
+            commands.Run("wait 1");
+            Assert.Equal(0f, body.angularVelocity.z, 3);
+        }
+
+        [Fact]
+        public void AnArmOfOneNodeLeavesTheRacersMassesFinite()
+        {
+            commands.Run("wait 2");
+            commands.Run("click StartButton");
+            var player = GameManager.instance.player;
+            player.CreateNewArms(GameManager.instance.lineDrawingExtrusion.BuildSpline(new List<Vector3> { new Vector3(0f, 2f, 0f) }));
+            Assert.True(float.IsFinite(player.GetComponent<Rigidbody>().mass));
+            Assert.True(float.IsFinite(player.GetComponentInChildren<Arm>().rigidBody.mass));
         }
 
         [Fact]

@@ -126,7 +126,7 @@ namespace TalroDor.DrawClimber
                 // A step is a switch to the other arm, or the arm turning more than 150 degrees
                 // since the last step; such a step needs only a 0.15 s gap, while repeat hits on
                 // the same arm need the longer 0.5 s gap below.
-                if (lastArmCollisionIsRightArm != lastHapticPlayedIsForRightArm || Mathf.DeltaAngle(newArmRotation, lastArmRotation) > 150)
+                if (lastArmCollisionIsRightArm != lastHapticPlayedIsForRightArm || Mathf.Abs(Mathf.DeltaAngle(newArmRotation, lastArmRotation)) > 150)
                 {
                     if (Time.realtimeSinceStartup - lastHapticArm > 0.15f)
                     {
@@ -270,20 +270,20 @@ namespace TalroDor.DrawClimber
         }
 
         /// <summary>
-        /// Counts enabled colliders on both arms as the arm length; colliders disabled in
-        /// DestroyPartOfTheArm no longer count.
+        /// Counts enabled colliders on both arms as the arm length; colliders disabled or destroyed
+        /// in DestroyPartOfTheArm no longer count.
         /// </summary>
         public int GetArmsLength()
         {
             int length = 0;
             foreach (var item in rightArmColliders)
             {
-                if (item.enabled)
+                if (item && item.enabled)
                     length++;
             }
             foreach (var item in leftArmColliders)
             {
-                if (item.enabled)
+                if (item && item.enabled)
                     length++;
             }
             return length;

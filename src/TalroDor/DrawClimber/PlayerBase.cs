@@ -257,6 +257,7 @@ namespace TalroDor.DrawClimber
             isActive = false;
             transform.DOKill();
             boostTweener?.Kill();
+            boostTweener = null;
             targetVelocityTweener?.Kill();
             targetForceTweener?.Kill();
             if (isArmCreated)
@@ -304,6 +305,7 @@ namespace TalroDor.DrawClimber
             isActive = false;
             transform.DOKill();
             boostTweener?.Kill();
+            boostTweener = null;
             targetVelocityTweener?.Kill();
             targetForceTweener?.Kill();
 
@@ -532,11 +534,16 @@ namespace TalroDor.DrawClimber
             leftSplineTransform.rotation = rightArmTransform.rotation;
             leftSplineTransform.localScale = rightArmTransform.localScale;
             // Velocities are saved before the old arm is destroyed, and UpdateArm applies them
-            // once the new arm is set up. This lets a redraw keep the racer's momentum.
+            // once the new arm is set up. This lets a redraw keep the racer's momentum; with no
+            // arm (the first drawing, or after a respawn) there is none to keep.
             if (isArmCreated)
             {
                 SaveVelocities();
                 DestroyArm();
+            }
+            else
+            {
+                veloBodySaved = angulerVeloBodySaved = veloArmSaved = angularVeloArmSaved = Vector3.zero;
             }
             arm = Instantiate(armPrefab, armParent);
             arm.transform.localPosition = Vector3.zero;
@@ -563,11 +570,12 @@ namespace TalroDor.DrawClimber
         /// <summary>
         /// This finds the node farthest from the first node. Squared distances are compared and the
         /// square root is taken once at the end. The distance is clamped to maxLength, so the ratio
-        /// stays within 0..1. For example, a farthest node 2.5 away with a maximum of 5 gives 0.5.
+        /// stays within 0..1. For example, a farthest node 2.5 away with a maximum of 5 gives 0.5;
+        /// a spline of one node gives 0.
         /// </summary>
         float GetSpeedRatio(Spline spline, float maxLength)
         {
-            maxDist = -1;
+            maxDist = 0;
             if (spline.nodes.Count > 1)
             {
                 for (int i = 1; i < spline.nodes.Count; i++)

@@ -18,10 +18,11 @@ namespace UnityEngine
         public bool isTrigger;
         public PhysicMaterial sharedMaterial;
 
+        /// <summary>As in the engine, a destroyed collider throws when it is read or set.</summary>
         public bool enabled
         {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
+            get { MissingReferenceException.ThrowIfDestroyed(this); return m_Enabled; }
+            set { MissingReferenceException.ThrowIfDestroyed(this); m_Enabled = value; }
         }
 
         /// <summary>The Rigidbody on this object or the nearest parent.</summary>
