@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using TalroDor.DrawClimber;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Spline;
+using TalroDor.SloMoBoy;
 using TalroDor.SymmetryDrawing;
 using UnityEngine;
 using Xunit;
@@ -95,6 +97,65 @@ namespace Game.Tests
             first.CopyPart(last);
             Near(b, first.GetCurvePosition(0f));
             Near(c, first.GetCurvePosition(1f));
+        }
+
+        /// <summary>A curve through the points, straight between them (each handle on its node), woken with its nodes.</summary>
+        static BezierCurve Curve(params Vector3[] points)
+        {
+            var curve = new GameObject("Curve");
+            foreach (var point in points)
+            {
+                var node = new GameObject("Node");
+                node.transform.SetParent(curve.transform, false);
+                node.transform.localPosition = point;
+                new GameObject("Control", typeof(BezierControlNode)).transform.SetParent(node.transform, false);
+                node.AddComponent<BezierNode>();
+            }
+            return curve.AddComponent<BezierCurve>();
+        }
+
+        [Fact]
+        public void ACurveOfOneNodeGivesThatPoint()
+        {
+            Assert.Equal(new List<Vector3> { new Vector3(1, 2, 0) }, Curve(new Vector3(1, 2, 0)).CurveExtract(0.2f));
+        }
+
+        [Fact]
+        public void AStretchedCurveWhoseFirstSegmentIsShorterThanAStepStillSamplesTheRest()
+        {
+            var points = Curve(Vector3.zero, new Vector3(0.05f, 0, 0), new Vector3(2, 0, 0)).CurveExtract(0.2f, true);
+            Assert.True(points.Count > 5);
+            Assert.All(points, p => Assert.True(float.IsFinite(p.x), p.ToString()));
+        }
+
+        [Fact]
+        public void AStartEndTreadmillLaysItsStartPartThenItsMiddlePartsThenItsEndPart()
+        {
+            var treadmill = new GameObject("Treadmill").AddComponent<Treadmill>();
+            treadmill.bezierCurve = Curve(Vector3.zero, new Vector3(8, 0, 0));
+            treadmill.prefabMode = PREFAB_MODE.STARTEND;
+            treadmill.meshPrefab = new List<GameObject>();
+            foreach (var name in new[] { "Start", "Middle", "End" })
+                treadmill.meshPrefab.Add(EngineLoop.Prefab(() => new GameObject(name)));
+            EngineLoop.Step();
+
+            var parts = treadmill.GetComponentsInChildren<TreadmillPart>(true).Select(p => p.name).ToList();
+            Assert.Equal("Start(Clone)", parts.First());
+            Assert.Equal("End(Clone)", parts.Last());
+            Assert.Equal(parts.Count - 2, parts.Count(n => n == "Middle(Clone)"));
+        }
+
+        [Fact]
+        public void TheNightModeButtonSwitchesTheModeAndItsImages()
+        {
+            var button = new GameObject("ButtonNightMode").AddComponent<ButtonNightMode>();
+            button.imageNight = new GameObject("Night");
+            button.imageSun = new GameObject("Sun");
+            EngineLoop.Step();
+            button.OnClickedNightMode();
+            Assert.True(ButtonNightMode.isNightMode);
+            Assert.True(button.imageSun.activeSelf);
+            Assert.False(button.imageNight.activeSelf);
         }
 
         [Fact]

@@ -132,7 +132,7 @@ namespace TalroDor.DrawClimber
 
 					// The parameter starts at the end that the motion leaves from, so the first
 					// wrap happens after one full cycle.
-					if (AnimationSpeed > 0)
+					if (AnimationSpeed >= 0)
 						catmullPos = 0f;
 					else
 						catmullPos = 1;
@@ -1114,10 +1114,12 @@ namespace TalroDor.DrawClimber
 
 				case Internal.Spline.PREFAB_MODE.STARTEND:
 					{
-						// STARTEND uses prefab 1 for every part after the first, or 0 when there
-						// is only one prefab.
+						// STARTEND uses prefab 0 for the first part, then prefab 1 for every part
+						// after it, or 0 when there is only one prefab.
 						if (prefabIndex.Count > 0)
 							index = Mathf.Clamp(1, 0, meshPrefab.Count - 1);
+						else
+							index = 0;
 					}
 					break;
 

@@ -32,10 +32,11 @@ namespace TalroDor.SloMoBoy
         }
 
         /// <summary>
-        /// Only refreshes the images from the stored value; the value is not changed here.
+        /// Switches the stored value and shows its images.
         /// </summary>
         public void OnClickedNightMode()
         {
+            isNightMode = !isNightMode;
             this.UpdateImages();
         }
     }

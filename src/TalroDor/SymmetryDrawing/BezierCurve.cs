@@ -101,10 +101,10 @@ namespace TalroDor.SymmetryDrawing
                 // past its own start point.
                 pointList.Add(bezierNodes[0].transform.position);
                 distanceList.Add(0f);
-                // This indexes bezierNodes[1], so a chain with exactly one node throws here before
-                // the loop can return.
+                // The tangent runs towards the next node; a chain of one node takes itself as next.
+                int next = Mathf.Min(1, bezierNodes.Length - 1);
                 tangentList.Add(GetVelocity(0f, bezierNodes[0].transform.position,
-                    bezierNodes[0].controlPointStart.transform.position, bezierNodes[1].controlPointEnd.transform.position, bezierNodes[1].transform.position));
+                    bezierNodes[0].controlPointStart.transform.position, bezierNodes[next].controlPointEnd.transform.position, bezierNodes[next].transform.position));
 
                 curveLength = 0f;
 
@@ -385,8 +385,8 @@ namespace TalroDor.SymmetryDrawing
             if (stretch)
             {
                 // Stretching shrinks the step so the segment divides evenly; 1.05 over 10 steps
-                // gives 0.105. An amount of 0 divides by zero here.
-                sectionLength = length / amount;
+                // gives 0.105. A segment shorter than one step is one step long.
+                sectionLength = length / Mathf.Max(1, amount);
             }
             else
             {
