@@ -263,6 +263,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnArmShapeInitialisedWithItsDefaultsBendsItsSplineThroughAStoredShape()
+        {
+            var list = Asset<SOArmList>("ArmList");
+            list.armShapeList = new List<ArmShapeList> { new ArmShapeList { vector3List = Path(0.5f, Vector2.zero, new Vector2(2f, 1f)) } };
+            var shape = Object.Instantiate(EngineLoop.Prefab(() => new GameObject("ArmShape", typeof(ArmShape)))).GetComponent<ArmShape>();
+            shape.ArmList = list;
+            shape.spline = Object.Instantiate(SplinePrefab(), shape.transform);
+            shape.meshAlongSpline = shape.spline.GetComponent<MeshAlongSplineV2>();
+            shape.splineSmoother = shape.spline.GetComponent<SplineSmoother>();
+            shape.Init();
+            Assert.Equal(list.armShapeList[0].vector3List.Count, shape.spline.nodes.Count);
+            Assert.NotEmpty(shape.spline.GetComponentsInChildren<MeshBender>());
+        }
+
+        [Fact]
         public void ADragThatStartsOutsideThePlaneDrawsNothing()
         {
             Touch(new Vector3(0f, 5f, 0f));

@@ -118,12 +118,14 @@ namespace TalroDor.DrawClimber
         }
 
         /// <summary>
-        /// indexList must be non-null and non-empty, because it is indexed before any check. Picks
-        /// are removed as they are made, so the same list, shared across calls, gives no repeats
-        /// until it is spent.
+        /// Without indexList every shape may be picked; a list given must not be empty, because it
+        /// is indexed before any check. Picks are removed as they are made, so the same list,
+        /// shared across calls, gives no repeats until it is spent.
         /// </summary>
         ArmShapeList PickRandomArm(List<ARM_TYPE> armTypes, List<int> indexList = null)
         {
+            if (indexList == null)
+                indexList = Enumerable.Range(0, ArmList.armShapeList.Count).ToList();
             int randIndex = Random.Range(0, indexList.Count);
             ArmShapeList randomArmShapeList = ArmList.armShapeList[indexList[randIndex]];
             indexList.RemoveAt(randIndex);
