@@ -191,8 +191,10 @@ namespace TalroDor.DrawClimber
                 }
             }
             gameObject.SetActive(true);
-            _shopButton.DOEnableCanvas();
-            _questsButton.DOEnableCanvas();
+            if (_shopButton)
+                _shopButton.DOEnableCanvas();
+            if (_questsButton)
+                _questsButton.DOEnableCanvas();
         }
         
         /// <summary>

@@ -23,14 +23,15 @@ namespace TalroDor.DrawClimber
         {
             _renderer = GetComponent<Renderer>();
 
-            // Without both a renderer and PlaneMat, _defaultScale stays zero, and the fail
-            // animation would punch and reset the scale to zero.
+            // Without PlaneMat the renderer keeps its own material; the fail animation punches
+            // and resets the scale around the plane's own scale either way.
             if (_renderer != null && PlaneMat != null)
             {
                 _renderer.material = PlaneMat;
                 _renderer.material.color = Color.white;
-                _defaultScale = _renderer.transform.localScale;
             }
+            if (_renderer != null)
+                _defaultScale = _renderer.transform.localScale;
         }
 
         private void Update()
@@ -38,7 +39,7 @@ namespace TalroDor.DrawClimber
             // DEBUG
             if (Input.GetKeyDown(KeyCode.A))
             {
-                _renderer = new Renderer();
+                _renderer = GetComponent<Renderer>();
                 Spline s = new Spline();
                 s.AddNode(new SplineNode(new Vector3(5, 0, 0), new Vector3(5, 0, -3)));
                 s.AddNode(new SplineNode(new Vector3(10, 0, 0), new Vector3(10, 0, 3)));

@@ -79,9 +79,9 @@ namespace TalroDor.DrawClimber
             else
                 rigidbody.isKinematic = false;
 
-            // Re-added bodies get default mass; the values in massList are never applied to them.
+            // Re-added bodies get back the masses recorded in Awake.
             for (int i = 0; i < gameObjectList.Count; i++)
-                gameObjectList[i].AddComponent<Rigidbody>();
+                gameObjectList[i].AddComponent<Rigidbody>().mass = massList[i];
 
             for (int i = 0; i < colliderList.Length; i++)
                 colliderList[i].isTrigger = false;
