@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using TalroDor.DrawClimber;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.TestApp;
 using TalroDor.Internal.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Host.Editor;
 
 namespace Game.Tests
 {
@@ -82,6 +86,31 @@ namespace Game.Tests
             commands.Run("wait 1");
             Assert.Equal(80f, player.transform.position.x, 3);
             Assert.True(player.transform.position.y > 1.5f);
+        }
+
+        [Fact]
+        public void TheLevelColoursItsMaterialsPastAnEntryWithoutMaterialAndTheTestAppsSliderKeepsThePlanesDepth()
+        {
+            var ground = new Material(Shader.Find("Standard"));
+            var colors = Shared<ColorManager>("ColorManager");
+            colors.levelColors = new List<IColorManager.LevelColors>
+            {
+                new IColorManager.LevelColors(new IColorManager.StringColorDictionary { ["Ground"] = Color.red })
+            };
+            colors.dicoKeyMat = new Dictionary<string, List<IColorManager.AAMaterial>>
+            {
+                ["Ground"] = new List<IColorManager.AAMaterial> { new IColorManager.AAMaterial(), new IColorManager.AAMaterial(ground) }
+            };
+            commands.Run("wait 2");
+            Assert.Equal(Color.red, ground.color);
+            Assert.Contains("button StartButton", Show());
+
+            // The creative test app's X slider, on the plane 5 units in front of the camera.
+            var creative = new GameObject("CreativeTest").AddComponent<CreativeTest>();
+            creative.lindeDrawingExtrusion = GameManager.instance.lineDrawingExtrusion;
+            creative.playerWebCamSnapShot = new GameObject("SnapShot").AddComponent<RectTransform>();
+            creative.ChangePlanePosX(0.6f);
+            Assert.Equal(5f, creative.lindeDrawingExtrusion.drawingPlane.localPosition.z);
         }
 
         [Fact]

@@ -235,8 +235,7 @@ namespace TalroDor.Internal.Settings
 					{
 						foreach (var mat in keyValuePair.Value)
 						{
-							// A non-null entry whose material is null still throws here.
-							if (mat != null && ContainsColor(index, keyValuePair.Key))
+							if (mat != null && mat.material != null && ContainsColor(index, keyValuePair.Key))
 							{
 								mat.material.color = GetColor(index, keyValuePair.Key);
 							}
@@ -263,7 +262,7 @@ namespace TalroDor.Internal.Settings
 					{
 						foreach (var mat in keyValuePair.Value)
 						{
-							if (mat != null && ContainsColor(index, keyValuePair.Key))
+							if (mat != null && mat.material != null && ContainsColor(index, keyValuePair.Key))
 							{
 								mat.material.DOColor(GetColor(index, keyValuePair.Key), duration);
 							}

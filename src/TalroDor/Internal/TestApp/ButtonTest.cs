@@ -270,6 +270,7 @@ namespace TalroDor.Internal.TestApp
                 // scale are captured from the scene.
                 savedDrawingPlaneScale = new Vector3(0.6f, 1f, 0.35f);
                 savedDrawingPlanePos = lindeDrawingExtrusion.drawingPlane.localPosition;
+                newDrawingPlanePos = savedDrawingPlanePos;
                 savedSnapShotScale = playerWebCamSnapShot.localScale;
             }
         }
