@@ -84,6 +84,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStarInitAgainDuringItsLossStaysAndRepeatedChecksFadeItInToFull()
+        {
+            var star = new GameObject("Star").AddComponent<StarFillIconParent>();
+            star.star = new GameObject("Star Image").AddComponent<Image>();
+            star.Init(0.5f, true);
+            star.Check(0.8f);
+            EngineLoop.Run(0.2f);
+            star.Init(0.5f, true);
+            EngineLoop.Run(1f);
+            Assert.True(star.IsEnabled());
+            Assert.Equal(1f, star.star.color.a);
+
+            star.Init(0.5f, false);
+            EngineLoop.Run(0.2f);
+            star.Check(0.1f);
+            EngineLoop.Run(1f);
+            Assert.Equal(1f, star.star.color.a);
+        }
+
+        [Fact]
         public void TheContinueScreenAnswersFalseWhenTheVideoIsNotWatched()
         {
             UIPanelGameOver gameOver = null;

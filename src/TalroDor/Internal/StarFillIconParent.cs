@@ -29,6 +29,7 @@ namespace TalroDor.Internal {
             alreadyAnim = false;
 
             star.transform.DOKill ();
+            star.DOKill ();
             star.transform.localScale = Vector3.one;
 
             if (!isInit) {
@@ -67,7 +68,9 @@ namespace TalroDor.Internal {
                 if (value >= progression) {
                     star.gameObject.SetActive (true);
                     // Fades in from transparent each time the check passes, so repeated checks
-                    // replay the fade.
+                    // replay the fade; a fade still running is completed first, so the new one
+                    // ends at the star's own alpha.
+                    star.DOKill (true);
                     star.DOFade (0, .5f).From ();
                 } else {
                     star.gameObject.SetActive (false);
