@@ -59,6 +59,23 @@ namespace Game.Tests
             Assert.True(GameManager.instance.gameHasStarted);
             Assert.Equal(0f, GameManager.instance.player.transform.position.x);
             Assert.DoesNotContain("text Title: FAILED!", Show());
+            // Behind the opponent again, the race is lost: one continue a level.
+            commands.Run("touch Player(Clone) FinishLine");
+            commands.Run("wait 1");
+            Assert.Contains("text Title: FAILED!", Show());
+        }
+
+        [Fact]
+        public void WithNoFadeInTimeTheRetryCoversTheScreenAtOnce()
+        {
+            Shared<GlobalFloat>("durationIn").value = 0f;
+            StartAndDraw();
+            commands.Run("touch Opponent(Clone) FinishLine");
+            commands.Run("touch Player(Clone) FinishLine");
+            commands.Run("click NoContinueButton");
+            commands.Run("wait 1");
+            commands.Run("click RetryButton");
+            Assert.Contains("panel Hidder", Show());
         }
 
         [Fact]

@@ -46,16 +46,15 @@ namespace TalroDor.Internal
         /// <param name="onCompleted">la fonction a call quand la fonction est fini</param>
         public void DOFadeIn(UnityAction onCompleted)
         {
-            // A duration of zero or less skips the tween: the cover is cleared, the callback runs,
-            // then the object is hidden.
+            // A duration of zero or less skips the tween: the screen is covered at once, then the
+            // callback runs.
             if (durationIn.Get() <= 0)
             {
                 canvasHidder.DOKill();
-                canvasHidder.DisableCG();
-                // Callback runs before the object is deactivated, so the overlay is still active
-                // inside it.
+                canvasImageHidder.color = colorIn.Get();
+                canvasHidder.EnableCG();
                 onCompleted?.Invoke();
-                canvasHidder.gameObject.SetActive(false);
+                canvasHidder.gameObject.SetActive(true);
             }
             else
                 ForcedAnimIn(colorIn.Get(),
@@ -77,7 +76,7 @@ namespace TalroDor.Internal
             // Kills any running fade or flash so two tweens never drive the alpha at once.
             canvasHidder.DOKill();
 
-            canvasImageHidder.color = colorIn.Get();
+            canvasImageHidder.color = forcedColor;
 
             // The cover blocks input while fading in and stays blocking after completion, since
             // nothing clears it here.
@@ -124,7 +123,7 @@ namespace TalroDor.Internal
             canvasHidder.gameObject.SetActive(true);
             canvasHidder.DOKill();
 
-            canvasImageHidder.color = colorOut.Get();
+            canvasImageHidder.color = forcedColor;
 
             canvasHidder.interactable = true;
             canvasHidder.blocksRaycasts = true;
