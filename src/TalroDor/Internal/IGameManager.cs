@@ -177,9 +177,6 @@ namespace TalroDor.Internal
             }
 
 
-             AASauce.ShowCrossPromo();
-
-
 
             // If analytics has not been initialised yet, the game-started report is delayed 3
             // unscaled seconds rather than lost.

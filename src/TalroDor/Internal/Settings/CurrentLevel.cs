@@ -29,13 +29,14 @@ namespace TalroDor.Internal.Settings
                 }
                 return temp;
             }
-            // Compares against the last value read, not the stored one, so setting before any read
-            // compares with 1.
+            // Compares against the last value read or set, not the stored one, so setting before
+            // any read compares with 1.
             set
             {
                 if (value != temp)
                 {
                     m_currentLevel.value = value;
+                    temp = value;
                 }
             }
         }
