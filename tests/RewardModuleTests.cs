@@ -270,6 +270,18 @@ namespace Game.Tests
             Assert.InRange(OpenChest(room.chestArea.chestGrid.GetComponentsInChildren<Chest>()[0]), 10, 90);
         }
 
+        [Fact]
+        public void KeysAskedForBeyondTheSpentOnesAreAllEnabled()
+        {
+            Show("ChestRoom");
+            for (int i = 0; i < 3; i++)
+                room.keyArea.UseAKey();
+
+            // Three spent keys come back on, and two new ones join them.
+            room.keyArea.SetKeys(5);
+            Assert.Equal(5, EnabledKeys());
+        }
+
         // ---- the free chest ----
 
         [Fact]

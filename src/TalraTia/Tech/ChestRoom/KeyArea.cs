@@ -10,8 +10,8 @@ namespace TalraTia.Tech.ChestRoom
         List<KeyVisual> keys = new List<KeyVisual>();
 
         /// <summary>
-        /// Re-enables disabled keys first. On an empty list, it instantiates _numberOfKey new keys,
-        /// already enabled.
+        /// Re-enables disabled keys first, then instantiates the keys still missing, already
+        /// enabled.
         /// </summary>
         public void SetKeys(int _numberOfKey)
         {
@@ -26,7 +26,7 @@ namespace TalraTia.Tech.ChestRoom
                     return;
             }
 
-            for (int i = _numberOfKey - keys.Count; i > 0; i--)
+            for (int i = _numberOfKey; i > 0; i--)
             {
                 var key = Instantiate(keyPrefab, transform);
                 keys.Add(key);
