@@ -363,5 +363,28 @@ namespace Game.Tests
             Assert.False(wheel.gameObject.activeSelf);
             Assert.Equal(10 * picked, coin.currentAmount);
         }
+
+        [Fact]
+        public void AfterTheCandidatesShrinkTheWheelStopsOnAShownSliceOfThePickedReward()
+        {
+            Set(wheel.RewardPicker, "candidates", new[] { 6, 2, 1, 1, 6, 6, 6, 6 }.Select(x => new Candidate { id = x }).ToList());
+            InFrame(() => RVWrapper.Instance.ShowFromIGButton(0));
+            Click(wheelRV);
+            EngineLoop.Run(2.7f);
+
+            // Two slices now; the six others are kept hidden, four of them with the old 6. The draw
+            // is fixed: it picks the 6.
+            Set(wheel.RewardPicker, "candidates", new[] { 6, 2 }.Select(x => new Candidate { id = x }).ToList());
+            UnityEngine.Random.InitState(1);
+            InFrame(() => RVWrapper.Instance.ShowFromIGButton(0));
+            EngineLoop.Step();
+            Click(wheelRV);
+            int picked = Assert.Single(wheel.PickedRewards);
+            EngineLoop.Run(2.1f);
+            var shown = wheel.GetComponentsInChildren<WheelOfFortuneSlice>();
+            Assert.Equal(2, shown.Length);
+            var slice = shown.Single(x => wheelCursor.eulerAngles.z > x.MinAngle && wheelCursor.eulerAngles.z < x.MaxAngle);
+            Assert.Equal(picked, slice.Candidate.id);
+        }
     }
 }

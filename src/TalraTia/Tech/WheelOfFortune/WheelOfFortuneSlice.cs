@@ -50,7 +50,7 @@ namespace TalraTia.Tech.WheelOfFortune
         /// Visual must be set before InitTransform, because UpdateTransformPositionOnSlice reads
         /// this.Visual rather than the parameter.
         /// </summary>
-        public void Init(Candidate _candidate, float _pieAmount, int _startingDegree, WheelOfFortuneVisualData _visual, int _index)
+        public void Init(Candidate _candidate, float _pieAmount, float _startingDegree, WheelOfFortuneVisualData _visual, int _index)
         {
             this.Candidate = _candidate;
             this.Visual = _visual;
@@ -60,7 +60,7 @@ namespace TalraTia.Tech.WheelOfFortune
             this.ResetOverlay();
         }
 
-        public void InitTransform(float _pieAmount, int _startingDegree, WheelOfFortuneVisualData _visual, int _index)
+        public void InitTransform(float _pieAmount, float _startingDegree, WheelOfFortuneVisualData _visual, int _index)
         {
             this.image.fillAmount = _pieAmount;
             this.imageOverlay.fillAmount = _pieAmount;

@@ -96,11 +96,11 @@ namespace TalraTia.Tech.WheelOfFortune
         {
             this.module.RewardPicker.SetupCandidates(null);
             List<Candidate> _candidates = this.module.RewardPicker.Candidates;
-            // Example: 8 candidates gives a fill of 0.125 and 45° steps. Steps are integers, so
-            // with 7 candidates each slice fills about 51.4° but the next one starts 51° later.
+            // Example: 8 candidates gives a fill of 0.125 and 45° steps; 7 give steps of about
+            // 51.4°, each slice starting where the last one ends.
             float _sizePercentage = 1f / _candidates.Count;
-            int _sizeDegree = (int)(360 * _sizePercentage);
-            int _currentDegree = 0;
+            float _sizeDegree = 360 * _sizePercentage;
+            float _currentDegree = 0;
             // Slices are pooled. Only the shortfall is instantiated, and extra slices are
             // deactivated below, not destroyed.
             for (int i = 0, to = (_candidates.Count - slices.Count); i < to; i++)
@@ -140,12 +140,13 @@ namespace TalraTia.Tech.WheelOfFortune
 
         public void Play(int rewardId)
         {
-            // A reward may fill several slices, and one of them is picked at random. rewardId must
-            // match at least one slice, or indexing the empty list throws.
+            // A reward may fill several slices, and one of them is picked at random; pooled slices
+            // left inactive keep a stale candidate and are skipped. rewardId must match at least
+            // one shown slice, or indexing the empty list throws.
             List<int> _possibleChoice = new List<int>();
             for (int i = 0; i < slices.Count; i++)
             {
-                if (this.slices[i].Candidate.id == rewardId)
+                if (this.slices[i].gameObject.activeSelf && this.slices[i].Candidate.id == rewardId)
                 {
                     _possibleChoice.Add(i);
                 }
@@ -186,8 +187,8 @@ namespace TalraTia.Tech.WheelOfFortune
             for (int i = 0; i < this.slices.Count; i++)
             {
                 // The comparison is strict, so an angle exactly on a border highlights neither
-                // neighbor.
-                bool _isInAngleRange = (_currentAngle > this.slices[i].MinAngle && _currentAngle < this.slices[i].MaxAngle);
+                // neighbor. Inactive pooled slices keep stale angles and are never highlighted.
+                bool _isInAngleRange = this.slices[i].gameObject.activeSelf && (_currentAngle > this.slices[i].MinAngle && _currentAngle < this.slices[i].MaxAngle);
                 this.slices[i].SwitchOverlayState(_isInAngleRange);
             }
         }
