@@ -3,6 +3,7 @@ using CyveBexSdk.Internal;
 using CyveBexSdk.Internal.CalroRex.Analytics;
 using Obdatec;
 using TalraTia.Tech.Items;
+using TalraTia.Tool.CalroRexHelper;
 using TalraTia.Tool.Shop;
 using TalroDor.Internal;
 using TalroDor.Internal.SOEvent;
@@ -99,6 +100,36 @@ namespace Game.Tests
             Assert.Equal("meta_rvm_open", e.Name);
             Assert.Equal("{\"module\":\"ChestRoom\",\"count\":3,\"rv\":true}", e.CustomDataJson);
             Assert.Equal(3, e.AbTestCohortId);
+        }
+
+        [Fact]
+        public void AMetaObjectEnabledDisabledAndEnabledAgainBeforeTheObserversAreFilledSendsItsEventOnce()
+        {
+            var settings = Asset<CalroRexSettingsData>("CalroRexSettings");
+            settings.IsAnalyticsEnable = true;
+            EngineLoop.AddResource("CalroRexSettings", settings);
+            SetStatic(typeof(AnalyticsManager), "_isInitialized", false);
+            SetStatic(typeof(AnalyticsManager), "_instance", null);
+            AnalyticsManager.Instance.Init(new Config(), "player", 1, 2, 3, 4);
+
+            var collector = new GameObject("Collector").AddComponent<Collector>();
+            collector.gameObject.SetActive(false);
+            collector.gameObject.SetActive(true);
+            AnalyticsFacade.FillObservers(new List<AnalyticsObserver> { new MetaCollectAnalyticsObserver() });
+
+            collector.Collect();
+            Assert.Single(Tracker.Instance.Events, e => e.Name == "meta_pack_collected");
+        }
+
+        class Collector : AnalyticsMonoBehaviour, IMetaCollectorAnalytics
+        {
+            public event PackEvent packCollected;
+            public event ItemCollectEvent itemCollected;
+
+            public void Collect()
+            {
+                packCollected?.Invoke(1, "Pack1", "DailyReward");
+            }
         }
 
         [Fact]

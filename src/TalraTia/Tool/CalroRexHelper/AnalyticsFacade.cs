@@ -53,11 +53,11 @@ namespace TalraTia.Tool.CalroRexHelper
         }
 
         /// <summary>
-        /// A queued object that is detached before initialization stays in the queue and is still
-        /// bound later.
+        /// Before initialization the object leaves the queue, so it is not bound later.
         /// </summary>
         public static void DettachObservable(IAnalyticsObservable observable)
         {
+            earlyBindings.Remove(observable);
             for (int i = 0; i < observers.Count; i++)
             {
                 if (observers[i].IsCandidate(observable))
