@@ -1,3 +1,5 @@
+using TalraTia.Tool.CalroRexHelper;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -52,6 +54,21 @@ namespace Game.Tests
             string claimed = Show();
             Assert.DoesNotContain("panel DailyRewardPanel", claimed);
             Assert.Contains("currency Coins: 90,", claimed);
+        }
+
+        [Fact]
+        public void WithTheRemoteConfigOffTheSecondLaunchOfADayStillShowsDayOne()
+        {
+            Resources.Load<CalroRexSettingsData>("CalroRexSettings").IsRemoteConfigsEnable = false;
+            commands.Run("wait 2");
+            commands.Run("quit");
+
+            Relaunch();
+            Resources.Load<CalroRexSettingsData>("CalroRexSettings").IsRemoteConfigsEnable = false;
+            commands.Run("wait 2");
+            string day = Show();
+            Assert.Contains("panel DailyRewardPanel", day);
+            Assert.Contains("text CurrencyAmount: + 30", day);
         }
     }
 }

@@ -35,13 +35,15 @@ namespace TalraTia.Tool.DailyReward
                 timeManager = TimeManager.Instance;
             }
 
+            CycleDataServer cycleDataServer = null;
+
             if (CalroRexSettings.Data.IsRemoteConfigsEnable)
             {
-                CycleDataServer cycleDataServer = VooTune.RemoteConfig.RemoteConfigManager.Instance.GetItem<CycleDataServer>();
-
-                cycleData.Initialize(cycleDataServer);
+                cycleDataServer = VooTune.RemoteConfig.RemoteConfigManager.Instance.GetItem<CycleDataServer>();
             }
 
+            // The managers are set even with remote config off; no server value is read then.
+            cycleData.Initialize(cycleDataServer);
 
             // Counts at most one login per day, as IncreaseCurrentLoginDay only increments on one
             // specific session of the day.
