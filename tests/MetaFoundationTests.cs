@@ -1,6 +1,7 @@
 using TalraTia.Tech;
 using TalraTia.Tech.Items;
 using TalraTia.Tech.Times;
+using TalraTia.Tool.DailyReward;
 using TalraTia.Tool.Shop;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,17 @@ namespace Game.Tests
             EngineLoop.Reset();
             Data<Currency>("Coin", 1);
             Assert.Equal(30, CurrencyManager.Instance.MainCurrency.currentAmount);
+        }
+
+        [Fact]
+        public void TheRewardFormulasStartAgainEachCycleAndGiveTheBaseOnDayOne()
+        {
+            // Base 10 for 7 days: 70 on day 7, 10 again on day 8.
+            Assert.Equal(70, RewardAlgorithm.BasicCalcul(10, 7, 7));
+            Assert.Equal(10, RewardAlgorithm.BasicCalcul(10, 7, 8));
+            // With no cycle, day 1 gives the base and each later day one increase more.
+            Assert.Equal(10, RewardAlgorithm.BasicCalcul(10, 5, 0, 1));
+            Assert.Equal(20, RewardAlgorithm.BasicCalcul(10, 5, 0, 3));
         }
 
         [Fact]

@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+using TalraTia.Tech;
 using TalraTia.Tool.CalroRexHelper;
 using UnityEngine;
 using Xunit;
@@ -54,6 +57,23 @@ namespace Game.Tests
             string claimed = Show();
             Assert.DoesNotContain("panel DailyRewardPanel", claimed);
             Assert.Contains("currency Coins: 90,", claimed);
+        }
+
+        [Fact]
+        public void TheEighthLoginDayStartsTheCycleAgainAtTheFirstDaysCoins()
+        {
+            commands.Run("wait 2");
+            commands.Run("quit");
+            // Seven login days counted, the last one yesterday.
+            BinaryPrefs.SetInt("CycleData_CurrentLoginDay", 7);
+            BinaryPrefs.SetString("TimeManager_LastSessionDate", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            BinaryPrefs.ForceSave();
+
+            Relaunch();
+            commands.Run("wait 2");
+            string day = Show();
+            Assert.Contains("text DayNumber: 8", day);
+            Assert.Contains("text CurrencyAmount: + 30", day);
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace TalraTia.Tool.DailyReward
             if (_numberOfDaysInCycle != 0)
             {
                 var numberOfCycleFinished = Math.Floor((_numberofActiveDays - 1d) / _numberOfDaysInCycle);
-                return _baseValue * (_numberofActiveDays - (numberOfCycleFinished * (_numberOfDaysInCycle-1)));
+                return _baseValue * (_numberofActiveDays - (numberOfCycleFinished * _numberOfDaysInCycle));
             }
 
             return _baseValue*_numberofActiveDays;
@@ -30,10 +30,10 @@ namespace TalraTia.Tool.DailyReward
             {
                 var numberOfCycleFinished = Math.Floor((_numberofActiveDays - 1d) / _numberOfDaysInCycle);
                 return _baseValue + _dailyIncreaseValue *
-                    (_numberofActiveDays-1 - (numberOfCycleFinished * (_numberOfDaysInCycle-1)));
+                    (_numberofActiveDays-1 - (numberOfCycleFinished * _numberOfDaysInCycle));
             }
 
-            return _baseValue + _dailyIncreaseValue * _numberofActiveDays;
+            return _baseValue + _dailyIncreaseValue * (_numberofActiveDays - 1);
         }
     }
 }
