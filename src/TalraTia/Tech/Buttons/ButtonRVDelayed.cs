@@ -22,6 +22,7 @@ namespace TalraTia.Tech.Buttons
                 if (CyveBex.IsRewardedVideoAvailable())
                 {
                     delay.StartCountdown();
+                    delay.DelayEnded -= OnDelayEnded;
                     delay.DelayEnded += OnDelayEnded;
                 }
             }
@@ -50,6 +51,7 @@ namespace TalraTia.Tech.Buttons
             if (isLoaded && delay != null)
             {
                 delay.StartCountdown();
+                delay.DelayEnded -= OnDelayEnded;
                 delay.DelayEnded += OnDelayEnded;
             }
         }

@@ -32,8 +32,9 @@ namespace TalraTia.Tech.ChestRoom
             while (isAlive)
             {
                 await Task.Delay(TimeSpan.FromSeconds(timeBetweenLoop));
-                // Unity's overloaded null check makes a destroyed animator skip the trigger.
-                if (animator != null)
+                // Unity's overloaded null check makes a destroyed animator skip the trigger; a
+                // chest opened or cleaned during the wait skips it too.
+                if (isAlive && animator != null)
                 {
                     animator.SetTrigger(giggle);
                     HapticHelper.LightImpact();
