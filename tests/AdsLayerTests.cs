@@ -5,6 +5,7 @@ using CyveBexSdk.Internal.CalroRex.Analytics;
 using CyveBexSdk.Internal.CalroRex.RemoteConfig;
 using Obdatec;
 using TalraTia.Tech.Items;
+using TalraTia.Tool.CalroRexHelper;
 using TalraTia.Tool.Shop;
 using TalroDor.Internal;
 using TalroDor.Internal.SOEvent;
@@ -136,6 +137,36 @@ namespace Game.Tests
             EngineLoop.Run(0.2f);
             Assert.NotNull(Assert.Single(errors));
             Assert.False(RemoteConfigManager.Instance.HasCache);
+        }
+
+        [Fact]
+        public void AMetaObjectEnabledDisabledAndEnabledAgainBeforeTheObserversAreFilledSendsItsEventOnce()
+        {
+            var settings = Asset<CalroRexSettingsData>("CalroRexSettings");
+            settings.IsAnalyticsEnable = true;
+            EngineLoop.AddResource("CalroRexSettings", settings);
+            SetStatic(typeof(AnalyticsManager), "_isInitialized", false);
+            SetStatic(typeof(AnalyticsManager), "_instance", null);
+            AnalyticsManager.Instance.Init(new Config(), "player", 1, 2, 3, 4);
+
+            var collector = new GameObject("Collector").AddComponent<Collector>();
+            collector.gameObject.SetActive(false);
+            collector.gameObject.SetActive(true);
+            AnalyticsFacade.FillObservers(new List<AnalyticsObserver> { new MetaCollectAnalyticsObserver() });
+
+            collector.Collect();
+            Assert.Single(Tracker.Instance.Events, e => e.Name == "meta_pack_collected");
+        }
+
+        class Collector : AnalyticsMonoBehaviour, IMetaCollectorAnalytics
+        {
+            public event PackEvent packCollected;
+            public event ItemCollectEvent itemCollected;
+
+            public void Collect()
+            {
+                packCollected?.Invoke(1, "Pack1", "DailyReward");
+            }
         }
 
         [Fact]
