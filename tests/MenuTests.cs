@@ -31,6 +31,24 @@ namespace Game.Tests
             return go.AddComponent<T>();
         }
 
+        /// <summary>The in-game panel with the fill bar given, the other views off, and its bonus banner.</summary>
+        static UIPanelInGame InGamePanel(FillImage bar)
+        {
+            var panel = new GameObject("UIPanelInGame").AddComponent<UIPanelInGame>();
+            panel.container = Container<UIPanelContainer>("In Game");
+            var banner = panel.uiBandeauStartBonusLevel = new GameObject("Bonus Banner", typeof(CanvasGroup)).AddComponent<UIBandeauSuccessGameOver>();
+            banner.imagePanel = new GameObject("Banner").AddComponent<Image>();
+            banner.text = new GameObject("Text").AddComponent<Text>();
+            banner.reflectImagesParent = new GameObject("Reflects").AddComponent<RectTransform>();
+            Set(panel, "fillImage", bar);
+            Set(panel, "FillImageIcon", Inactive<FillImageWithIcon>("Fill Image Icon"));
+            Set(panel, "uiGridManager", Inactive<UIGridManager>("Grid"));
+            Set(panel, "useLogo", Asset<GlobalBool>("useLogo"));
+            Set(panel, "useButtonToStart", Asset<GlobalBool>("useButtonToStart"));
+            Set(panel, "logo", Inactive<UILogo>("Logo"));
+            return panel;
+        }
+
         [Fact]
         public void TheFillBarIsFullAtTheLastStepAndReportsCompletionOnce()
         {
@@ -52,15 +70,7 @@ namespace Game.Tests
                 listener.Event = completedEvent;
                 UnityEventTools.AddPersistentListener(listener.Response, () => completions++);
 
-                panel = new GameObject("UIPanelInGame").AddComponent<UIPanelInGame>();
-                panel.container = Container<UIPanelContainer>("In Game");
-                panel.uiBandeauStartBonusLevel = new GameObject("Bonus Banner").AddComponent<UIBandeauSuccessGameOver>();
-                panel.uiBandeauStartBonusLevel.imagePanel = new GameObject("Banner").AddComponent<Image>();
-                Set(panel, "fillImage", bar);
-                Set(panel, "FillImageIcon", Inactive<FillImageWithIcon>("Fill Image Icon"));
-                Set(panel, "uiGridManager", Inactive<UIGridManager>("Grid"));
-                Set(panel, "useLogo", Asset<GlobalBool>("useLogo"));
-                Set(panel, "logo", Inactive<UILogo>("Logo"));
+                panel = InGamePanel(bar);
             });
             SceneManager.LoadScene(3);
             EngineLoop.Step();
@@ -81,6 +91,43 @@ namespace Game.Tests
             panel.ForceProgression(1f);
             EngineLoop.Run(0.5f);
             Assert.Equal(1, completions);
+        }
+
+        [Fact]
+        public void WithoutAProgressionViewTheBonusBannerComesAndGoesAndAForcedStepIsIgnored()
+        {
+            var settings = Asset<MenuManagerSettings>("MenuManagerSettings");
+            settings.PROGRESSION_BAR_TYPE = PROGRESSION_BAR_TYPE.NOTHING;
+            settings.INIT();
+            UIPanelInGame panel = null;
+            EngineLoop.AddScene(3, "Main", () =>
+            {
+                panel = InGamePanel(Inactive<FillImage>("Fill Image"));
+            });
+            SceneManager.LoadScene(3);
+            EngineLoop.Step();
+
+            panel.DOUIBonusLevelAnimATSTART(true);
+            EngineLoop.Run(1.5f);
+            Assert.True(panel.uiBandeauStartBonusLevel.gameObject.activeSelf);
+            panel.OnGameHasStarted(true);
+            panel.ForceProgression(2);
+            EngineLoop.Run(1f);
+            Assert.False(panel.uiBandeauStartBonusLevel.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheScoreHiddenIsTheScoreShownAgain()
+        {
+            var view = Inactive<UIProgression>("Progression");
+            var score = new GameObject("TextScore1").AddComponent<Text>();
+            Set(view, "textScore1", score);
+            Set(view, "textScore", new GameObject("TextScore").AddComponent<TMPro.TextMeshProUGUI>());
+            view.HideTextScore();
+            EngineLoop.Run(0.5f);
+            view.ShowTextScore();
+            EngineLoop.Run(0.5f);
+            Assert.Equal(1f, score.color.a);
         }
 
         [Fact]

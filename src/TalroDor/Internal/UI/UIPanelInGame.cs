@@ -233,8 +233,10 @@ namespace TalroDor.Internal.UI
                     logo.Hide();
                 }
 
-                // Not guarded by the progression type, unlike the other calls.
-                currentUiProgression.textLevel1.gameObject.SetActive(false);
+                if (currentUiProgression)
+                {
+                    currentUiProgression.textLevel1.gameObject.SetActive(false);
+                }
                 
                 if (uiBandeauStartBonusLevel.gameObject.activeInHierarchy)
                 {
@@ -244,7 +246,10 @@ namespace TalroDor.Internal.UI
                     uiBandeauStartBonusLevel.GetComponent<CanvasGroup>().DOFade(0, 0.48f).SetEase(Ease.OutBack);
                     panelParent.transform.DOScaleY(0, 0.5f).SetEase(Ease.OutBack)
                         .OnComplete(() => { uiBandeauStartBonusLevel.gameObject.SetActive(false); });
-                    currentUiProgression.DOSetupForBonusLevel();
+                    if (currentUiProgression)
+                    {
+                        currentUiProgression.DOSetupForBonusLevel();
+                    }
                 }
 
                 alreadyShown = true;
@@ -364,8 +369,8 @@ namespace TalroDor.Internal.UI
         }
 
         /// <summary>
-        /// The float overload is forwarded only for the BAR type; the int overload below has no
-        /// type check.
+        /// The float overload is forwarded only for the BAR type; the int overload below for any
+        /// type but NOTHING.
         /// </summary>
         public void ForceProgression(float currentProgression)
         {
@@ -377,7 +382,10 @@ namespace TalroDor.Internal.UI
         
         public void ForceProgression(int currentProgression)
         {
-            currentUiProgression.ForceProgression(currentProgression);
+            if (PROGRESSION_BAR_TYPE != TalroDor.Internal.Settings.UI.PROGRESSION_BAR_TYPE.NOTHING)
+            {
+                currentUiProgression.ForceProgression(currentProgression);
+            }
         }
 
         public void DecrementProgression(int amount)
@@ -414,7 +422,10 @@ namespace TalroDor.Internal.UI
                 starsPanel.Hide();    
             }
 
-            currentUiProgression.DOSetupForBonusLevel();
+            if (currentUiProgression)
+            {
+                currentUiProgression.DOSetupForBonusLevel();
+            }
             uiBandeauStartBonusLevel.gameObject.SetActive(true);
             uiBandeauStartBonusLevel.GetComponent<CanvasGroup>().alpha = 1;
             container.Show();

@@ -162,13 +162,13 @@ namespace TalroDor.Internal.UI
 
         public virtual void ShowTextScore()
         {
-            textScore.gameObject.SetActive(true);
+            textScore1.gameObject.SetActive(true);
 
-            textScore.DOKill();
-            textScore.transform.DOKill();
-            textScore.transform.localScale = Vector3.one;
+            textScore1.DOKill();
+            textScore1.transform.DOKill();
+            textScore1.transform.localScale = Vector3.one;
 
-            this.textScore.DOFade(1f, 0.3f).SetUpdate(true);
+            this.textScore1.DOFade(1f, 0.3f).SetUpdate(true);
         }
 
         public virtual void Setup()
