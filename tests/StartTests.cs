@@ -1,9 +1,14 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using TalroDor.DrawClimber;
+using TalroDor.Internal;
 using TalroDor.Internal.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -82,6 +87,29 @@ namespace Game.Tests
             commands.Run("wait 1");
             Assert.Equal(80f, player.transform.position.x, 3);
             Assert.True(player.transform.position.y > 1.5f);
+        }
+
+        [Fact]
+        public void TheSecondDrawingsCongratulationShowsAfterTheFirstHasFaded()
+        {
+            StartAndDraw();
+            commands.Run("wait 1");
+            commands.Run(Drag);
+            commands.Run("wait 0.05");
+            var congrats = Object.FindObjectsOfType<Text>().First(t => t.name == "TextComboCount");
+            Assert.Equal(1f, congrats.color.a);
+        }
+
+        [Fact]
+        public void AReloadOfTheLevelKeepsTheDiamondsAndCallsNoDestroyedStartButton()
+        {
+            commands.Run("wait 2");
+            IMenuManager.Add1Diamond();
+            AASceneManager.ReLoadScene();
+            commands.Run("wait 1");
+            Assert.Contains("text TextDiamond: 1", Show());
+            var handlers = (Delegate)typeof(SceneManager).GetField("activeSceneChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(handlers.GetInvocationList(), h => h.Target is UIButtonStart button && button == null);
         }
 
         [Fact]

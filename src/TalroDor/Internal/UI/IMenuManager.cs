@@ -186,6 +186,7 @@ namespace TalroDor.Internal.UI
         public virtual void _Add1Diamond()
         {
             instance.diamondCount += 1;
+            PlayerPrefs.SetInt("DIAMOND_COUNT", instance.diamondCount);
             instance.textDiamond.SetText(instance.diamondCount.ToString());
 
             instance.textDiamond.DOKill();
@@ -204,13 +205,13 @@ namespace TalroDor.Internal.UI
         private bool isAwake;
 
         /// <summary>
-        /// FindObjectOfType returns the first live IMenuManager. Any other copy, such as one
+        /// The first IMenuManager to wake becomes the instance. Any other copy, such as one
         /// brought in by a later scene, destroys itself so only one set of panels and listeners
         /// exists.
         /// </summary>
         private void Awake()
         {
-            if (FindObjectOfType<IMenuManager>() != this)
+            if (instance && instance != this)
             {
                 Destroy(gameObject);
                 return;
@@ -404,6 +405,7 @@ namespace TalroDor.Internal.UI
                 textComboCount.transform.DOKill();
 
                 textComboCount.transform.localScale = Vector3.one;
+                textComboCount.color = new Color(textComboCount.color.r, textComboCount.color.g, textComboCount.color.b, 1f);
                 textComboCount.transform.DOScale(1.1f, 0.65f).SetUpdate(dotweenIndependantTimeScale);
 
                 textComboCount.DOFade(0, 0.5f).SetDelay(0.15f).SetUpdate(dotweenIndependantTimeScale)
@@ -436,6 +438,7 @@ namespace TalroDor.Internal.UI
             textComboCount.transform.DOKill();
 
             textComboCount.transform.localScale = Vector3.one;
+            textComboCount.color = new Color(textComboCount.color.r, textComboCount.color.g, textComboCount.color.b, 1f);
             textComboCount.transform.DOScale(1.25f, 2).SetUpdate(dotweenIndependantTimeScale);
 
             textComboCount.DOFade(0, 1).SetDelay(1f).SetUpdate(dotweenIndependantTimeScale)
@@ -489,6 +492,8 @@ namespace TalroDor.Internal.UI
             // The joined text is passed as the format string, so braces in the prefix make
             // string.Format throw.
             textComboCount.text = string.Format(s + comboCount);
+            textComboCount.gameObject.SetActive(true);
+            textComboCount.color = new Color(textComboCount.color.r, textComboCount.color.g, textComboCount.color.b, 1f);
 
             textComboCount.transform.DOKill();
             textComboCount.transform.localScale = Vector3.one * 1.25f;

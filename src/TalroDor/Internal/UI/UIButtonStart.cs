@@ -62,9 +62,18 @@ namespace TalroDor.Internal.UI
 		    if (buttonStartSOGO)
 				buttonStartSOGO.value = container;
 
-		    // The handler is a lambda, so it can never be unsubscribed. It outlives this object,
-		    // and every scene change afterwards calls OnGameManagerStarted.
-		    UnityEngine.SceneManagement.SceneManager.activeSceneChanged += (a,b)=>{OnGameManagerStarted();};
+		    // Removed in OnDestroy, so that a destroyed button is not called on later scene changes.
+		    UnityEngine.SceneManagement.SceneManager.activeSceneChanged += OnActiveSceneChanged;
+		}
+
+		void OnActiveSceneChanged(Scene a, Scene b)
+		{
+			OnGameManagerStarted();
+		}
+
+		void OnDestroy()
+		{
+			UnityEngine.SceneManagement.SceneManager.activeSceneChanged -= OnActiveSceneChanged;
 		}
 
 		public void OnGameHasStarted(bool _isStarted)
