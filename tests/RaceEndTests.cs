@@ -32,6 +32,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AVideoLoadedAfterThePlainClaimBringsNoOtherClaimBack()
+        {
+            StartAndDraw();
+            CyveBex.SetRewardedVideoAvailableForTests(false);
+            WinOverTheRamp("Arrival2");
+            commands.Run("click ClaimButton");
+            CyveBex.SetRewardedVideoAvailableForTests(true);
+            string claiming = Show();
+            Assert.DoesNotContain("button ClaimX5Button", claiming);
+            Assert.DoesNotContain("button NoThanksButton", claiming);
+            commands.Run("wait 3");
+            Assert.Contains("currency Coins: 40", Show());
+            Assert.Equal(2, GameManager.instance.currentLevel);
+        }
+
+        [Fact]
         public void ALossBehindTheOpponentOffersTheContinueAndNoThanksGivesTheGameOverWhoseRetryReplaysTheLevel()
         {
             StartAndDraw();

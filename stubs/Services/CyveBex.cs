@@ -1,5 +1,5 @@
 // Stand-in for the publisher SDK's facade CyveBex (the SDK is not available here): plain answers.
-// Rewarded videos and interstitials are always available and report watched, cross-promo calls,
+// Rewarded videos (unless a test says otherwise) and interstitials are available and report watched, cross-promo calls,
 // the cohort and the analytics calls are recorded and printed. Billing answers unpaid: premium is
 // false and a purchase or restore grants nothing; only a test's own call may make the player premium.
 // The store tells its subscribers at once that it is ready; a purchase calls them back only when paid.
@@ -12,6 +12,7 @@ public static class CyveBex
 {
     static bool premium;
     static bool videoWatched = true;
+    static bool videoAvailable = true;
     static string cohort;
     static bool crossPromoVisible;
     static int gamesStarted;
@@ -33,6 +34,7 @@ public static class CyveBex
     {
         premium = false;
         videoWatched = true;
+        videoAvailable = true;
         cohort = null;
         crossPromoVisible = false;
         gamesStarted = 0;
@@ -55,7 +57,7 @@ public static class CyveBex
 
     public static bool IsRewardedVideoAvailable(string placement = "")
     {
-        return true;
+        return videoAvailable;
     }
 
     /// <summary>Plays the video and calls back at once: true when watched (always, unless a test says otherwise).</summary>
@@ -66,12 +68,12 @@ public static class CyveBex
         callback?.Invoke(videoWatched);
     }
 
-    /// <summary>Keeps the handler; a video is always loaded, so it is told so at once.</summary>
+    /// <summary>Keeps the handler; while a video is loaded, it is told so at once.</summary>
     public static void SubscribeOnRewardedVideoLoaded(Action<bool> handler)
     {
         if (handler == null) return;
         videoLoadedHandlers.Add(handler);
-        handler(true);
+        if (videoAvailable) handler(true);
     }
 
     public static void UnSubscribeOnRewardedVideoLoaded(Action<bool> handler)
@@ -191,6 +193,17 @@ public static class CyveBex
     public static void SetRewardedVideoWatchedForTests(bool watched)
     {
         videoWatched = watched;
+    }
+
+    /// <summary>
+    /// Not a Unity API: for tests only; no rewarded video is loaded (false) until one finishes
+    /// loading (true), which the kept handlers are told (available on each launch).
+    /// </summary>
+    public static void SetRewardedVideoAvailableForTests(bool available)
+    {
+        videoAvailable = available;
+        if (available)
+            foreach (var handler in videoLoadedHandlers.ToArray()) handler(true);
     }
 
     /// <summary>Not a Unity API: the placements of the rewarded videos shown.</summary>

@@ -69,9 +69,8 @@ namespace TalroDor.Internal.UI
 
         public void OnClickedClaim()
         {
-            // Unsubscribe before subscribing so the handler is never registered twice.
+            // Stop listening: a video loaded after the claim must not bring the buttons back.
             CyveBex.UnSubscribeOnRewardedVideoLoaded(ONRvAvailable);
-            CyveBex.SubscribeOnRewardedVideoLoaded(ONRvAvailable);
             DisableAllButtons();
             onClickedClaimCoin.Raise(1);
             DOAnimCoinsUI();
