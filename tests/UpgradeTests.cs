@@ -4,6 +4,7 @@ using TalraTia.Tech.Items;
 using TalroDor.DrawClimber;
 using TalroDor.Internal.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -72,6 +73,21 @@ namespace Game.Tests
             string claimed = Show();
             Assert.Contains("currency Coins: 675", claimed);
             Assert.DoesNotContain("panel OfflineEarnings", claimed);
+        }
+
+        [Fact]
+        public void AClaimStartedBeforeTheLevelSceneIsActivePaysWhenItIs()
+        {
+            Launch(("GlobalPlayerPrefsInt_OfflineEarningsLevel", 2), ("OfflineEarningsUpgradeButton_FIRST_TIME", 0),
+                ("LAST_OPEN_TIME", DateTime.Now.AddHours(-50).ToBinary().ToString()));
+            commands.Run("wait 2");
+            EngineLoop.AddScene(3, "Other", () => { });
+            SceneManager.LoadScene(3);
+            commands.Run("click OfflineClaimButton");
+            commands.Run("wait 0.1");
+            SceneManager.LoadScene(Game.Host.Launcher.Game);
+            commands.Run("wait 2.5");
+            Assert.Contains("currency Coins: 135", Show());
         }
 
         [Fact]

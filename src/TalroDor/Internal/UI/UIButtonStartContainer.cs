@@ -38,10 +38,12 @@ namespace TalroDor.Internal.UI
         }
         private void OnEnable()
 		{
-			// The hide request runs first, and then the visible event is still sent, because there
-			// is no return after SetActive(false).
+			// Hidden at once while the upgrade hand tutorial shows, without the visible event.
 			if(isShowingUpgradeHandTuto.value)
+			{
 				gameObject.SetActive(false);
+				return;
+			}
 			CyveBexSdk.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent?.Invoke(true);
 		}
 	}

@@ -235,8 +235,6 @@ namespace TalroDor.Internal.UI
         IEnumerator WaitForMainSceneLoaded()
         {
             yield return null;
-            // If the main scene becomes active inside the loop, the coroutine ends before the
-            // animation and the clock reset.
             while (SceneManager.GetActiveScene().buildIndex != 2)
             {
                 RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
@@ -245,7 +243,7 @@ namespace TalroDor.Internal.UI
                 if (SceneManager.GetActiveScene().buildIndex == 2)
                 {
                     RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
-                    yield break;
+                    break;
                 }
             }
             yield return null;
