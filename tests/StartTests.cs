@@ -1,13 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TalroDor.DrawClimber;
+using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.TestApp;
 using TalroDor.Internal.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Game.Host.Editor;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -154,6 +159,29 @@ namespace Game.Tests
             creative.playerWebCamSnapShot = new GameObject("SnapShot").AddComponent<RectTransform>();
             creative.ChangePlanePosX(0.6f);
             Assert.Equal(5f, creative.lindeDrawingExtrusion.drawingPlane.localPosition.z);
+        }
+
+        [Fact]
+        public void TheSecondDrawingsCongratulationShowsAfterTheFirstHasFaded()
+        {
+            StartAndDraw();
+            commands.Run("wait 1");
+            commands.Run(Drag);
+            commands.Run("wait 0.05");
+            var congrats = Object.FindObjectsOfType<Text>().First(t => t.name == "TextComboCount");
+            Assert.Equal(1f, congrats.color.a);
+        }
+
+        [Fact]
+        public void AReloadOfTheLevelKeepsTheDiamondsAndCallsNoDestroyedStartButton()
+        {
+            commands.Run("wait 2");
+            IMenuManager.Add1Diamond();
+            AASceneManager.ReLoadScene();
+            commands.Run("wait 1");
+            Assert.Contains("text TextDiamond: 1", Show());
+            var handlers = (Delegate)typeof(SceneManager).GetField("activeSceneChanged", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(handlers.GetInvocationList(), h => h.Target is UIButtonStart button && button == null);
         }
 
         [Fact]
