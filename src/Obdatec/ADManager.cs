@@ -12,19 +12,19 @@ namespace Obdatec
 		{
 
 		}
-        Dictionary<string, Action<bool>> callFunDt = new Dictionary<string, Action<bool>>();
+        Dictionary<string, Action<bool>> callbacksByAdName = new Dictionary<string, Action<bool>>();
         void AddCallBackFun(string adName,Action<bool> callBackFun)
         {
             if (callBackFun == null)
                 throw new Exception("AddCallBackFun callBackFun is null !");
 
-            if (callFunDt.ContainsKey(adName))
+            if (callbacksByAdName.ContainsKey(adName))
             {
-                callFunDt[adName] += callBackFun;
+                callbacksByAdName[adName] += callBackFun;
             }
             else
             {
-                callFunDt.Add(adName, callBackFun);
+                callbacksByAdName.Add(adName, callBackFun);
             }
         }
 		public void OpenAd(string adName, Action<bool>  callBackFun = null)
@@ -74,11 +74,11 @@ namespace Obdatec
 
 
             Debug.Log(string.Format("=================  VideoCallBack  {0}    {1}", adName, state));
-            if (callFunDt.ContainsKey(adName))
+            if (callbacksByAdName.ContainsKey(adName))
             {
-                callFunDt[adName](state);
-                callFunDt[adName] = null;
-                callFunDt.Remove(adName);
+                callbacksByAdName[adName](state);
+                callbacksByAdName[adName] = null;
+                callbacksByAdName.Remove(adName);
                 if (adName != "banner" && state)
                 {
                     Debug.Log(string.Format("=================  TJCustomEvent  {0}    {1}", adName, state));
