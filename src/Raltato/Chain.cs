@@ -39,15 +39,15 @@ namespace Raltato
 
             _meshRenderers.Clear();
 
-            // Here length is the prefab count, and this.length is the number of planks.
-            var length = prefabs.Count;
+            // Here prefabCount is the prefab count, and this.length is the number of planks.
+            var prefabCount = prefabs.Count;
             var chainLength = 0f;
 
             for (int i = 0; i < this.length; i++)
             {
                 // Prefabs repeat in order: with 2 prefabs and 5 planks, the planks use prefabs 0,
                 // 1, 0, 1, 0.
-                var o = prefabs[i % length];
+                var o = prefabs[i % prefabCount];
                 if (o == null)
                 {
                     return -1f;
@@ -92,9 +92,9 @@ namespace Raltato
         {
             Clear();
 
-            var length = prefabs.Count;
+            var prefabCount = prefabs.Count;
 
-            if (length == 0)
+            if (prefabCount == 0)
             {
                 return;
             }
@@ -116,7 +116,7 @@ namespace Raltato
                 var springObject = new GameObject("SpringObject");
                 var rigidBody = new GameObject("ConnectedRigidBody");
 
-                var o = prefabs[i % length];
+                var o = prefabs[i % prefabCount];
                 if (o == null)
                 {
                     // Both holders already exist, so they are destroyed before returning. Planks
@@ -127,7 +127,7 @@ namespace Raltato
                     return;
                 }
 
-                var meshRenderer = _meshRenderers[i % length];
+                var meshRenderer = _meshRenderers[i % prefabCount];
                 // Moves to this plank's centre. The other half is added after placing, so the next
                 // plank starts at this one's edge.
                 startX += meshRenderer.bounds.size.x / 2f + spaceX;
@@ -176,11 +176,11 @@ namespace Raltato
         {
             var chainLength = ChainLengthRecalculateMeshes();
 
-            var length = chainLength / 2f;
+            var halfLength = chainLength / 2f;
             var transform1AsTransform = transform;
             var trPos = transform1AsTransform.position;
             var trRight = transform1AsTransform.right;
-            Gizmos.DrawLine(trPos - trRight * length, trPos + trRight * length);
+            Gizmos.DrawLine(trPos - trRight * halfLength, trPos + trRight * halfLength);
         }
     }
 }
