@@ -177,9 +177,8 @@ namespace Raltato
             var chainLength = ChainLengthRecalculateMeshes();
 
             var halfLength = chainLength / 2f;
-            var transform1AsTransform = transform;
-            var trPos = transform1AsTransform.position;
-            var trRight = transform1AsTransform.right;
+            var trPos = transform.position;
+            var trRight = transform.right;
             Gizmos.DrawLine(trPos - trRight * halfLength, trPos + trRight * halfLength);
         }
     }
