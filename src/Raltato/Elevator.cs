@@ -31,8 +31,8 @@ namespace Raltato
                 {
                     // Reaches 1 halfway through the trip, and Vector3.Lerp clamps above that. For
                     // a 4 s ride the factor is 0.5 at 1 s and 1 from 2 s on.
-                    var pertenge = 2f * _elevatorTween.position / _elevatorTween.Duration();
-                    _player.position = Vector3.Lerp(_player.position, platform.position + Vector3.up * 0.3f, pertenge);
+                    var lerpFactor = 2f * _elevatorTween.position / _elevatorTween.Duration();
+                    _player.position = Vector3.Lerp(_player.position, platform.position + Vector3.up * 0.3f, lerpFactor);
                 })
                 .OnComplete(() =>
                 {
