@@ -71,35 +71,35 @@ public class YuansRect : MonoBehaviour
             LeftTop = new Vector2(data[2], data[3]);
 
             // On a 720×1280 screen both scales are 0.667, so ResultPanel shows at 600×433.
-            float scalex = ((float)Screen.width / (float)UIWidth);
-            float scaley = ((float)Screen.height / (float)UIHeight);
+            float scalex = ((float)Screen.width / UIWidth);
+            float scaley = ((float)Screen.height / UIHeight);
 
             int ShowWidth = (int)(Width * scalex);
             int ShowHeight = (int)(Height * scaley);
 
             // A ratio above 1 means the screen is wider than 9:16; 1080×1920 gives exactly 1.
-            if (((float)Screen.width / (float)9 * (float)16 / (float)Screen.height) > 1)
+            if (((float)Screen.width / 9 * 16 / Screen.height) > 1)
             {
-                float scaleCur = ((float)Screen.width / (float)9 * (float)16 / (float)Screen.height);
+                float scaleCur = ((float)Screen.width / 9 * 16 / Screen.height);
                 scaleH = scaleCur;
 
             }
             else
             {
-                float scaleCur = ((float)Screen.height / (float)16 * (float)9 / (float)Screen.width);
+                float scaleCur = ((float)Screen.height / 16 * 9 / Screen.width);
                 scaleV = scaleCur;
             }
 
 
             // At 720×1280 this is (1280 - 1920) / 2 = -320.
-            offsetV = (((float)UIHeight * scaley) - (float)UIHeight) / 2;
-            offsetH = (((float)UIWidth * scalex) - (float)UIWidth) / 2;
+            offsetV = ((UIHeight * scaley) - UIHeight) / 2;
+            offsetH = ((UIWidth * scalex) - UIWidth) / 2;
 
             Vector2 offsetPos = new Vector2(0 , -offsetV);
 
             // The layout position is scaled as the sizes are: for ResultPanel at 720×1280 the y is
             // -62 + 320 + 960 = 1218, so the top passed below is 702.
-            Vector2 RightTop = LeftTop * scaley + offsetPos + new Vector2((int)(UIWidth / 2), (int)(UIHeight / 2));
+            Vector2 RightTop = LeftTop * scaley + offsetPos + new Vector2(UIWidth / 2, UIHeight / 2);
 
 
             // This centres the ad horizontally, e.g. (720 - 600) / 2 = 60.
