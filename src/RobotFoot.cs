@@ -92,7 +92,7 @@ public class RobotFoot : MonoBehaviour
                 velocity.x = -velocity.x;
 
             if (Physics.SphereCast(transform.position, m_ColliderRadius, velocity, 
-                out RaycastHit hit, m_ColliderRadius, (int)m_CollisionLayer))
+                out RaycastHit hit, m_ColliderRadius, m_CollisionLayer))
             {
                 OnFootCollision?.Invoke(hit);
             }
