@@ -104,7 +104,7 @@ public class GlobalTaskQueue : MonoBehaviour
     public static long AddTask(DelegateTask task, float delaySecond = 0f, string tag = "")
     {
         // One second is 10,000,000 ticks; e.g. a 1.5 s delay adds 15,000,000.
-        long time = System.DateTime.Now.Ticks + ((long)(delaySecond * 10000000));
+        long time = System.DateTime.Now.Ticks + ((long)(delaySecond * System.TimeSpan.TicksPerSecond));
         lock (TaskQueue)
         {
             // Ids must be unique, so a clashing time is pushed forward one tick at a time.
@@ -133,7 +133,7 @@ public class GlobalTaskQueue : MonoBehaviour
     {
         // 10,000 ticks per millisecond, so with the default 500 clicks within half a second are
         // refused; only an accepted click restarts the wait.
-        if (System.DateTime.Now.Ticks - lastClick < defaultDiff * 10000)
+        if (System.DateTime.Now.Ticks - lastClick < defaultDiff * System.TimeSpan.TicksPerMillisecond)
         {
             return false;
         }
