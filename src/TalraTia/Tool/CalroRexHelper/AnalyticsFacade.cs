@@ -55,7 +55,7 @@ namespace TalraTia.Tool.CalroRexHelper
         /// <summary>
         /// Before initialization the object leaves the queue, so it is not bound later.
         /// </summary>
-        public static void DettachObservable(IAnalyticsObservable observable)
+        public static void DetachObservable(IAnalyticsObservable observable)
         {
             earlyBindings.Remove(observable);
             for (int i = 0; i < observers.Count; i++)

@@ -15,7 +15,7 @@ namespace TalraTia.Tool.CalroRexHelper
 
         protected void OnDisable()
         {
-            AnalyticsFacade.DettachObservable(this);
+            AnalyticsFacade.DetachObservable(this);
         }
     }
 }
