@@ -81,7 +81,7 @@ namespace TalraTia.Tech.RVModules
             get { return isVisible; }
         }
 
-        public string OpenningSource { get; set; }
+        public string OpeningSource { get; set; }
 
         public RewardedVideoType RVType
         {

@@ -45,7 +45,7 @@ namespace TalraTia.Tech.RVModules
             if (_module.VisibilityState)
                 return;
 
-            _module.OpenningSource = Path.GetFileNameWithoutExtension(_callerFilePath);
+            _module.OpeningSource = Path.GetFileNameWithoutExtension(_callerFilePath);
             _module.OnShow();
         }
     }

@@ -9,7 +9,7 @@ namespace TalraTia.Tool.CalroRexHelper
         /// <summary>
         /// The only settable member here; records where the screen was opened from.
         /// </summary>
-        string OpenningSource { get; set; }
+        string OpeningSource { get; set; }
 
         string ModuleName { get; }
         event MetaViewShowEvent showStateChanged;

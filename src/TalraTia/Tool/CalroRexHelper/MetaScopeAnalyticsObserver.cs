@@ -48,7 +48,7 @@ namespace TalraTia.Tool.CalroRexHelper
             var moduleCount = BinaryPrefs.GetInt(key) + 1;
             BinaryPrefs.SetInt(key, moduleCount);
             eventCustomData.Add(MetaAnalyticsHelper.ModuleOpenCount, moduleCount);
-            eventCustomData.Add(MetaAnalyticsHelper.Source, metaView.OpenningSource);
+            eventCustomData.Add(MetaAnalyticsHelper.Source, metaView.OpeningSource);
             
             TrackEvent(MetaAnalyticsHelper.MetaRVMOpen);
         }

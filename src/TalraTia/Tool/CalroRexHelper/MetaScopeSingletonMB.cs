@@ -17,14 +17,14 @@ namespace TalraTia.Tool.CalroRexHelper
         public event MetaViewShowEvent showStateChanged;
 
         public abstract bool VisibilityState { get; }
-        public virtual string OpenningSource { get; set; }
+        public virtual string OpeningSource { get; set; }
 
         public abstract string ModuleName { get; }
 
         public virtual void OnShow([CallerFilePath] string callerFilePath = "")
         {
             // The source is the file name of the calling code, filled in by the compiler.
-            OpenningSource = Path.GetFileNameWithoutExtension(callerFilePath);
+            OpeningSource = Path.GetFileNameWithoutExtension(callerFilePath);
             showStateChanged?.Invoke(this);
         }
 

@@ -16,7 +16,7 @@ namespace TalraTia.Tool.CalroRexHelper
         public event MetaViewShowEvent showStateChanged;
 
         public abstract string ModuleName { get; }
-        public virtual string OpenningSource { get; set; }
+        public virtual string OpeningSource { get; set; }
 
         /// <summary>
         /// Observers read this after the event, so the base call has to run first for the state to
@@ -26,7 +26,7 @@ namespace TalraTia.Tool.CalroRexHelper
 
         public void Show([CallerFilePath] string callerFilePath = "")
         {
-            OpenningSource = Path.GetFileNameWithoutExtension(callerFilePath);
+            OpeningSource = Path.GetFileNameWithoutExtension(callerFilePath);
             base.Show(callerFilePath);
             showStateChanged?.Invoke(this);
         }
