@@ -23,7 +23,7 @@ namespace TalraTia.Tech.ChestRoom
         public int keysNumber = 3;
         public int chestsNumber = 9;
 
-        private Chest actualChest;
+        private Chest currentChest;
 
         private bool canUse = false;
         public delegate void UseKey(Chest _chest);
@@ -65,7 +65,7 @@ namespace TalraTia.Tech.ChestRoom
             {
                 canUse = false;
 
-                actualChest = _chest;
+                currentChest = _chest;
                 Play();
             }
         }
@@ -84,7 +84,7 @@ namespace TalraTia.Tech.ChestRoom
 
             rewardsId = Pick(1, true);
             State = RVModuleState.Playing;
-            actualChest.OpenChest();
+            currentChest.OpenChest();
         }
 
         public override void Complete()
@@ -105,9 +105,9 @@ namespace TalraTia.Tech.ChestRoom
             // A pack with several contents shows -1 as its amount. A single content shows its own
             // amount.
             if (pack.contents.Count > 1)
-                actualChest.ShowContent(pack.image, pack.color, -1);
+                currentChest.ShowContent(pack.image, pack.color, -1);
             else
-                actualChest.ShowContent(pack.image, pack.color, receivedContents[0].amount);
+                currentChest.ShowContent(pack.image, pack.color, receivedContents[0].amount);
         }
 
         public void UseItemAnimator()
