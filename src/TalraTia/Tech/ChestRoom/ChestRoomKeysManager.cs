@@ -40,7 +40,7 @@ namespace TalraTia.Tech.ChestRoom
 
         public int KeysNeededToOpen = 3;
         
-        int _lastCollectedKey = 0;
+        int _lastCollectedKeyLevel = 0;
         int _keysCount = 0;
         
         public int CurrentKeys { get { return _keysCount; } }
@@ -49,13 +49,13 @@ namespace TalraTia.Tech.ChestRoom
         {
             // Both values default to 0, so on a fresh install a key can spawn from level
             // LevelsToWait onward.
-            _lastCollectedKey = PlayerPrefs.GetInt(LAST_COLLECTED_KEY_LEVEL, 0);
+            _lastCollectedKeyLevel = PlayerPrefs.GetInt(LAST_COLLECTED_KEY_LEVEL, 0);
             _keysCount = PlayerPrefs.GetInt(TOTAL_COLLECTED_KEY, 0);
         }
 
         public bool ShouldSpawnKey (int currentLevel)
         {
-            return currentLevel >= _lastCollectedKey + LevelsToWait;
+            return currentLevel >= _lastCollectedKeyLevel + LevelsToWait;
         }
 
         public bool HasEnoughKey()
@@ -68,7 +68,7 @@ namespace TalraTia.Tech.ChestRoom
         /// </summary>
         public void ComputeKeyCollected(int currentLevel)
         {
-            _lastCollectedKey = currentLevel;
+            _lastCollectedKeyLevel = currentLevel;
             PlayerPrefs.SetInt(LAST_COLLECTED_KEY_LEVEL, currentLevel);
             _keysCount++;
             PlayerPrefs.SetInt(TOTAL_COLLECTED_KEY, _keysCount);
