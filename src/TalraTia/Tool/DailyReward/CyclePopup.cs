@@ -98,12 +98,12 @@ namespace TalraTia.Tool.DailyReward
                 }
             }
 
-            var item2 =cycleData.GetCurrentItem();
+            var currentItem =cycleData.GetCurrentItem();
             
             if (buttonRV)
             {
                 // The reward video button is hidden when today's item is a Skin.
-                buttonRV.gameObject.SetActive(!(item2 is Skin));
+                buttonRV.gameObject.SetActive(!(currentItem is Skin));
             }
             
             // Removing the handler before adding it keeps repeated Initialize calls from
