@@ -88,8 +88,8 @@ namespace TalraTia.Tool.Shop
         {
             // Free only when 120 - DaoJiShi1 truncates to exactly 120. Otherwise the rest shows as
             // m:ss, e.g. 75 gives "1:15".
-            int totalSeconds11 = (int)(120 - adsReward.instence.DaoJiShi1);
-            if (totalSeconds11 == 120)
+            int remainingSeconds = (int)(120 - adsReward.instence.DaoJiShi1);
+            if (remainingSeconds == 120)
             {
                 buttonPicker.interactable = true;
                 PiFuDaojiShiOrFree.text = "免费";
@@ -97,12 +97,12 @@ namespace TalraTia.Tool.Shop
             else
             {
                 //得到分钟数
-                int fen11 = Mathf.FloorToInt(totalSeconds11 / 60f);
+                int minutes = Mathf.FloorToInt(remainingSeconds / 60f);
                 //得到秒数
-                int miao11 = Mathf.FloorToInt(totalSeconds11 - (fen11 * 60));
+                int seconds = Mathf.FloorToInt(remainingSeconds - (minutes * 60));
 
                 //拼接字符串
-                string formatTime = string.Format("{0:0}:{1:00}", fen11, miao11);
+                string formatTime = string.Format("{0:0}:{1:00}", minutes, seconds);
 
                 PiFuDaojiShiOrFree.text = formatTime;
                 buttonPicker.interactable = false;
