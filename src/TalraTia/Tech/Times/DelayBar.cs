@@ -45,15 +45,15 @@ namespace TalraTia.Tech.Times
         /// Fill equals the elapsed fraction. Inversed shows the remaining fraction, so 0.25 elapsed
         /// gives 0.75 fill.
         /// </summary>
-        private void UpdateImage(float _pourcentage)
+        private void UpdateImage(float _percentage)
         {
             if (isInversed)
             {
-                _pourcentage = 1f - _pourcentage;
+                _percentage = 1f - _percentage;
             }
 
             if (images.Count > 0)
-                images.ForEach(x => x.fillAmount = _pourcentage);
+                images.ForEach(x => x.fillAmount = _percentage);
         }
     }
 }
