@@ -159,7 +159,7 @@ namespace TalraTia.Tech.WheelOfFortune
             this.startingAngle = 360f - (this.cursorRoot.rotation.eulerAngles.z);
             // Example: rotation 5 and median 135 give 2025. Negated, that ends at a z equivalent
             // to 135, on the slice's median.
-            this.completeRotation = ((float)this.sequence.rotation * 360f) + (360f - _medianSliceAngle);
+            this.completeRotation = (this.sequence.rotation * 360f) + (360f - _medianSliceAngle);
             this.timer.Ticked += this.OnTick;
             this.timer.Stopped += this.OnStopped;
             this.timer.Start(sequence.duration);
