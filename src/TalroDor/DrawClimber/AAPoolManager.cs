@@ -98,9 +98,9 @@ namespace TalroDor.DrawClimber
         /// <summary>
         /// The number is appended to the prefix, so "+" with 5 becomes "+5".
         /// </summary>
-        public ITextScoreInGame SpawnTextInGame(string s, int text, Vector3 position, Quaternion rotation)
+        public ITextScoreInGame SpawnTextInGame(string prefix, int number, Vector3 position, Quaternion rotation)
         {
-            return SpawnTextInGame(s + text.ToString(), position, rotation);
+            return SpawnTextInGame(prefix + number.ToString(), position, rotation);
         }
 
         /// <summary>
