@@ -70,14 +70,12 @@ namespace TalroDor.DrawClimber
 
         public SplineMeshColliderContainer GetNewMeshCollider(Transform parent)
         {
-            var m = GameObject.Instantiate(SplineMeshColliderContainer, parent);
-            return m;
+            return GameObject.Instantiate(SplineMeshColliderContainer, parent);
         }
 
         public Spline GetNewSpline(Transform parent)
         {
-            var m = GameObject.Instantiate(splinePrefab, parent);
-            return m;
+            return GameObject.Instantiate(splinePrefab, parent);
         }
 
         public TimedFXPoolObject SpawnDeathFX(Transform newParent, Vector3 position, float duration)

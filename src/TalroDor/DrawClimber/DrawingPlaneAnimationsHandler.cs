@@ -62,7 +62,7 @@ namespace TalroDor.DrawClimber
             _anim.Insert(0, _renderer.transform.DOPunchScale(_defaultScale * Power, 0.5f, Vibrato, Elasticity));
             // The punch should settle back on its own; this forces the exact default scale in case
             // it ends slightly off.
-            _anim.AppendCallback(() => (_renderer.transform).transform.localScale = _defaultScale);
+            _anim.AppendCallback(() => _renderer.transform.localScale = _defaultScale);
 
             // Runs on unscaled time, so the flash keeps normal speed while drawing slows
             // Time.timeScale.

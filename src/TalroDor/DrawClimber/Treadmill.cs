@@ -521,7 +521,7 @@ namespace TalroDor.DrawClimber
 			{
 				// Instantiate the meshprefab element and place it at the right position
 				if (Application.isPlaying)
-					prefabInstance = (GameObject)Instantiate(meshPrefab[prefabIndex[i]]);
+					prefabInstance = Instantiate(meshPrefab[prefabIndex[i]]);
 
 				//set shadow options
 				tmpRenderers = prefabInstance.GetComponentsInChildren<Renderer>(true);

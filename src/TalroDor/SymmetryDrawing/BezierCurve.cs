@@ -297,9 +297,7 @@ namespace TalroDor.SymmetryDrawing
 
         float GetArcLengthIntegrand(float t, Vector3 a, Vector3 b, Vector3 c, Vector3 d)
         {
-            Vector3 f = DeCasteljausAlgorithmDerivative(t, a, b, c, d);
-            float l = f.magnitude;
-            return l;
+            return DeCasteljausAlgorithmDerivative(t, a, b, c, d).magnitude;
         }
 
         /// <summary>
@@ -467,8 +465,7 @@ namespace TalroDor.SymmetryDrawing
 
         public Vector3 GetVelocity(float t, Vector3 a, Vector3 b, Vector3 c, Vector3 d)
         {
-            Vector3 vel = DeCasteljausAlgorithmDerivative(t, a, b, c, d);
-            return vel;
+            return DeCasteljausAlgorithmDerivative(t, a, b, c, d);
         }
     }
 }
