@@ -125,7 +125,7 @@ namespace TalroDor.DrawClimber
                 {
                     GameManager.instance.cameraSmoothTransform.enabled = false;
 
-                    GameManager.instance.ConfigureNewSmoothLookAt(Chest, 3, MainCamPos.transform.position, 2);
+                    GameManager.instance.ConfigureNewSmoothLookAt(Chest, CAMERA_FOCUS_SPEED, MainCamPos.transform.position, 2);
                     // A slow arrival still opens the chest after this many seconds, as if it had
                     // been touched.
                     DOVirtual.DelayedCall(MAX_WAIT_FOR_SLOW_ONES, OnPlayerReachedChest);
