@@ -35,7 +35,7 @@ namespace TalroDor.DrawClimber
         /// True once at least 0.5 s of real time has passed since the last step haptic, so repeated
         /// contacts on the same arm don't buzz every physics frame.
         /// </summary>
-        private bool canHapticHarm
+        private bool canHapticArm
         {
             get
             {
@@ -139,7 +139,7 @@ namespace TalroDor.DrawClimber
                 }
                 else
                 {
-                    if (canHapticHarm)
+                    if (canHapticArm)
                     {
                         SoundManager.PlayFX("SOUND STEP");
                         HapticHelper.LightImpact();
@@ -173,7 +173,7 @@ namespace TalroDor.DrawClimber
         }
 
         /// <summary>
-        /// Destroys pieces from the tip of each arm inward. Despite its name, the count is how many
+        /// Destroys pieces from the tip of each arm inward. The count is how many
         /// pieces get removed: e.g. 0.3 on 10 colliders gives RoundToInt(3) = 3 per arm, and never
         /// fewer than 1.
         /// </summary>
@@ -185,7 +185,7 @@ namespace TalroDor.DrawClimber
 
             if (rightArmColliders != null)
             {
-                int numberOfArmsPartsToKeep = Mathf.RoundToInt(Mathf.Max(1, percentToRemove * rightArmColliders.Count));
+                int numberOfArmsPartsToRemove = Mathf.RoundToInt(Mathf.Max(1, percentToRemove * rightArmColliders.Count));
 
                 MeshAlongSplineV2 meshAlongSplineV2 = rightArmParent.GetComponentInChildren<MeshAlongSplineV2>();
 
@@ -209,9 +209,9 @@ namespace TalroDor.DrawClimber
                         isRightArmPartsDestroyed = true;
                         rightArmColliders[i].enabled = false;
 
-                        --numberOfArmsPartsToKeep;
+                        --numberOfArmsPartsToRemove;
 
-                        if (numberOfArmsPartsToKeep == 0)
+                        if (numberOfArmsPartsToRemove == 0)
                         {
                             break;
                         }
@@ -221,7 +221,7 @@ namespace TalroDor.DrawClimber
 
             if (leftArmColliders != null)
             {
-                int numberOfArmsPartsToKeep = Mathf.RoundToInt(Mathf.Max(1, percentToRemove * leftArmColliders.Count));
+                int numberOfArmsPartsToRemove = Mathf.RoundToInt(Mathf.Max(1, percentToRemove * leftArmColliders.Count));
 
                 MeshAlongSplineV2 meshAlongSplineV2 = leftArmParent.GetComponentInChildren<MeshAlongSplineV2>();
 
@@ -241,9 +241,9 @@ namespace TalroDor.DrawClimber
                         isLeftArmPartsDestroyed = true;
                         leftArmColliders[i].enabled = false;
 
-                        --numberOfArmsPartsToKeep;
+                        --numberOfArmsPartsToRemove;
 
-                        if (numberOfArmsPartsToKeep == 0)
+                        if (numberOfArmsPartsToRemove == 0)
                         {
                             break;
                         }
