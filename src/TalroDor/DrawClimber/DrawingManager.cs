@@ -77,7 +77,7 @@ namespace TalroDor.DrawClimber
             Time.timeScale = 1;
         }
 
-        public void StopDrawing(int currentLevel, bool parfect, int score)
+        public void StopDrawing(int currentLevel, bool perfect, int score)
         {
             StopDrawing();
         }

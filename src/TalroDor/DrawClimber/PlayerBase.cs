@@ -80,13 +80,13 @@ namespace TalroDor.DrawClimber
         private Vector3 veloArmSaved;
         private Vector3 angularVeloArmSaved;
         private Vector3 veloBodySaved;
-        private Vector3 angulerVeloBodySaved;
+        private Vector3 angularVeloBodySaved;
         private float forceSaved;
         private float targetVelocitySaved;
         private float timeLastSavedVelo;
         private float armLengthRatio;
         private Coroutine updateArmCoroutine;
-        private Coroutine showRendrersCoroutine;
+        private Coroutine showRenderersCoroutine;
         private Coroutine showCollidersCoroutine;
         private float limitedXVelocity = 20;
         private float limitedYVelocity;
@@ -434,7 +434,7 @@ namespace TalroDor.DrawClimber
         void SaveVelocities()
         {
             veloBodySaved = rigidBody.velocity;
-            angulerVeloBodySaved = rigidBody.angularVelocity;
+            angularVeloBodySaved = rigidBody.angularVelocity;
             if (isArmCreated)
             {
                 veloArmSaved = arm.rigidBody.velocity;
@@ -452,7 +452,7 @@ namespace TalroDor.DrawClimber
             float mul = 1 - timeLastSavedVelo;
             mul = 1;
             rigidBody.velocity = mul * veloBodySaved;
-            rigidBody.angularVelocity = mul * angulerVeloBodySaved;
+            rigidBody.angularVelocity = mul * angularVeloBodySaved;
             if (isArmCreated)
             {
                 arm.rigidBody.velocity = mul * veloArmSaved;
@@ -543,7 +543,7 @@ namespace TalroDor.DrawClimber
             }
             else
             {
-                veloBodySaved = angulerVeloBodySaved = veloArmSaved = angularVeloArmSaved = Vector3.zero;
+                veloBodySaved = angularVeloBodySaved = veloArmSaved = angularVeloArmSaved = Vector3.zero;
             }
             arm = Instantiate(armPrefab, armParent);
             arm.transform.localPosition = Vector3.zero;
@@ -632,16 +632,16 @@ namespace TalroDor.DrawClimber
             {
                 StopCoroutine(updateArmCoroutine);
             }
-            if (showRendrersCoroutine != null)
+            if (showRenderersCoroutine != null)
             {
-                StopCoroutine(showRendrersCoroutine);
+                StopCoroutine(showRenderersCoroutine);
             }
             if (showCollidersCoroutine != null)
             {
                 StopCoroutine(showCollidersCoroutine);
             }
             updateArmCoroutine = null;
-            showRendrersCoroutine = null;
+            showRenderersCoroutine = null;
             showCollidersCoroutine = null;
             if (isArmCreated)
             { 
@@ -856,16 +856,16 @@ namespace TalroDor.DrawClimber
                                         }
                                     }
                                     ApplySavedVelocities();
-                                    if (showRendrersCoroutine != null)
+                                    if (showRenderersCoroutine != null)
                                     {
-                                        StopCoroutine(showRendrersCoroutine);
+                                        StopCoroutine(showRenderersCoroutine);
                                     }
                                     if (showCollidersCoroutine != null)
                                     {
                                         StopCoroutine(showCollidersCoroutine);
                                     }
 
-                                    showRendrersCoroutine = StartCoroutine(ShowMeshRenderers(rightSplineTransform, leftSplineTransform));
+                                    showRenderersCoroutine = StartCoroutine(ShowMeshRenderers(rightSplineTransform, leftSplineTransform));
                                     showCollidersCoroutine = StartCoroutine(ShowMeshColliders(rightSplineTransform, leftSplineTransform));
                                 }
                                 else

@@ -1003,7 +1003,7 @@ namespace TalroDor.DrawClimber
 
 
 			// get all next prefabs for as long as there is space left
-			float targetLenght = splineLength;
+			float targetLength = splineLength;
 			bool isDone = true;
 			int maxCounter = 500;
 			// The loop is capped at 500 steps so that zero or negative lengths cannot loop
@@ -1015,7 +1015,7 @@ namespace TalroDor.DrawClimber
 				nextPrefab = GetPrefabIndex(nextPrefab);
 				// check if this prefab still fits on the spline
 				currentLength += lengths[nextPrefab];
-				if (currentLength < targetLenght)
+				if (currentLength < targetLength)
 				{
 					// The gap between neighbouring centres is half of each part's length. For
 					// example, lengths 2 and 4 give a gap of 3.
@@ -1050,7 +1050,7 @@ namespace TalroDor.DrawClimber
 			{
 				// The unused length left after the last part is spread evenly over every gap after
 				// the first. For example, 1.2 spread over 4 gaps adds 0.3 to each.
-				float diff = targetLenght - (currentLength - lengths[nextPrefab]);
+				float diff = targetLength - (currentLength - lengths[nextPrefab]);
 				int counter = Mathf.Max(1, spawnLengths.Count - 1);
 				float diffByCounter = diff / counter;
 				for (int i = 0; i < counter; i++)

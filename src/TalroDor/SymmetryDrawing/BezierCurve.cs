@@ -422,24 +422,24 @@ namespace TalroDor.SymmetryDrawing
         /// Advances by each gap in turn and stops before passing the segment end, leaving that gap
         /// in the list for the next segment.
         /// </summary>
-        float DivideCurveIntoSteps(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, List<float> lenghts, bool stretch = true, float rest = 0)
+        float DivideCurveIntoSteps(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, List<float> lengths, bool stretch = true, float rest = 0)
         {
             float length = this.GetLengthSimpsons(0f, 1f, p0, p1, p2, p3);
 
             float total = 0f;
             Vector3 oldPos = p0;
             float d = 0 - rest;
-            while (lenghts.Count > 0 && total < length)
+            while (lengths.Count > 0 && total < length)
             {
-                d += lenghts[0];
+                d += lengths[0];
 
                 if (d > length)
                 {
-                    d -= lenghts[0];
+                    d -= lengths[0];
                     break;
                 }
 
-                lenghts.RemoveAt(0);
+                lengths.RemoveAt(0);
 
                 float t = FindTValue(d, length, p0, p1, p2, p3);
                 Vector3 newPos = DeCasteljausAlgorithm(t, p0, p1, p2, p3);
