@@ -31,7 +31,7 @@ namespace TalroDor.DrawClimber
         {
             // While the level is at most 1, this handler hides every button on each scene change.
             // Once the level is above 1, it swaps itself for the second handler.
-            SceneManager.activeSceneChanged += SceneManegerOnactiveSceneChanged;
+            SceneManager.activeSceneChanged += SceneManagerOnactiveSceneChanged;
             _shopButton.DOEnableCanvas();
             _questsButton.DOEnableCanvas();
             _levelSelectorButton.DOEnableCanvas();
@@ -41,16 +41,16 @@ namespace TalroDor.DrawClimber
         {
             // Removing a handler that was never added does nothing in C#, so all three are removed
             // whatever state was reached.
-            SceneManager.activeSceneChanged -= SceneManegerOnactiveSceneChanged;
-            SceneManager.activeSceneChanged -= SceneManegerOnactiveSceneChanged2;
-            SceneManager.sceneLoaded -= SceneManegerOnsceneLoaded;
+            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged;
+            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged2;
+            SceneManager.sceneLoaded -= SceneManagerOnsceneLoaded;
         }
         
         #endregion
         
         #region Private
 
-        private void SceneManegerOnactiveSceneChanged(Scene arg0, Scene arg1)
+        private void SceneManagerOnactiveSceneChanged(Scene arg0, Scene arg1)
         {
             if (_shopButton)
             {
@@ -96,27 +96,27 @@ namespace TalroDor.DrawClimber
                 // Both handlers are removed first so the += below cannot subscribe a duplicate.
                 // This branch runs once, because the first handler is no longer subscribed after
                 // it.
-                SceneManager.activeSceneChanged -= SceneManegerOnactiveSceneChanged;
-                SceneManager.activeSceneChanged -= SceneManegerOnactiveSceneChanged2;
+                SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged;
+                SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged2;
                 // The current scene change has already been raised, so the second handler is
                 // called directly rather than waiting for the next change.
-                SceneManegerOnactiveSceneChanged2(arg0, arg1);
-                SceneManager.activeSceneChanged += SceneManegerOnactiveSceneChanged2;
+                SceneManagerOnactiveSceneChanged2(arg0, arg1);
+                SceneManager.activeSceneChanged += SceneManagerOnactiveSceneChanged2;
                 // A scene load can raise both sceneLoaded and activeSceneChanged, so
                 // OnGameManagerStarted may run twice in a row. It only sets state, so repeating it
                 // gives the same result.
-                SceneManager.sceneLoaded += SceneManegerOnsceneLoaded;
+                SceneManager.sceneLoaded += SceneManagerOnsceneLoaded;
 
                 gameObject.SetActive(true);
             }
         }
 
-        private void SceneManegerOnsceneLoaded(Scene arg0, LoadSceneMode arg1)
+        private void SceneManagerOnsceneLoaded(Scene arg0, LoadSceneMode arg1)
         {
             OnGameManagerStarted();
         }
 
-        private void SceneManegerOnactiveSceneChanged2(Scene arg0, Scene arg1)
+        private void SceneManagerOnactiveSceneChanged2(Scene arg0, Scene arg1)
         {
             OnGameManagerStarted();
         }
