@@ -92,8 +92,8 @@ namespace TalroDor.DrawClimber
             for (int i = 0; i < _UIElements.Count; i++)
             {
                 QuestState questState= save.CurrentQuests[i];
-                QuestUIElement ceil = _UIElements[i];
-                ceil.Refresh(i, questState);
+                QuestUIElement element = _UIElements[i];
+                element.Refresh(i, questState);
             }
 
             for (int i = 0; i < _globalQuestElements.Count; i++)
