@@ -70,14 +70,12 @@ namespace TalroDor.DrawClimber
 
         public SplineMeshColliderContainer GetNewMeshCollider(Transform parent)
         {
-            var m = GameObject.Instantiate(SplineMeshColliderContainer, parent);
-            return m;
+            return GameObject.Instantiate(SplineMeshColliderContainer, parent);
         }
 
         public Spline GetNewSpline(Transform parent)
         {
-            var m = GameObject.Instantiate(splinePrefab, parent);
-            return m;
+            return GameObject.Instantiate(splinePrefab, parent);
         }
 
         public TimedFXPoolObject SpawnDeathFX(Transform newParent, Vector3 position, float duration)
@@ -98,9 +96,9 @@ namespace TalroDor.DrawClimber
         /// <summary>
         /// The number is appended to the prefix, so "+" with 5 becomes "+5".
         /// </summary>
-        public ITextScoreInGame SpawnTextInGame(string s, int text, Vector3 position, Quaternion rotation)
+        public ITextScoreInGame SpawnTextInGame(string prefix, int number, Vector3 position, Quaternion rotation)
         {
-            return SpawnTextInGame(s + text.ToString(), position, rotation);
+            return SpawnTextInGame(prefix + number.ToString(), position, rotation);
         }
 
         /// <summary>
