@@ -11,7 +11,7 @@ namespace TalroDor.Internal
         public bool isOpen = false;
         public Image imageEngrenage;
 
-        List<GridTopLeftElement> g; 
+        List<GridTopLeftElement> activeElements; 
         
         /// <summary>
         /// Positive spacing spreads the items apart when open; the negative close value stacks them
@@ -33,23 +33,23 @@ namespace TalroDor.Internal
         {
             GridTopLeftElement[] toClose = GetComponentsInChildren<GridTopLeftElement>();
 
-            g = new List<GridTopLeftElement>();
+            activeElements = new List<GridTopLeftElement>();
             
             foreach (var item in toClose)
             {
                 // Inactive children are skipped and keep their current alpha.
                 if (item.gameObject.activeInHierarchy)
                 {
-                    g.Add(item);
+                    activeElements.Add(item);
                 }
             }
             
-            for (int i = 0; i < g.Count; i++)
+            for (int i = 0; i < activeElements.Count; i++)
             {
-                if (g[i] != null && g[i].canvasGroup != null)
+                if (activeElements[i] != null && activeElements[i].canvasGroup != null)
                 {
-                    g[i].canvasGroup.alpha = 0;
-                    g[i].canvasGroup.interactable = false;
+                    activeElements[i].canvasGroup.alpha = 0;
+                    activeElements[i].canvasGroup.interactable = false;
                 }
             }
 
@@ -67,13 +67,13 @@ namespace TalroDor.Internal
             GridTopLeftElement[] elements = GetComponentsInChildren<GridTopLeftElement>();
 
             // The list is rebuilt on each click so children activated later are included.
-            g = new List<GridTopLeftElement>();
+            activeElements = new List<GridTopLeftElement>();
             
             foreach (var item in elements)
             {
                 if (item.gameObject.activeInHierarchy)
                 {
-                    g.Add(item);
+                    activeElements.Add(item);
                 }
             }
 
@@ -85,7 +85,7 @@ namespace TalroDor.Internal
                 // The gear turns a full turn backward on close and forward on open, relative to
                 // its current angle.
                 imageEngrenage.rectTransform.DOLocalRotate(-Vector3.forward * 360, 0.3f, RotateMode.LocalAxisAdd);
-                foreach (var item in g)
+                foreach (var item in activeElements)
                 {
                     if (item != null && item.canvasGroup != null)
                     {
@@ -102,7 +102,7 @@ namespace TalroDor.Internal
                 floatTweener = DOVirtual.Float(grid.spacing.y, openValue, 0.3f, DOGridSpacing);
                 imageEngrenage.DOKill();
                 imageEngrenage.rectTransform.DOLocalRotate(Vector3.forward * 360, 0.3f, RotateMode.LocalAxisAdd);
-                foreach (var item in g)
+                foreach (var item in activeElements)
                 {
                     if (item != null && item.canvasGroup != null)
                     {
