@@ -45,9 +45,9 @@ namespace TalroDor.Internal
             if (isEntered)
             {
                 Time.timeScale = 1;
-                foreach (var toDisableWhenStopSlowDown in toDisableWhenStopSlowDown)
+                foreach (var behaviour in toDisableWhenStopSlowDown)
                 {
-                    toDisableWhenStopSlowDown.enabled = false;
+                    behaviour.enabled = false;
                 }
                 enabled = false;
             }
