@@ -120,10 +120,10 @@ namespace TalroDor.Internal
             _listItemsAlreadyUnlocked.Value = listItemsAlreadyUnlocked;
 
             // Remove rigidbodies like cage
-            foreach (var VARIABLE in itemObject.transform.GetComponentsInChildren<Rigidbody>())
+            foreach (var body in itemObject.transform.GetComponentsInChildren<Rigidbody>())
             {
                 // Removing rigidbodies keeps the preview still instead of falling under physics.
-                Destroy(VARIABLE);
+                Destroy(body);
             }
 
             ActiveContainer();
@@ -144,9 +144,9 @@ namespace TalroDor.Internal
             }
 
             // Colliders off so the preview cannot trigger gameplay contacts.
-            foreach (var boxCollider in itemObject.GetComponentsInChildren<Collider>(true))
+            foreach (var childCollider in itemObject.GetComponentsInChildren<Collider>(true))
             {
-                boxCollider.enabled = false;
+                childCollider.enabled = false;
             }
 
             panelNewItemUnlocked.Show(itemObject.transform, itemType);
