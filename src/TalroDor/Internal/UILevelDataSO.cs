@@ -21,8 +21,7 @@ namespace TalroDor.Internal {
         public void SaveImage () {
             texture = ScreenCapture.CaptureScreenshotAsTexture ();
             byte[] bytes = texture.EncodeToPNG ();
-            var inetrmediateNetwork = System.Convert.ToBase64String (bytes);
-            byteString = inetrmediateNetwork;
+            byteString = System.Convert.ToBase64String (bytes);
         }
 
         /// <summary>
