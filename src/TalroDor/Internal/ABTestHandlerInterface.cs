@@ -17,7 +17,7 @@ namespace TalroDor.Internal
         {
             // Registers the serialized test set only when no instance is assigned yet, so an
             // existing one is kept.
-            if (!(bool)SOSingleton<TalroDor.Internal.ABTests.AAABTests>._instance)
+            if (!SOSingleton<TalroDor.Internal.ABTests.AAABTests>._instance)
             {
                 SOSingleton<TalroDor.Internal.ABTests.AAABTests>._instance = _AAABTests;
             }

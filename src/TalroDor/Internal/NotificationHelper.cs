@@ -56,7 +56,7 @@ namespace TalroDor.Internal
         {
             DateTime date = DateTime.Now;
             DateTime result = new DateTime(date.Year, date.Month, date.Day, 0, 0, 0);
-            result = result.AddDays((double) day);
+            result = result.AddDays(day);
             return result.AddHours(19.0);
         }
         
