@@ -12,7 +12,7 @@ namespace TalroDor.Internal
         public float rotationShowned;
         public Transform transformToAnimate;
 
-        bool isShowned = false;
+        bool isShown = false;
 
         void Awake()
         {
@@ -28,9 +28,9 @@ namespace TalroDor.Internal
         /// </summary>
         public void SHOW()
         {
-            if (!isShowned)
+            if (!isShown)
             {
-                isShowned = true;
+                isShown = true;
                 transformToAnimate.localScale = Vector3.zero;
                 transformToAnimate.localScale = Vector3.one;
                 transformToAnimate.DOLocalRotate(rotationShowned * Vector3.forward, 0.5f);

@@ -461,7 +461,7 @@ namespace TalroDor.Internal
         }
 
         [ContextMenu("DO ON GAME OVER")]
-        void ForceGameSOver()
+        void ForceGameOver()
         {
             if (Application.isPlaying)
             {

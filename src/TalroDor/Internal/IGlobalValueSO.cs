@@ -37,7 +37,7 @@ namespace TalroDor.Internal
             Debug.Log("toto");
         }
         [ContextMenu("Show Default Value")]
-        void ToogleShowDefaultValue()
+        void ToggleShowDefaultValue()
         {
             showDefaultValue = !showDefaultValue;
         }
@@ -99,7 +99,7 @@ namespace TalroDor.Internal
         }
 
         [ContextMenu("Show Default Value")]
-        void ToogleShowDefaultValue()
+        void ToggleShowDefaultValue()
         {
             showDefaultValue = !showDefaultValue;
         }

@@ -83,7 +83,7 @@ namespace TalroDor.Internal
    
         }
 
-        void SheduleNotificationDay(int day)
+        void ScheduleNotificationDay(int day)
         {
 
         }

@@ -50,12 +50,12 @@ namespace TalroDor.Internal
         // Call this method to show the panel with the attribut name of an item.
         public void Show(Transform objectToShow, ITEM_TYPE itemType)
         {
-            var itemTypeUnlokedResult =  AALocalizationManager.Translate(itemType.ToString().ToUpper()).ToUpper();
+            var itemTypeUnlockedResult =  AALocalizationManager.Translate(itemType.ToString().ToUpper()).ToUpper();
             var unlockedResult = AALocalizationManager.Translate("UNLOCKED!").ToUpper();
             
             // Localized type name with underscores turned into spaces, followed by the translated
             // word for unlocked.
-            text.text = $"{itemTypeUnlokedResult.Replace("_", " ")} {unlockedResult}";
+            text.text = $"{itemTypeUnlockedResult.Replace("_", " ")} {unlockedResult}";
             instantiateObjectToShow = objectToShow.gameObject;
 
             SoundManager.PlayFX("SOUND FANFARE");

@@ -23,11 +23,11 @@ namespace TalroDor.Internal {
             }
         }
 
-        public virtual void Show (float alpha, bool interectable, bool blockraycast) {
+        public virtual void Show (float alpha, bool interactable, bool blocksRaycasts) {
             if (Application.isPlaying) {
                 gameObject.SetActive (true);
                 canvas.enabled = true;
-                SUtil.EnableCG (canvasGroup, alpha, interectable, blockraycast);
+                SUtil.EnableCG (canvasGroup, alpha, interactable, blocksRaycasts);
             }
         }
 
