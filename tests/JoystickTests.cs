@@ -35,7 +35,7 @@ namespace Game.Tests
 
             joystick.Init(10f);
             joystick.EasyTouchOnTouchStart(new Gesture { position = new Vector2(540f, 500f) });
-            joystick.EasyTouchOnOnSwipe(new Gesture { position = new Vector2(740f, 500f) });
+            joystick.EasyTouchOnSwipe(new Gesture { position = new Vector2(740f, 500f) });
 
             Assert.True(moved.x > 0f, "moved " + moved);
             Assert.Equal(0f, moved.y);

@@ -131,7 +131,7 @@ namespace TalroDor.Internal
 
         private Vector2 screenSize = new Vector2();
         public RectTransform rectTransform;
-        private float dpiCoef;
+        private float screenAspect;
         [SerializeField]
         private RectTransform thumbRect;
         public CanvasScaler canvasScaler;
@@ -145,7 +145,7 @@ namespace TalroDor.Internal
         public virtual void UpdateJoystickSize()
         {
             screenSize = new Vector2Int(Mathf.Min(Screen.width, Screen.height), Mathf.Max(Screen.width, Screen.height));
-            dpiCoef = 1f * (screenSize.x / screenSize.y);
+            screenAspect = 1f * (screenSize.x / screenSize.y);
 
             // Example: reference height 1920 with joystickRadius 0.055 gives a radius of about
             // 52.8 units.
@@ -217,14 +217,14 @@ namespace TalroDor.Internal
 
             EasyTouch.On_TouchStart += EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp += EasyTouchOnTouchUp;
-            EasyTouch.On_Swipe += EasyTouchOnOnSwipe;
+            EasyTouch.On_Swipe += EasyTouchOnSwipe;
         }
 
         public virtual void DisableTouch()
         {
             EasyTouch.On_TouchStart -= EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp -= EasyTouchOnTouchUp;
-            EasyTouch.On_Swipe -= EasyTouchOnOnSwipe;
+            EasyTouch.On_Swipe -= EasyTouchOnSwipe;
         }
 
         private bool swipeDown = false;
@@ -268,7 +268,7 @@ namespace TalroDor.Internal
         }
 
         private Vector2 startPosition;
-        public virtual void EasyTouchOnOnSwipe(Gesture gesture)
+        public virtual void EasyTouchOnSwipe(Gesture gesture)
         {
             joystickPos = gesture.position;
             joystickPosLerp = Vector2.Lerp(joystickPosLerp, joystickPos, settings.joysticklerp);
