@@ -308,11 +308,11 @@ namespace TalroDor.Internal
 
             price = GetPrice(_level);
         }
-        int GetPrice(int _level)
+        int GetPrice(int level)
         {
             // The level adds 20 per step on top of a fixed base; with the defaults, level 3 costs
             // 20 + (int)(30 + 60) = 110.
-            return price0 + (int)(priceBase * priceMult + _level * 20);
+            return price0 + (int)(priceBase * priceMult + level * 20);
         }
         /// <summary>
         /// Shared by all buttons, so paid upgrades on any button count toward the video offer.
