@@ -65,9 +65,9 @@ namespace TalroDor.Internal {
         /// </summary>
         public void LoadImage () {
             if (!string.IsNullOrEmpty (byteString) && byteString.Length > 1) {
-                var x = System.Convert.FromBase64String (byteString);
+                var bytes = System.Convert.FromBase64String (byteString);
                 texture = new Texture2D (Screen.width, Screen.height);
-                texture.LoadImage (x);
+                texture.LoadImage (bytes);
             }
         }
 
