@@ -54,7 +54,7 @@ namespace TalroDor.Internal.Spline
         [HideInInspector]
         public List<Vector3> pointList = null;
         private List<Vector3> normalList;
-        private int planeLayerMask;
+        private int planeLayer;
         private float maxFullLineLength;
         private Bounds drawingBounds;
         public bool resetDrawingOutsideBounds = false;
@@ -87,7 +87,7 @@ namespace TalroDor.Internal.Spline
             meshAlongSpline.scale = meshScale;
             spline.gameObject.SetActive(false);
             lineRenderer.gameObject.SetActive(false);
-            planeLayerMask = drawingPlane.gameObject.layer;
+            planeLayer = drawingPlane.gameObject.layer;
             if (camera == null)
             {
                 camera = Camera.main;
@@ -277,7 +277,7 @@ namespace TalroDor.Internal.Spline
             // The first stored point comes from a physics raycast on the plane layer, shifted by
             // fingerShift; if it misses, the list stays empty and the first drag adds the point
             // instead.
-            raycastPoint = GetRaycastPoint(planeLayerMask);
+            raycastPoint = GetRaycastPoint(planeLayer);
             if (raycastPoint != null)
             {
                 pointList.Add((Vector3)raycastPoint);
@@ -347,7 +347,7 @@ namespace TalroDor.Internal.Spline
                 return;
             }
 
-            raycastPoint = GetRaycastPoint(planeLayerMask);
+            raycastPoint = GetRaycastPoint(planeLayer);
             // Leaving the plane only ends the stroke when resetDrawingOutsideBounds is set;
             // otherwise points keep coming from the virtual plane.
             if (raycastPoint == null && resetDrawingOutsideBounds)
