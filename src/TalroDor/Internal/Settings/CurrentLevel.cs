@@ -12,31 +12,31 @@ namespace TalroDor.Internal.Settings
         [UnityEngine.SerializeField]
         GlobalPlayerPrefsInt m_currentLevel;
 
-        int temp = 1;
+        int lastLevel = 1;
         
         public int currentLevel
         {
             // A stored value below 1 is clamped to 1, written back and saved right away.
             get
             {
-                temp = m_currentLevel.value;
+                lastLevel = m_currentLevel.value;
                 
-                if (temp < 1)
+                if (lastLevel < 1)
                 {
-                    temp = 1;
-                    m_currentLevel.value = temp;
+                    lastLevel = 1;
+                    m_currentLevel.value = lastLevel;
                     UnityEngine.PlayerPrefs.Save();
                 }
-                return temp;
+                return lastLevel;
             }
             // Compares against the last value read or set, not the stored one, so setting before
             // any read compares with 1.
             set
             {
-                if (value != temp)
+                if (value != lastLevel)
                 {
                     m_currentLevel.value = value;
-                    temp = value;
+                    lastLevel = value;
                 }
             }
         }
