@@ -10,7 +10,7 @@ namespace TalroDor.Internal.Localization
     public static class AALocalizationManager
     {
         private static string translation = "";
-        public static bool isEnglishLangage = false;
+        public static bool isEnglishLanguage = false;
         public static bool isChinese = false;
         public static bool isJapanese = false;
         public static bool isFrench = false;
@@ -22,7 +22,7 @@ namespace TalroDor.Internal.Localization
         /// </summary>
         public static void CheckIfEnglishOrChineseOrJapanese()
         {
-            isEnglishLangage = true;
+            isEnglishLanguage = true;
             isChinese = false;
             isJapanese = false;
             isFrench = false;
@@ -33,12 +33,12 @@ namespace TalroDor.Internal.Localization
             if (LocalizationManager.CurrentLanguage.ToLower().Contains("english") ||
                 Application.systemLanguage == SystemLanguage.English)
             {
-                isEnglishLangage = true;
+                isEnglishLanguage = true;
             }
             else if (LocalizationManager.CurrentLanguage.ToLower().Contains("japan") ||
                 Application.systemLanguage == SystemLanguage.Japanese)
             {
-                isEnglishLangage = false;
+                isEnglishLanguage = false;
                 isJapanese = true;
             }
             else if (LocalizationManager.CurrentLanguage.ToLower().Contains("chine") ||
@@ -46,26 +46,26 @@ namespace TalroDor.Internal.Localization
                 LocalizationManager.CurrentLanguage.ToLower().Contains("zh") ||
                 Application.systemLanguage == SystemLanguage.Chinese)
             {
-                isEnglishLangage = false;
+                isEnglishLanguage = false;
                 isChinese = true;
             }
             else if (LocalizationManager.CurrentLanguage.ToLower().Contains("french") ||
                 LocalizationManager.CurrentLanguage.ToLower().Contains("fr") ||
                 Application.systemLanguage == SystemLanguage.French)
             {
-                isEnglishLangage = false;
+                isEnglishLanguage = false;
                 isFrench = true;
             }
             else if (LocalizationManager.CurrentLanguage.ToLower().Contains("korean") ||
                 LocalizationManager.CurrentLanguage.ToLower().Contains("ko") ||
                 Application.systemLanguage == SystemLanguage.Korean)
             {
-                isEnglishLangage = false;
+                isEnglishLanguage = false;
                 isKorean = true;
             }
             else
             {
-                isEnglishLangage = true;
+                isEnglishLanguage = true;
             }
         }
 
@@ -75,7 +75,7 @@ namespace TalroDor.Internal.Localization
         /// </summary>
         public static string Translate(string s)
         {
-            if (isEnglishLangage) return s;
+            if (isEnglishLanguage) return s;
             else
             {
                 translation = "";
