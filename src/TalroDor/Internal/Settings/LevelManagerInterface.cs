@@ -52,7 +52,7 @@ namespace TalroDor.Internal.Settings
 			return list;
 		}
 			
-			public List<LevelInterface> GetRealLevelListInGame2()
+			public List<LevelInterface> GetRealNewLevelBonusListInGame()
 		{
 			List<LevelInterface> list = new List<LevelInterface>();
 			foreach(var lvl in dicLevels["NEW LEVEL BONUS"].REAL_LEVEL_LIST_IN_GAME)
