@@ -49,7 +49,7 @@ namespace TalroDor.Internal.Settings
 		/// Offers the shared key list for Inspector pickers; it needs the singleton to be
 		/// initialized.
 		/// </summary>
-		public class MyStructKEY
+		public class ColorKey
 		{
 			public string key;
 			public List<string> FilteredEnum => SOSingleton<IColorManager>.instance.keys;
