@@ -821,7 +821,6 @@ namespace TalroDor.Internal.Spline
                 meshColliderInstance.transform.localRotation = meshBenderInstance.transform.localRotation;
                 meshColliderInstance.transform.localScale = meshBenderInstance.transform.localScale;
                 meshColliderInstance.transform.SetParent(meshBenderInstance.transform);
-                int le = (int)layerForColliders;
                 // Only one layer can be set, so the lowest set bit of the mask is used.
                 meshColliderInstance.gameObject.layer = ToLayer(layerForColliders.value);
                 // A positive shift leaves gaps between segments, and those colliders get their own
