@@ -84,8 +84,7 @@ namespace TalroDor.Internal.Settings
         /// </summary>
         public static bool IsFirstTimeAppLaunched()
         {
-            bool result = PlayerPrefs.GetInt(PrefsLaunchCount, 0) == 1;
-            return result;
+            return PlayerPrefs.GetInt(PrefsLaunchCount, 0) == 1;
         }
 
         #region UNIQUE ID
