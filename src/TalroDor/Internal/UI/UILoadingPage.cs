@@ -26,14 +26,14 @@ namespace TalroDor.Internal.UI
 
         private void OnDestroy()
         {
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged1;
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged2;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedRestartFill;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedHidePage;
         }
 
         private void OnDisable()
         {
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged1;
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged2;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedRestartFill;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedHidePage;
         }
 
         private Tweener tween;
@@ -43,14 +43,14 @@ namespace TalroDor.Internal.UI
         /// Keeps listening on every scene change until an AASauce object exists in the scene. Only
         /// then does it unsubscribe, so this runs once.
         /// </summary>
-        private void SceneManagerOnactiveSceneChanged1(Scene arg0, Scene arg1)
+        private void OnActiveSceneChangedRestartFill(Scene arg0, Scene arg1)
         {
             if (FindObjectOfType<AASauce>() == null)
             {
                 return;
             }
             
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged1;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedRestartFill;
             if (!AASauce.isInit)
             {
                 AASauce.instance = FindObjectOfType<AASauce>();
@@ -65,7 +65,7 @@ namespace TalroDor.Internal.UI
                 onLoadingPageStartAnim.Raise();
             }).OnComplete(() =>
             {
-                SceneManager.activeSceneChanged += SceneManagerOnactiveSceneChanged2;
+                SceneManager.activeSceneChanged += OnActiveSceneChangedHidePage;
                 onLoadingPageFillAmountImageDone.Raise();
             });
             
@@ -76,10 +76,10 @@ namespace TalroDor.Internal.UI
         /// The first scene change after the fill completes hides the page and destroys its parent
         /// object.
         /// </summary>
-        private void SceneManagerOnactiveSceneChanged2(Scene arg0, Scene arg1)
+        private void OnActiveSceneChangedHidePage(Scene arg0, Scene arg1)
         {
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged1;
-            SceneManager.activeSceneChanged -= SceneManagerOnactiveSceneChanged2;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedRestartFill;
+            SceneManager.activeSceneChanged -= OnActiveSceneChangedHidePage;
             gameObject.SetActive(false);
             fillImage.DOKill();
             Destroy(this.transform.parent.gameObject);
@@ -102,7 +102,7 @@ namespace TalroDor.Internal.UI
                     // still runs for this frame.
                     SUtil.DestroyIfInPlayMode(gameObject);
                 }
-                SceneManager.activeSceneChanged += SceneManagerOnactiveSceneChanged1;
+                SceneManager.activeSceneChanged += OnActiveSceneChangedRestartFill;
                 if (CanvasGroup)
                 {
                     CanvasGroup.alpha = 1;
