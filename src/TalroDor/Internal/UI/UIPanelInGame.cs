@@ -445,20 +445,20 @@ namespace TalroDor.Internal.UI
             panelParent.gameObject.SetActive(true);
             // The start position is captured first, so the completion snaps back to it exactly
             // after the OutBack overshoot.
-            Vector3 pos3 = uiBandeauStartBonusLevel.text.transform.localPosition;
+            Vector3 textPosition = uiBandeauStartBonusLevel.text.transform.localPosition;
             uiBandeauStartBonusLevel.text.transform.localPosition += -2000 * Vector3.right;
             uiBandeauStartBonusLevel.text.transform.DOLocalMoveX(2000, 1)
                 .SetRelative()
                 .SetEase(Ease.OutBack).SetDelay(0.15f)
-                .OnComplete(() => { uiBandeauStartBonusLevel.text.transform.localPosition = pos3; });
+                .OnComplete(() => { uiBandeauStartBonusLevel.text.transform.localPosition = textPosition; });
 
            
-            Vector3 pos2 = uiBandeauStartBonusLevel.reflectImagesParent.transform.localPosition;
+            Vector3 reflectionsPosition = uiBandeauStartBonusLevel.reflectImagesParent.transform.localPosition;
             uiBandeauStartBonusLevel.reflectImagesParent.transform.localPosition += 2000 * Vector3.right;
             uiBandeauStartBonusLevel.reflectImagesParent.transform.DOLocalMoveX(-2000, 1)
                 .SetRelative()
                 .SetEase(Ease.OutBack).SetDelay(0.15f)
-                .OnComplete(() => { uiBandeauStartBonusLevel.reflectImagesParent.transform.localPosition = pos2; });
+                .OnComplete(() => { uiBandeauStartBonusLevel.reflectImagesParent.transform.localPosition = reflectionsPosition; });
         }
     }
 }

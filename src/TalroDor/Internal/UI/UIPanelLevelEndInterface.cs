@@ -86,20 +86,20 @@ namespace TalroDor.Internal.UI
             });
 
             
-            Vector3 pos3 = uiBandeau.text.transform.localPosition;
+            Vector3 textPosition = uiBandeau.text.transform.localPosition;
             uiBandeau.text.transform.localPosition += -2000 * Vector3.right;
             uiBandeau.text.transform.DOLocalMoveX(2000, 1)
                 .SetRelative()
                 .SetEase(Ease.OutBack).SetDelay(0.15f)
-                .OnComplete(() => { uiBandeau.text.transform.localPosition = pos3; });
+                .OnComplete(() => { uiBandeau.text.transform.localPosition = textPosition; });
 
            
-            Vector3 pos2 = uiBandeau.reflectImagesParent.transform.localPosition;
+            Vector3 reflectionsPosition = uiBandeau.reflectImagesParent.transform.localPosition;
             uiBandeau.reflectImagesParent.transform.localPosition += 2000 * Vector3.right;
             uiBandeau.reflectImagesParent.transform.DOLocalMoveX(-2000, 1)
                 .SetRelative()
                 .SetEase(Ease.OutBack).SetDelay(0.15f)
-                .OnComplete(() => { uiBandeau.reflectImagesParent.transform.localPosition = pos2; });
+                .OnComplete(() => { uiBandeau.reflectImagesParent.transform.localPosition = reflectionsPosition; });
             
 
             if (buttonNextLevel != null)
