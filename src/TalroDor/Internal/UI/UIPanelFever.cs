@@ -86,7 +86,7 @@ namespace TalroDor.Internal.UI
             Setup();
         }
 
-        public void OnLevelCompleted(int i, bool b, int j)
+        public void OnLevelCompleted(int level, bool success, int score)
         {
             Init();
         }

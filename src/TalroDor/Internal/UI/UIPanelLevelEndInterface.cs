@@ -46,9 +46,9 @@ namespace TalroDor.Internal.UI
         /// <summary>
         /// Only the bool is used; true routes to OnSuccess and false to OnGameOver.
         /// </summary>
-        public void OnLevelCompleted(int i, bool b, int j)
+        public void OnLevelCompleted(int level, bool success, int score)
         {
-            if (b)
+            if (success)
             {
                 OnSuccess();
             }
