@@ -84,9 +84,9 @@ namespace TalroDor.Internal.UI
         /// A null or empty reason hides the tutorial box; any other text shows it with that text.
         /// Does nothing if the box is unassigned.
         /// </summary>
-        public void GameOverWhy(string s)
+        public void GameOverWhy(string reason)
         {
-            if (string.IsNullOrEmpty(s))
+            if (string.IsNullOrEmpty(reason))
             {
                 if (tutoGameOver)
                 {
@@ -99,7 +99,7 @@ namespace TalroDor.Internal.UI
                 if (tutoGameOver)
                 {
                     tutoGameOver.gameObject.SetActive(true);
-                    tutoGameOver.SetText(s);
+                    tutoGameOver.SetText(reason);
                 }
             }
         }
