@@ -61,10 +61,10 @@ namespace TalroDor.Internal.UI
             // and level 10 gives 0. A totalSteps of 0 would throw on the modulo.
             currentStep.value = currentLevel % totalSteps.value;
 
-            var X = currentStep.value;
+            var stepsLeft = currentStep.value;
 
             // Step 0 means the cycle has just wrapped, so the level label is hidden.
-            if (X == 0)
+            if (stepsLeft == 0)
             {
                 textCurrentLevel1.gameObject.SetActive(false);
             }
@@ -117,20 +117,20 @@ namespace TalroDor.Internal.UI
 
                 element.transform.localScale = 0.9f * Vector3.one;
 
-                // X counts down by one per element. Elements before the current step show as
+                // stepsLeft counts down by one per element. Elements before the current step show as
                 // validated, the element at index step-1 is marked current and enlarged, and the
                 // rest stay plain.
-                if (X - 1 > 0)
+                if (stepsLeft - 1 > 0)
                 {
                     element.iconValidatedLevel.gameObject.SetActive(true);
                 }
-                else if (X - 1 == 0)
+                else if (stepsLeft - 1 == 0)
                 {
                     element.iconCurrentPosition.gameObject.SetActive(true);
                     element.transform.localScale = 1.3f * Vector3.one;
                 }
 
-                X--;
+                stepsLeft--;
             }
         }
 
