@@ -35,7 +35,7 @@ namespace Game.Tests
             SetStatic(typeof(ABTestHandler), "isInit", false);
             SetStatic(typeof(ABTestHandler), "instance", null);
             SetStatic(typeof(RemoteConfigManager), "_instance", null);
-            SetStatic(typeof(UICollectOfflineEarningsContainer), "aleadyChecked", false);
+            SetStatic(typeof(UICollectOfflineEarningsContainer), "alreadyChecked", false);
             foreach (var chestRoomDelegate in new[] { "OnUseKey", "OnAskForReward", "OnTriggerItemAnimator" })
                 SetStatic(typeof(ChestRoom), chestRoomDelegate, null);
             Launcher.Launch();

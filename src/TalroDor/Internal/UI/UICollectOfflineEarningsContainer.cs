@@ -50,7 +50,7 @@ namespace TalroDor.Internal.UI
         [SerializeField] private string derniereDateComeBack = "";
         [SerializeField] private GlobalBool useLoadingPage;
         [SerializeField] private CurrentLevel _currentLevel;
-        static bool aleadyChecked;
+        static bool alreadyChecked;
         /// <summary>
         /// Moves the saved open time one hour earlier so the next launch sees one more hour away.
         /// If nothing valid is saved, it counts back from now.
@@ -114,7 +114,7 @@ namespace TalroDor.Internal.UI
         public void OnGameManagerHasStarted()
         {
             // The flag is static, so the check runs once per app session, not once per scene load.
-            if (aleadyChecked == false)
+            if (alreadyChecked == false)
             {
                 GetOfflineEarnings();
             }
@@ -124,12 +124,12 @@ namespace TalroDor.Internal.UI
                 imageRadialRayon.rectTransform.DOKill(false);
                 SUtil.DisableCG(canvasGroup);
             }
-            aleadyChecked = true;
+            alreadyChecked = true;
         }
         
         void GetOfflineEarnings()
         {
-            if (aleadyChecked)
+            if (alreadyChecked)
                 return;
 
             var spendTime = DateTime.Now - _lastOpenedTime;
@@ -259,13 +259,13 @@ namespace TalroDor.Internal.UI
 
         void DOAnimCoinsUI()
         {
-            RewardManager.SpawnUICoins(rewardIcon.rectTransform, this.targetUICoin, this.targetUICoin, () => { CloseRewardedPannel(); }, false, true, 50);
+            RewardManager.SpawnUICoins(rewardIcon.rectTransform, this.targetUICoin, this.targetUICoin, () => { CloseRewardedPanel(); }, false, true, 50);
             container.gameObject.SetActive(false);
             imageRadialRayon.rectTransform.DOKill(false);
             SUtil.DisableCG(canvasGroup);
         }
 
-        private void CloseRewardedPannel()
+        private void CloseRewardedPanel()
         {
             canvasGroup.gameObject.SetActive(false);
             OnUpdateCoinEvent.Raise();
