@@ -58,13 +58,13 @@ namespace TalroDor.Internal.UI
         public static void Add1Hour()
         {
             long loadedTime;
-            DateTime timeToSIm = long.TryParse(PlayerPrefs.GetString(LAST_OPEN_TIME, ""), out loadedTime)
+            DateTime lastOpenedTime = long.TryParse(PlayerPrefs.GetString(LAST_OPEN_TIME, ""), out loadedTime)
                 ? DateTime.FromBinary(loadedTime) : DateTime.Now;
-            var timeNow = timeToSIm.AddHours(-1);
-            PlayerPrefs.SetString(LAST_OPEN_TIME, timeNow.ToBinary().ToString());
-            print("OFFLINE EARNINGS - " + timeNow.ToString());
-            var spendTime = DateTime.Now - timeToSIm;
-            print("OFFLINE EARNINGS - _lastOpenedTime = " + timeToSIm);
+            var earlierOpenedTime = lastOpenedTime.AddHours(-1);
+            PlayerPrefs.SetString(LAST_OPEN_TIME, earlierOpenedTime.ToBinary().ToString());
+            print("OFFLINE EARNINGS - " + earlierOpenedTime.ToString());
+            var spendTime = DateTime.Now - lastOpenedTime;
+            print("OFFLINE EARNINGS - _lastOpenedTime = " + lastOpenedTime);
             print("OFFLINE EARNINGS - spendTime.TotalSeconds = " + spendTime.TotalSeconds);
         }
 	    public void Awake()
