@@ -129,8 +129,8 @@ namespace TalroDor.Internal.UI
 		        {
 		            // Raise the button by 20% of the parent height. For example, a 1920-unit-tall
 		            // parent moves it up by 384 units. This is applied once, in Start.
-		            float off_ = (rect.parent as RectTransform).rect.height * .2f;
-		            rect.anchoredPosition += new Vector2(0, off_);
+		            float offset = (rect.parent as RectTransform).rect.height * .2f;
+		            rect.anchoredPosition += new Vector2(0, offset);
 		        }
 		    }
 		}
