@@ -204,9 +204,9 @@ namespace TalroDor.Internal.UI
             transform.DOScale(1f, .5f).SetDelay(.2f).SetEase(Ease.OutBack);
         }
 
-        void ONRvAvailable(bool obj)
+        void ONRvAvailable(bool available)
         {
-            if (obj)
+            if (available)
             {
                 CyveBex.UnSubscribeOnRewardedVideoLoaded(ONRvAvailable);
                 claimBtn.gameObject.SetActive(false);
