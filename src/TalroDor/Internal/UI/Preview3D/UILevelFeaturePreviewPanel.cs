@@ -50,15 +50,14 @@ namespace TalroDor.Internal.UI.Preview3D
             else
                 this.title.SetText("NEW\n\"" + toSpawn.GetComponent<LevelPortion>().PORTION_FEATURE.value.ToUpper() + "\" PORTION");
 
-            GameObject clone = Instantiate(toSpawn);
-            clone.transform.SetParent(null);
+            GameObject clonedGo = Instantiate(toSpawn);
+            clonedGo.transform.SetParent(null);
 
-            var portion = clone.GetComponent<LevelPortion>();
+            var portion = clonedGo.GetComponent<LevelPortion>();
             portion.InitPortion();
 
             objectToShowParent.gameObject.SetActive(true);
 
-            var clonedGo = clone;
             clonedGo.gameObject.SetActive(true);
 
             // Every child is moved to the preview layer so only the preview camera sees the clone.
