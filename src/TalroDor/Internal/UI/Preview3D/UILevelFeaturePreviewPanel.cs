@@ -26,13 +26,13 @@ namespace TalroDor.Internal.UI.Preview3D
         {
             // Children are copied to a list first, because destroying while enumerating the
             // transform would change the collection being iterated.
-            var childs = new List<Transform>();
+            var children = new List<Transform>();
             foreach (Transform child in objectToShowParent)
             {
-                childs.Add(child);
+                children.Add(child);
             }
 
-            foreach (var item in childs)
+            foreach (var item in children)
             {
                 item.gameObject.DestroyIfInPlayMode();
             }
@@ -84,12 +84,12 @@ namespace TalroDor.Internal.UI.Preview3D
                 Destroy(rigidbody);
             }
 
-            var meshrender = clonedGo.GetComponentsInChildren<MeshRenderer>(true);
-            foreach (var mesh in meshrender)
+            var meshRenderers = clonedGo.GetComponentsInChildren<MeshRenderer>(true);
+            foreach (var meshRenderer in meshRenderers)
             {
                 // Accessing .material creates a per-renderer instance, so recolouring the preview
                 // cannot alter the shared asset.
-                mesh.material.color = mesh.sharedMaterial.color;
+                meshRenderer.material.color = meshRenderer.sharedMaterial.color;
             }
 
             var colliders = clonedGo.GetComponentsInChildren<Collider>(true);
