@@ -244,11 +244,6 @@ namespace TalroDor.Internal.UI
 
                 uiCam.value = UI_CAM.gameObject;
 
-                if (useLevelSelectionUI)
-                {
-                    var enableLevelSelectionMenu = useLevelSelectionUI.value;
-                }
-
                 // The best score is loaded from PlayerPrefs and defaults to 0. The current score
                 // always starts at 0 at launch.
                 bestScore.value = PlayerPrefs.GetInt(BEST_SCORE, 0);
