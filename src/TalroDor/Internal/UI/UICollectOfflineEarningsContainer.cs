@@ -154,7 +154,7 @@ namespace TalroDor.Internal.UI
 
                 // Coins are the hourly rate times the hours away. For example, a rate of 10 for 90
                 // minutes gives 10 * 1.5 = 15. The two-day cap limits this to 48 times the rate.
-                totalCoinsEarned.value = (int)(VALUE_TO_USE.value * 1f * (1f * spendTimeInSeconds.value / 3600f));
+                totalCoinsEarned.value = (int)(VALUE_TO_USE.value * (spendTimeInSeconds.value / 3600f));
                 
                 imageRadialRayon.rectTransform.DOKill(false);
                 imageRadialRayon.rectTransform.localRotation = Quaternion.identity;
