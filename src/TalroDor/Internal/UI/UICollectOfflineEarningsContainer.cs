@@ -50,7 +50,7 @@ namespace TalroDor.Internal.UI
         [SerializeField] private string derniereDateComeBack = "";
         [SerializeField] private GlobalBool useLoadingPage;
         [SerializeField] private CurrentLevel _currentLevel;
-        static bool aleadyChecked;
+        static bool alreadyChecked;
         /// <summary>
         /// Moves the saved open time one hour earlier so the next launch sees one more hour away.
         /// If nothing valid is saved, it counts back from now.
@@ -58,13 +58,13 @@ namespace TalroDor.Internal.UI
         public static void Add1Hour()
         {
             long loadedTime;
-            DateTime timeToSIm = long.TryParse(PlayerPrefs.GetString(LAST_OPEN_TIME, ""), out loadedTime)
+            DateTime lastOpenedTime = long.TryParse(PlayerPrefs.GetString(LAST_OPEN_TIME, ""), out loadedTime)
                 ? DateTime.FromBinary(loadedTime) : DateTime.Now;
-            var timeNow = timeToSIm.AddHours(-1);
-            PlayerPrefs.SetString(LAST_OPEN_TIME, timeNow.ToBinary().ToString());
-            print("OFFLINE EARNINGS - " + timeNow.ToString());
-            var spendTime = DateTime.Now - timeToSIm;
-            print("OFFLINE EARNINGS - _lastOpenedTime = " + timeToSIm);
+            var earlierOpenedTime = lastOpenedTime.AddHours(-1);
+            PlayerPrefs.SetString(LAST_OPEN_TIME, earlierOpenedTime.ToBinary().ToString());
+            print("OFFLINE EARNINGS - " + earlierOpenedTime.ToString());
+            var spendTime = DateTime.Now - lastOpenedTime;
+            print("OFFLINE EARNINGS - _lastOpenedTime = " + lastOpenedTime);
             print("OFFLINE EARNINGS - spendTime.TotalSeconds = " + spendTime.TotalSeconds);
         }
 	    public void Awake()
@@ -114,7 +114,7 @@ namespace TalroDor.Internal.UI
         public void OnGameManagerHasStarted()
         {
             // The flag is static, so the check runs once per app session, not once per scene load.
-            if (aleadyChecked == false)
+            if (alreadyChecked == false)
             {
                 GetOfflineEarnings();
             }
@@ -124,12 +124,12 @@ namespace TalroDor.Internal.UI
                 imageRadialRayon.rectTransform.DOKill(false);
                 SUtil.DisableCG(canvasGroup);
             }
-            aleadyChecked = true;
+            alreadyChecked = true;
         }
         
         void GetOfflineEarnings()
         {
-            if (aleadyChecked)
+            if (alreadyChecked)
                 return;
 
             var spendTime = DateTime.Now - _lastOpenedTime;
@@ -154,7 +154,7 @@ namespace TalroDor.Internal.UI
 
                 // Coins are the hourly rate times the hours away. For example, a rate of 10 for 90
                 // minutes gives 10 * 1.5 = 15. The two-day cap limits this to 48 times the rate.
-                totalCoinsEarned.value = (int)(VALUE_TO_USE.value * 1f * (1f * spendTimeInSeconds.value / 3600f));
+                totalCoinsEarned.value = (int)(VALUE_TO_USE.value * (spendTimeInSeconds.value / 3600f));
                 
                 imageRadialRayon.rectTransform.DOKill(false);
                 imageRadialRayon.rectTransform.localRotation = Quaternion.identity;
@@ -259,13 +259,13 @@ namespace TalroDor.Internal.UI
 
         void DOAnimCoinsUI()
         {
-            RewardManager.SpawnUICoins(rewardIcon.rectTransform, this.targetUICoin, this.targetUICoin, () => { CloseRewardedPannel(); }, false, true, 50);
+            RewardManager.SpawnUICoins(rewardIcon.rectTransform, this.targetUICoin, this.targetUICoin, () => { CloseRewardedPanel(); }, false, true, 50);
             container.gameObject.SetActive(false);
             imageRadialRayon.rectTransform.DOKill(false);
             SUtil.DisableCG(canvasGroup);
         }
 
-        private void CloseRewardedPannel()
+        private void CloseRewardedPanel()
         {
             canvasGroup.gameObject.SetActive(false);
             OnUpdateCoinEvent.Raise();

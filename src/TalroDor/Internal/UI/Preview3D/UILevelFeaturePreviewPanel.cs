@@ -26,13 +26,13 @@ namespace TalroDor.Internal.UI.Preview3D
         {
             // Children are copied to a list first, because destroying while enumerating the
             // transform would change the collection being iterated.
-            var childs = new List<Transform>();
+            var children = new List<Transform>();
             foreach (Transform child in objectToShowParent)
             {
-                childs.Add(child);
+                children.Add(child);
             }
 
-            foreach (var item in childs)
+            foreach (var item in children)
             {
                 item.gameObject.DestroyIfInPlayMode();
             }
@@ -50,15 +50,14 @@ namespace TalroDor.Internal.UI.Preview3D
             else
                 this.title.SetText("NEW\n\"" + toSpawn.GetComponent<LevelPortion>().PORTION_FEATURE.value.ToUpper() + "\" PORTION");
 
-            GameObject clone = Instantiate(toSpawn);
-            clone.transform.SetParent(null);
+            GameObject clonedGo = Instantiate(toSpawn);
+            clonedGo.transform.SetParent(null);
 
-            var portion = clone.GetComponent<LevelPortion>();
+            var portion = clonedGo.GetComponent<LevelPortion>();
             portion.InitPortion();
 
             objectToShowParent.gameObject.SetActive(true);
 
-            var clonedGo = clone;
             clonedGo.gameObject.SetActive(true);
 
             // Every child is moved to the preview layer so only the preview camera sees the clone.
@@ -85,12 +84,12 @@ namespace TalroDor.Internal.UI.Preview3D
                 Destroy(rigidbody);
             }
 
-            var meshrender = clonedGo.GetComponentsInChildren<MeshRenderer>(true);
-            foreach (var mesh in meshrender)
+            var meshRenderers = clonedGo.GetComponentsInChildren<MeshRenderer>(true);
+            foreach (var meshRenderer in meshRenderers)
             {
                 // Accessing .material creates a per-renderer instance, so recolouring the preview
                 // cannot alter the shared asset.
-                mesh.material.color = mesh.sharedMaterial.color;
+                meshRenderer.material.color = meshRenderer.sharedMaterial.color;
             }
 
             var colliders = clonedGo.GetComponentsInChildren<Collider>(true);
