@@ -196,7 +196,7 @@ namespace TalroDor.Internal.Spline
             touchEnabled = true;
             EasyTouch.On_TouchStart += EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp += EasyTouchOnTouchUp;
-            EasyTouch.On_Swipe += EasyTouchOnOnSwipe;
+            EasyTouch.On_Swipe += EasyTouchOnSwipe;
         }
 
         private void DisableTouch()
@@ -204,7 +204,7 @@ namespace TalroDor.Internal.Spline
             touchEnabled = false;
             EasyTouch.On_TouchStart -= EasyTouchOnTouchStart;
             EasyTouch.On_TouchUp -= EasyTouchOnTouchUp;
-            EasyTouch.On_Swipe -= EasyTouchOnOnSwipe;
+            EasyTouch.On_Swipe -= EasyTouchOnSwipe;
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace TalroDor.Internal.Spline
                 Gesture gesture = new Gesture();
                 gesture.position = Input.mousePosition;
                 gesture.fingerIndex = 0;
-                EasyTouchOnOnSwipe(gesture);
+                EasyTouchOnSwipe(gesture);
             }
             if (Input.GetMouseButtonUp(0))
             {
@@ -337,7 +337,7 @@ namespace TalroDor.Internal.Spline
             stopDrawingEvent.Raise();
         }
 
-        public virtual void EasyTouchOnOnSwipe(Gesture gesture)
+        public virtual void EasyTouchOnSwipe(Gesture gesture)
         {
             if (!swipeDown
             || ((fingerIndex != gesture.fingerIndex && gesture.touchCount > 1)
