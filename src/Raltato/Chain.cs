@@ -39,7 +39,7 @@ namespace Raltato
 
             _meshRenderers.Clear();
 
-            // Here prefabCount is the prefab count, and this.length is the number of planks.
+            // this.length is the number of planks.
             var prefabCount = prefabs.Count;
             var chainLength = 0f;
 
